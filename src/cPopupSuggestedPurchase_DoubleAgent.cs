@@ -1,0 +1,37 @@
+using UnityEngine;
+
+/// <summary>
+/// Fixed special-item offer; only the analytics for buying or refusing differ from the other
+/// suggestions.
+/// </summary>
+public class cPopupSuggestedPurchase_DoubleAgent : cPopupBase 
+{
+	public override bool SetupPopup ()
+	{
+		UpdateContents();
+		return true;
+	}
+	
+	protected override void UpdateContents()
+	{
+	}
+
+	public void SuccessfulPurchase()
+	{
+		cAnalyticsManager.GetInstance().LogEvent( "Suggested Purchase", 
+												 "Type", "Special Item",
+												 "Purchased", "Special Item - Double Agent",
+												 "Time", cSaveDataComponent_Stats.GetInstance().GetTimePlayedCategory());
+		ClosePopup();
+	}
+	
+	public void IgnorePurchase()
+	{
+		cAnalyticsManager.GetInstance().LogEvent( "Suggested Purchase", 
+												 "Type", "Special Item",
+												 "Ignored", "Special Item - Double Agent",
+												 "Time", cSaveDataComponent_Stats.GetInstance().GetTimePlayedCategory());
+		cAudioManager.instance.TryPlaySound( cAudioManager.eSound.UI_BACK, allow_doubles:true);
+		ClosePopup();
+	}	
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+using ElneRex.SaveData;
+
+public class cSaveGame_Trigger : MonoBehaviour {
+
+    /// <summary>
+    /// Does nothing when no save manager exists.
+    /// </summary>
+    public void SaveGame()
+    {
+        if (cSaveDataManager.GetInstance() != null)
+        {
+            cSaveDataManager.GetInstance().SaveGame();
+        }
+    }
+}

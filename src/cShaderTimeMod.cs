@@ -1,0 +1,61 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class cShaderTimeMod : MonoBehaviour 
+{
+	public string m_MaterialPropertyName = "_FFmodtimer";
+    public float m_CurrentTime;
+	public float m_TimeMultiplier = 1.0f;
+	public float m_TimeMax = 1.0f;
+	public List<UnityEngine.Material> m_Material = new List<UnityEngine.Material>();
+
+	private int m_nMaterialPropertyNameID;
+	private int m_nMaterialsCount;
+
+	public void SetTimers(float multiplier, float maxTime)
+	{
+		m_TimeMultiplier = multiplier;
+		m_TimeMax = maxTime;
+	}
+
+	void Awake()
+	{
+		// The lookup is built from m_MaterialPropertyName, but the material filter below checks
+		// "_FFmodtimer".
+		m_nMaterialPropertyNameID = Shader.PropertyToID(m_MaterialPropertyName);
+
+        Renderer rend = GetComponent<Renderer>();
+		for(int i = 0; i < rend.sharedMaterials.Length; i++)
+		{
+			if(rend.sharedMaterials[i].HasProperty("_FFmodtimer"))
+			{
+                // Renderer.materials gives per-renderer copies, so the timer does not change the
+                // shared asset.
+                m_Material.Add(rend.materials[i]);
+                rend.materials[i] = m_Material[m_Material.Count - 1];
+			}
+		}
+		m_nMaterialsCount = m_Material.Count;
+	}
+
+	void Update()
+	{
+		// Stops updating altogether if no list is set.
+		if(m_Material == null)
+		{
+			enabled = false;
+			return;
+		}
+
+
+        m_CurrentTime += Time.deltaTime * m_TimeMultiplier;
+		// Scroll timer back by the appropriate amount to avoid floating point accuracy errors
+		if(m_CurrentTime > m_TimeMax)
+			m_CurrentTime -= m_TimeMax;
+
+		for(int i =0; i < m_nMaterialsCount; i++)
+		{
+			m_Material[i].SetFloat(m_nMaterialPropertyNameID, m_CurrentTime);
+		}
+	}
+}
