@@ -63,6 +63,7 @@ public class cSection : MonoBehaviour
 	public eBaseBridgeType m_BaseBridgeType;
 	
 	public enum eTurn{ LEFT = 0, RIGHT = 1, BOTH = 2};
+	public enum EnvironType{ eENVIRON_NONE = (int)cSectionsManager.eEnvironment.NOT_SET };
 
 	public cSectionsManager.eEnvironment m_EnvironmentType = cSectionsManager.eEnvironment.FOREST;
 	public cSectionsManager.eEnvironment m_NextSectionEnvironmentType = cSectionsManager.eEnvironment.FOREST;

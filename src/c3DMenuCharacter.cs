@@ -185,7 +185,7 @@ public class c3DMenuCharacter : MonoBehaviour
 		return m_Character == m_CharacterSelected;
 	}
 
-	public void ChangeCharacter( int newCharacter, bool fidgetOnArrival )
+	public void ChangeCharacter( int newCharacter, bool force = false )
 	{
 		// Reselecting the shown character does nothing, but with no model present the load is
 		// still requested.
@@ -194,7 +194,7 @@ public class c3DMenuCharacter : MonoBehaviour
 			return;
 		}
 		m_CharacterSelected = newCharacter;
-		if( fidgetOnArrival )
+		if( force )
 		{
 			FidgetOnArrival();
 		}

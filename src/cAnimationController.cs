@@ -172,8 +172,8 @@ public class cAnimationController : MonoBehaviour
 		{
 			// The slide countdown runs down while bSlide is set. The stat timer counts up in
 			// parallel so the whole slide length, including extensions from TrySlide, is recorded.
-			m_fSlideTimer -= Time.fixedDeltaTime;
-			m_fSlideTimerStat += Time.fixedDeltaTime;
+			m_fSlideTimer -= Time.deltaTime;
+			m_fSlideTimerStat += Time.deltaTime;
 			if(m_fSlideTimer <= 0.0f)
 			{
 				// Stats take whole seconds, truncated. A 2.7 second slide records 2, and anything

@@ -39,6 +39,7 @@ public class cButton : UnityEngine.MonoBehaviour
         MORE_SETTINGS,
         //total
         COUNT,
+        MAX = COUNT,
     }
     
     /// <summary>

@@ -104,7 +104,7 @@ public class cCurvedWorldManager : MonoBehaviour
 		{
 			// The bend speed scales with runner speed; at maximum speed it completes in half a
 			// second, and at zero speed it never advances.
-			m_fTimer				= Mathf.Min(1.0f, m_fTimer + Time.deltaTime * 2.0f * (cGameManager.GetInstance().GetRunnerSpeed(false) / cTweakables.GetMaximumSpeed()));
+			m_fTimer				= Mathf.Min(1.0f, m_fTimer + Time.deltaTime * 2.0f * (cGameManager.GetInstance().m_fCurrentRunnerSpeed / cTweakables.GetMaximumSpeed()));
 		
 			UpdateCurve();
 		}

@@ -7,7 +7,6 @@ using ElneRex;
 using ElneRex.SaveData;
 using ElneRex.Store;
 using cRenrarexMissionManager = cMissionManager;
-using Cross;
 using Soomla.Store;
 
 // Manages the player's run
@@ -1447,8 +1446,8 @@ public class cGameManager : MonoBehaviour
 			GetCharacterController().SetRunnerEnabled(true);
 			GetAnimationController().ContinueGame();
 			// Marked dead again during the resurrect animation, so GetRunnerSpeed returns zero and
-			// the runner stays still. Because the runner is already alive at this point, the death
-			// stats do not run again.
+			// the runner stays still. It is flagged dead first, so the death stats do not run again.
+			m_bRunnerDead = true;
 			SetRunnerDead(true, cRunner.eAnimationTime.COUNT);
 			m_ContinueStage = stage;
 		}

@@ -342,6 +342,7 @@ public class cInputManager : MonoBehaviour
             }
             else if (Input.GetMouseButtonUp(0) && bIsTap)
             {
+                m_bMousePressed = false;
                 if (m_GameManager.m_TutorialManager.m_Stage == cTutorialManager.eStage.WAIT_FOR_INPUT)
                 {
                     if (waitingForInput == cTutorialManager.eInput.TAP)

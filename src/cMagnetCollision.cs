@@ -27,8 +27,8 @@ public class cMagnetCollision : MonoBehaviour
 		    //If the jetpack or magnet powerup isnt active, gems shouldn't magnetise
 		    if(m_GameManager.IsRunnerAlive() == false ||
 			    m_GameManager.IsRunnerMode() == false || 
-				   (m_GameManager.m_BoostsManager.IsBoostActive(cBoostsManager.eBoosts.BOOST_MAGNET) == null &&
-				    m_GameManager.m_BoostsManager.IsBoostActive(cBoostsManager.eBoosts.BOOST_JETPACK) == null))
+				   (m_GameManager.m_BoostsManager.IsBoostActive(cBoostsManager.eBoosts.BOOST_MAGNET) == false &&
+				    m_GameManager.m_BoostsManager.IsBoostActive(cBoostsManager.eBoosts.BOOST_JETPACK) == false))
 		    {
 	            return;
 	        }

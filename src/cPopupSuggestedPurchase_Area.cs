@@ -39,7 +39,7 @@ public class cPopupSuggestedPurchase_Area : cPopupBase
 			}
 		}
 
-		if( m_Text != null)
+		if( m_Text != null && m_OriginalString.Length > 0)
 		{
 			// Restoring the text keeps m_StringToReplace present, so the next UpdateContents can
 			// find and replace it again.
@@ -173,7 +173,7 @@ public class cPopupSuggestedPurchase_Area : cPopupBase
 												 "Type", "Area",
 												 "Ignored", "Area: " + m_AreaString,
 												 "Time", cSaveDataComponent_Stats.GetInstance().GetTimePlayedCategory());
-		cAudioManager.instance.TryPlaySound( cAudioManager.eSound.UI_BACK, allow_doubles:true);
+		cAudioManager.instance.TryPlaySound( cAudioManager.eSound.UI_BACK, null, true);
 		ClosePopup();
 	}
 }

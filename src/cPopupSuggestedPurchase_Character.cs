@@ -63,7 +63,7 @@ public class cPopupSuggestedPurchase_Character : cPopupBase
 												 "Type", "Character",
 												 "Ignored", "Character - " + m_CurrentRunner.ToString(),
 												 "Time", cSaveDataComponent_Stats.GetInstance().GetTimePlayedCategory());
-		cAudioManager.instance.TryPlaySound( cAudioManager.eSound.UI_BACK, allow_doubles:true);
+		cAudioManager.instance.TryPlaySound( cAudioManager.eSound.UI_BACK, null, true);
 		ClosePopup();
 	}
 }

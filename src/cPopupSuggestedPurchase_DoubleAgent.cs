@@ -31,7 +31,7 @@ public class cPopupSuggestedPurchase_DoubleAgent : cPopupBase
 												 "Type", "Special Item",
 												 "Ignored", "Special Item - Double Agent",
 												 "Time", cSaveDataComponent_Stats.GetInstance().GetTimePlayedCategory());
-		cAudioManager.instance.TryPlaySound( cAudioManager.eSound.UI_BACK, allow_doubles:true);
+		cAudioManager.instance.TryPlaySound( cAudioManager.eSound.UI_BACK, null, true);
 		ClosePopup();
 	}	
 }

@@ -31,7 +31,7 @@ public class cPopupSuggestedPurchase_GemCloner : cPopupBase
 												 "Type", "Special Item",
 												 "Ignored", "Special Item - Gem Cloner",
 												 "Time", cSaveDataComponent_Stats.GetInstance().GetTimePlayedCategory());
-		cAudioManager.instance.TryPlaySound( cAudioManager.eSound.UI_BACK, allow_doubles:true);
+		cAudioManager.instance.TryPlaySound( cAudioManager.eSound.UI_BACK, null, true);
 		ClosePopup();
 	}	
 }

@@ -72,7 +72,7 @@ public class cPopupSuggestedPurchase_Mission : cPopupBase
 												 "Type", "Mission Skip",
 												 "Ignored", "Mission - " + m_MissionID.ToString(),
 												 "Time", cSaveDataComponent_Stats.GetInstance().GetTimePlayedCategory());
-		cAudioManager.instance.TryPlaySound( cAudioManager.eSound.UI_BACK, allow_doubles:true);
+		cAudioManager.instance.TryPlaySound( cAudioManager.eSound.UI_BACK, null, true);
 		ClosePopup();
 	}
 }

@@ -81,7 +81,7 @@ public class cPopupSuggestedPurchase_Upgrade : cPopupBase
 		                                          "Ignored", "Gadget: " + m_CurrentUpgradeType,
 		                                          "Time", cSaveDataComponent_Stats.GetInstance().GetTimePlayedCategory());
 		
-		cAudioManager.instance.TryPlaySound( cAudioManager.eSound.UI_BACK, allow_doubles:true);
+		cAudioManager.instance.TryPlaySound( cAudioManager.eSound.UI_BACK, null, true);
 		ClosePopup();
 	}
 }

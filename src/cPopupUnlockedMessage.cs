@@ -40,7 +40,7 @@ public class cPopupUnlockedMessage : cPopupBase
 		//Turn off the music temporarily
 		cAudioManager.instance.ToggleMusic(false);		//Turns off the music if it's already playing.
 														//But mostly to disable chasing SFX.
-		cAudioManager.instance.TryPlaySound( cAudioManager.eSound.UI_WEEKLY_TOURNAMENT_WIN, allow_doubles:true);	//Just in case we're playing a race.								
+		cAudioManager.instance.TryPlaySound( cAudioManager.eSound.UI_WEEKLY_TOURNAMENT_WIN, null, true);	//Just in case we're playing a race.								
 
 		//Set the background to the right texture
 		if( m_BackgroundQuad != null && !string.IsNullOrEmpty(m_BackgroundTexture))

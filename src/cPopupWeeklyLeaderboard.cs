@@ -4,6 +4,8 @@ using TMPro;
 
 using ElneRex;
 using ElneRex.FFSocial;
+using FFSocial = ElneRex.FFSocial;
+using Sync = ElneRex.Sync;
 
 /// <summary>
 /// Weekly tournament results popup; it works out the player's place and gives any reward when
@@ -137,9 +139,9 @@ public class cPopupWeeklyLeaderboard : cPopupBase
 						m_RewardText.text = m_RewardTextWithReward + " " + amount.ToString("#,##0") + " " + reward_item.Name;
 					}
 				}
-				cAchievementManager.GetInstance().SetAchievementProgress(cAchievements.eAchievements.ACHIEVEMENT_NUMBER_ONE, 1.0f, report_achievement: true);
+				cAchievementManager.GetInstance().SetAchievementProgress(cAchievements.eAchievements.ACHIEVEMENT_NUMBER_ONE, 1.0f, forceSubmit: true);
 				
-				cAudioManager.instance.TryPlaySound( cAudioManager.eSound.UI_WEEKLY_TOURNAMENT_WIN, allow_doubles:true);
+				cAudioManager.instance.TryPlaySound( cAudioManager.eSound.UI_WEEKLY_TOURNAMENT_WIN, allowDuplicates:true);
 			}
 		}
     }

@@ -36,7 +36,7 @@ public class cPopupsBargainPackPrompt : cPopupBase
 													 "Ignored", "Bargain Pack Prompt",
 													 "Time", cSaveDataComponent_Stats.GetInstance().GetTimePlayedCategory());
 		}
-		cAudioManager.instance.TryPlaySound( cAudioManager.eSound.UI_BACK, allow_doubles:true);
+		cAudioManager.instance.TryPlaySound( cAudioManager.eSound.UI_BACK, null, true);
 		ClosePopup();
 	}
 	

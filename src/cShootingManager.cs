@@ -49,9 +49,10 @@ public class cShootingManager : MonoBehaviour
     //========================================================================================================
     void Start ()
     {
-        // Drops any destructibles registered before Start so the list begins empty.
+        // Drops any destructibles registered before Start so both lists begin empty.
         if (m_DestructibleList.Count > 0)
             m_DestructibleList.Clear();
+        m_DestructibleShotCount.Clear();
     }
     public void AddDestructibleObject(cShootingDestructible destructible)
     {

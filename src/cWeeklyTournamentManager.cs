@@ -253,10 +253,11 @@ public class cWeeklyTournamentManager : MonoBehaviour {
      */
     public void ActuallyGiveReward()
     {
-        // Does not clear the stored reward, so every call gives the same prize again.
+        // The stored reward is cleared once given, so a later close gives nothing again.
         if (string.IsNullOrEmpty(m_CurrentRewardSoomlaID) == false && m_CurrentRewardAmount >0)
         {
             cFatStoreManager.GetInstance().GiveItemForFree(m_CurrentRewardSoomlaID, m_CurrentRewardAmount, "Weekly Reward Prize", false);
+            m_CurrentRewardSoomlaID = string.Empty;
         }
     }
 

@@ -1,4 +1,4 @@
-namespace ElneRex {
+namespace ElneRex.Store {
 	using UnityEngine;
 	using System.Collections;
 	using System.Collections.Generic;
@@ -43,6 +43,8 @@ namespace ElneRex {
 
 		public static System.Action OnStartMarketPurchase 	= delegate() {};
 		public static System.Action OnEndMarketPurchase 	= delegate() {};
+		public static System.Action OnAnticipatingMarketPurchase 	= delegate() {};
+		public static System.Action OnNotAnticipatingMarketPurchase = delegate() {};
 
 		public static System.Action OnStartMarketRestore 	= delegate() {};
 		public static System.Action OnEndMarketRestore 		= delegate() {};
@@ -458,7 +460,7 @@ namespace ElneRex {
 		}
 
 		private void RefreshMarketDetails (FatApp.eOnlineStatus status, bool bWasOffline) {
-			if (status != FatApp.eOnlineStatus.OFFLINE) {
+			if (status != FatApp.eOnlineStatus.ONLINE_STATUS_NONE) {
 				// Update the market items with market details - this includes in-game currencies (which we probably don't want people seeing!)
 				SoomlaStore.RefreshMarketItemsDetails();
 			}
@@ -671,7 +673,7 @@ namespace ElneRex {
 		//
 		public static System.Action<string, string, int, int> OnCantAffordVirtualItem 	= delegate(string a, string b, int c, int d) {};
 		public static System.Action<string, int, string>	OnGiveCurrencyForFree 		= delegate(string a, int b, string c) {};
-		public static System.Action<string, string>			OnGiveItemForFree 		= delegate(string a, string b) {};
+		public static System.Action<string, string, bool>	OnGiveItemForFree 		= delegate(string a, string b, bool c) {};
 
 		/// <summary>
 		/// While syncing, the real action is deferred to m_AfterSyncActions and runs in order after
@@ -867,6 +869,17 @@ namespace ElneRex {
 
 		}
 
+		public bool WaitingForPurchase () {
+			return m_PurchaseItem.m_PurchaseState != ePurchaseState.STATE_NONE;
+		}
+
+		// Forgets the purchase in progress and everything queued during a sync.
+		public void ResetState () {
+			m_PurchaseItem.ResetToDefault();
+			m_QueuedOrders.Clear();
+			m_AfterSyncActions.Clear();
+		}
+
 		public string GetLastPurchaseItemName () {
 			return GetItemName(m_LastAttemptedPurchase);
 		}
@@ -927,24 +940,24 @@ namespace ElneRex {
 			}, true);
 		}
 
-		public void GiveItemForFree (VirtualItem item, int amount, string why) {
+		public void GiveItemForFree (VirtualItem item, int amount, string why, bool bSilent = false) {
 			if (item != null) {
 				if (item.GetType() == typeof(VirtualCurrency)) {
 					GiveCurrencyForFree(item.ItemId, amount, why);
 				} else {
 					beginStoreAction("GiveItemForFree " + item.ItemId + " " + amount + " " + why, delegate() {
 						StoreInventory.GiveItem(item.ItemId, amount);
-						OnGiveItemForFree(item.ItemId, why);
+						OnGiveItemForFree(item.ItemId, why, bSilent);
 					}, delegate () {
 						queuedState_changeBalance(item.ItemId, amount);
 					}, true);
 				}
 			}
 		}
-		public void GiveItemForFree (string itemId, int amount, string why) {
+		public void GiveItemForFree (string itemId, int amount, string why, bool bSilent = false) {
 			try {
 				VirtualItem vi = StoreInfo.GetItemByItemId(itemId);
-				GiveItemForFree(vi, amount, why);
+				GiveItemForFree(vi, amount, why, bSilent);
 			} catch (VirtualItemNotFoundException) {
 				Debug.Log("GiveItemForFree : virtual item '" + itemId + "' not found in store");
 			}
@@ -957,7 +970,7 @@ namespace ElneRex {
 					VirtualItem vi = StoreInfo.GetItemByItemId(itemId);
 					if (vi != null) {
 						StoreInventory.GiveItem(itemId, 1);
-						OnGiveItemForFree(itemId, why);
+						OnGiveItemForFree(itemId, why, false);
 						if (bEquip) {
 							StoreInventory.EquipVirtualGood(itemId);
 						}
@@ -1051,14 +1064,21 @@ namespace ElneRex {
 		//
 		// Items & Currency
 		//
+		public bool CanAffordItem (VirtualItem vi) {
+			PurchasableVirtualItem pvi = vi as PurchasableVirtualItem;
+			if (pvi != null && pvi.PurchaseType is PurchaseWithVirtualItem) {
+				return CanAffordItem(((PurchaseWithVirtualItem)pvi.PurchaseType).TargetItemId, ((PurchaseWithVirtualItem)pvi.PurchaseType).Amount);
+			}
+			return pvi != null;
+		}
 		public bool CanAffordItem (VirtualGood vg) {
-			return true;
+			return CanAffordItem((VirtualItem)vg);
 		}
 		public bool CanAffordItem (VirtualCurrencyPack cp) {
-			return true;
+			return CanAffordItem((VirtualItem)cp);
 		}
 		public bool CanAffordItem (string currencyId, int amountNeeded) {
-			return true;
+			return GetItemBalance(currencyId) >= amountNeeded;
 		}
 
 		public int GetItemBalance (VirtualGood vg) {
@@ -1350,7 +1370,7 @@ namespace ElneRex {
 				StoreInventory.GiveItem(rule.Key, 1);
 				// A null reason is logged under a fixed label instead of passing null to
 				// listeners.
-				OnGiveItemForFree(rule.Key, info.why == null ? "anonymous store rule" : info.why);
+				OnGiveItemForFree(rule.Key, info.why == null ? "anonymous store rule" : info.why, false);
 				if (info.bEquipWhenGiving) {
 					StoreInventory.EquipVirtualGood(rule.Key);
 				}

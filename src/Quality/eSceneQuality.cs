@@ -1,0 +1,10 @@
+namespace Quality
+{
+	public enum eSceneQuality
+	{
+		LOWER,
+		LOW,
+		MEDIUM,
+		HIGH,
+	}
+}
