@@ -49,17 +49,14 @@ public class cScrollContentsCreator : MonoBehaviour
 	/// </summary>
 	public bool OutfitButtonClicked(int screenIndex, int buttonIndex)
 	{
-		cCharacterManager characterManager = cCharacterManager.GetInstance();
+		cCharacterManager.cCharacter character = cCharacterManager.GetInstance().Characters[screenIndex];
 
-		foreach (cCharacterManager.eRunner runner in System.Enum.GetValues(typeof(cCharacterManager.eRunner)))
+		if (buttonIndex >= character.m_Outfits.Length)
 		{
-			if (characterManager.GetScrollIndex(runner) == screenIndex && characterManager.GetOutfitIndex(runner) == buttonIndex)
-			{
-				m_ScrollCharacters[screenIndex].m_OutfitRunner = runner;
-				return true;
-			}
+			return false;
 		}
 
-		return false;
+		m_ScrollCharacters[screenIndex].m_OutfitRunner = character.m_Outfits[buttonIndex].m_Runner;
+		return true;
 	}
 }

@@ -6,6 +6,7 @@ using UnityEngine.UI;
 /// it fades in, and it switches itself off after m_fShowTime. Unscaled time, as the counter runs
 /// while the game is paused.
 /// </summary>
+[RequireComponent(typeof(Image))]
 public class cStartCounterImageScale : MonoBehaviour
 {
 	public float m_fStartScale = 2.0f;

@@ -5,6 +5,7 @@ using UnityEngine;
 /// Fits the width of its TextMesh Pro text's rect to the text after a change, so the text stays
 /// centred on the rect's pivot (and in a layout beside its icon).
 /// </summary>
+[RequireComponent(typeof(RectTransform))]
 public class cUITextMeshProCenter : MonoBehaviour
 {
 	private bool m_bDirty = true;
