@@ -39,6 +39,7 @@ public class cCameraManager : MonoBehaviour
 	{
 		m_Animator = GetComponent<Animator>();
 		m_CameraShake = GetComponent<cCameraShake>();
+		if (cGameInit.m_Instance) cGameInit.m_Instance.UpdateLoadingProgress();
 
 		for (int i = 0; i < m_CameraIDs.Length; i++)
 		{

@@ -69,6 +69,7 @@ public class cCharacterManager : MonoBehaviour
 		{
 			DontDestroyOnLoad(gameObject);
 			m_Instance = this;
+			if (cGameInit.m_Instance) cGameInit.m_Instance.UpdateLoadingProgress();
 		}
 		else
 		{

@@ -111,6 +111,7 @@ public class cDealPacks : MonoBehaviour
 		{
 			m_sInstance = this;
 			DontDestroyOnLoad(gameObject);
+			if (cGameInit.m_Instance) cGameInit.m_Instance.UpdateLoadingProgress();
 		}
 		else
 		{

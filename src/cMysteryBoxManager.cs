@@ -104,6 +104,7 @@ public class cMysteryBoxManager : MonoBehaviour
 		{
 			m_sInstance = this;
 			DontDestroyOnLoad(gameObject);
+			if (cGameInit.m_Instance) cGameInit.m_Instance.UpdateLoadingProgress();
 		}
 		else
 		{

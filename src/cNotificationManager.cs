@@ -25,6 +25,7 @@ public class cNotificationManager : MonoBehaviour
 		{
 			m_Instance = this;
 			DontDestroyOnLoad(gameObject);
+			if (cGameInit.m_Instance) cGameInit.m_Instance.UpdateLoadingProgress();
 		}
 		else
 		{

@@ -38,6 +38,7 @@ public class cRateMeManager : MonoBehaviour
 			m_Instance = this;
 			DontDestroyOnLoad(gameObject);
 			m_Rules = GetComponent<cRateMeRules>();
+			if (cGameInit.m_Instance) cGameInit.m_Instance.UpdateLoadingProgress();
 		}
 		else
 		{

@@ -53,6 +53,7 @@ public class cSectionPoolManager : MonoBehaviour
 		}
 
 		m_bPoolLoaded = true;
+		if (cGameInit.m_Instance) cGameInit.m_Instance.UpdateLoadingProgress();
 	}
 
 	private cPool CreatePool(string path, int count)

@@ -45,6 +45,7 @@ public class cSectionSetManager : MonoBehaviour
 			m_Sets.Add(set);
 			m_SetItems.Add(items);
 		}
+		if (cGameInit.m_Instance) cGameInit.m_Instance.UpdateLoadingProgress();
 	}
 
 	// The section clears the list it is given when it is recycled, so each caller gets a copy.

@@ -96,6 +96,7 @@ public class cSectionsManager : MonoBehaviour
 		}
 
 		m_bInitialLoading = false;
+		if (cGameInit.m_Instance) cGameInit.m_Instance.UpdateLoadingProgress();
 		PrepareGameStart();
 	}
 

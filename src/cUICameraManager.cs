@@ -14,6 +14,7 @@ public class cUICameraManager : MonoBehaviour
 	private void Awake()
 	{
 		m_Instance = this;
+		if (cGameInit.m_Instance) cGameInit.m_Instance.UpdateLoadingProgress();
 	}
 
 	public static cUICameraManager GetInstance()

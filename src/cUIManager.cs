@@ -42,6 +42,7 @@ public class cUIManager : MonoBehaviour
 
 		m_Raycasters = GetComponentsInChildren<GraphicRaycaster>(true);
 		m_bLoaded = true;
+		if (cGameInit.m_Instance) cGameInit.m_Instance.UpdateLoadingProgress();
 	}
 
 	public static cUIManager GetInstance()
