@@ -116,6 +116,7 @@ namespace Host
 			magnet.AddComponent<Rigidbody>().isKinematic = true;
 			r.m_GemMagnetTrigger = magnet.AddComponent<cMagnetCollision>();
 			r.m_EffectsHolder = Make.Go("Effects", go);
+			WorldBuilder.Runner(r);
 			r.m_GadgetAttachPoint = new[] { Make.Go("GadgetAttachPoint", go) };
 			Make.Go("Bip01 Pelvis", go);
 			return go;
@@ -130,7 +131,9 @@ namespace Host
 			s.m_Type = number == 3 ? cSection.eSectionType.TYPE_TURN_LEFT : number == 6 ? cSection.eSectionType.TYPE_TURN_RIGHT
 				: number == 16 ? cSection.eSectionType.TYPE_TURN_BOTH : cSection.eSectionType.TYPE_STRAIGHT;
 			s.m_SectionSets = Make.Go("Sets", go);
-			if (env == cSectionsManager.eEnvironment.BASE && (number == 10 || number == 12))
+			WorldBuilder.Section(s);
+			// Tanks beside the road of every base straight that can hold the shooting event.
+			if (env == cSectionsManager.eEnvironment.BASE && s.m_Type == cSection.eSectionType.TYPE_STRAIGHT && number != (int)cSectionsManager.eSectionType.SECTION_AFTER_TURN)
 			{
 				foreach (float x in new[] { -6f, 6f })
 				{
@@ -156,6 +159,7 @@ namespace Host
 			{
 				cCratePoints points = Make.Add<cCratePoints>("CratePoints", go, false);
 				points.m_Text = points.gameObject.AddComponent<TMPro.TextMeshPro>();
+				points.gameObject.AddComponent<cDelayedAutoDisable>().m_fLifeTime = 1.5f;
 			}
 			else
 				Make.Box("Helper", go, new Vector3(0f, 3f, 0f), new Vector3(2f, 6f, 2f)).gameObject.layer = (int)cGameManager.eLayer.MISSION_HELPERS;
@@ -286,15 +290,16 @@ namespace Host
 			curved.m_FogPerEnvironment = new cCurvedWorldManager.cFogForScene[4];
 			for (int i = 0; i < 4; i++) curved.m_FogPerEnvironment[i] = new cCurvedWorldManager.cFogForScene { m_Environment = (cSectionsManager.eEnvironment)i };
 			sm.m_CurvedWorldManager = curved;
+			WorldBuilder.Sections(sm);
 		}
 
 		// Obstacle and gem sets; lanes at x -2, 0, 2 along z -25..25 of a section.
 		static void Sets(GameObject parent)
 		{
-			Set(parent, "Set_01", 1, "OBJECT_JUMP_1 -2 10", "GEMS 0 -15 6");
-			Set(parent, "Set_02", 1, "OBJECT_SLIDE 0 0", "GEMS -2 -12 5");
+			Set(parent, "Set_01", 1, "OBJECT_JUMP_1 -2 10", "GEMS 0 -15 6", "OBJECT_GADGET 0 12");
+			Set(parent, "Set_02", 1, "OBJECT_SLIDE 0 0", "GEMS -2 -12 5", "OBJECT_DESTRUCTIBLE_CRATE 2 5");
 			Set(parent, "Set_03", 1, "OBJECT_LANE_BLOCKER 2 -5", "OBJECT_LANE_BLOCKER -2 8", "GEMS 0 -15 8");
-			Set(parent, "Set_04", 1, "OBJECT_JUMP_3 0 5", "GEMS 2 -18 5", "OBJECT_GADGET -2 -10");
+			Set(parent, "Set_04", 1, "OBJECT_JUMP_3 0 5", "GEMS 2 -18 5", "OBJECT_GADGET 0 -12");
 			Set(parent, "Set_05", 2, "OBJECT_DESTRUCTIBLE_CRATE 0 -10", "OBJECT_JUMP_2 -1 10", "GEMS 2 -15 6");
 			Set(parent, "Set_06", 2, "OBJECT_JUMP_AND_SLIDE 0 0", "OBJECT_SLIDE_SIGN 2 10", "OBJECT_LANE_BLOCKER -2 -10", "GEMS 0 8 4");
 			Set(parent, "Set_07", 3, "OBJECT_SLIDE -2 -8", "OBJECT_SLIDE 0 -8", "OBJECT_JUMP_1 2 5", "GEMS 2 -20 5");

@@ -23,6 +23,7 @@ namespace Host
 		{
 			// Statics outlive a session; a new session is a new start of the app, whose loading bar starts empty.
 			cGameInit.m_fLoadingProgress = 0f;
+			cTweakables.m_bRunnerCollisionsDisabled = false;
 			EngineHost.Reset(dataDir, seed);
 			Scenes.Register();
 		}
@@ -74,12 +75,21 @@ namespace Host
 			return output;
 		}
 
-		// A click on an active object of that name; the first that takes it.
+		// A click on an active object of that name; the first that takes it. Where no button takes it, the screen is
+		// pressed there (the mouse on a desktop), as the popups that wait for a touch read it.
 		static bool Tap(string name)
 		{
+			bool shown = false;
 			foreach (GameObject go in EngineHost.SceneObjects())
-				if (go.name == name && go.activeInHierarchy && Shown(go.transform) && EngineHost.Click(go)) return true;
-			return false;
+				if (go.name == name && go.activeInHierarchy && Shown(go.transform))
+				{
+					if (EngineHost.Click(go)) return true;
+					shown = true;
+				}
+			if (!shown) return false;
+			EngineHost.Touch(new Vector2(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f), TouchPhase.Began);
+			EngineHost.Touch(new Vector2(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f), TouchPhase.Ended);
+			return true;
 		}
 
 		public string Screen()
@@ -94,12 +104,20 @@ namespace Host
 				string text = null;
 				if (go.GetComponent<TMP_Text>() != null && go.GetComponent<TMP_Text>().enabled) text = go.GetComponent<TMP_Text>().text;
 				else if (go.GetComponent<Text>() != null && go.GetComponent<Text>().enabled) text = go.GetComponent<Text>().text;
+				else if (go.GetComponent<Slider>() != null) text = go.GetComponent<Slider>().value.ToString(CultureInfo.InvariantCulture);
+				else if (go.GetComponent<cIngameProgressBar>() != null) text = Mathf.RoundToInt(go.GetComponent<cIngameProgressBar>().m_Slider.fillAmount * 100f) + "%";
 				if (!string.IsNullOrEmpty(text) && Shown(go.transform)) texts.Append("  ").Append(Owner(go.transform)).Append(go.name).Append(": ").Append(text.Replace('\n', ' ')).Append('\n');
 			}
 			StringBuilder sb = new StringBuilder();
 			sb.Append("pages: ").Append(pages.Count > 0 ? string.Join(", ", pages) : "-").Append('\n');
 			sb.Append("popups: ").Append(popups.Count > 0 ? string.Join(", ", popups) : "-").Append('\n');
 			sb.Append(RunLine()).Append('\n');
+			// The settings in force, while a page with the settings buttons shows.
+			cGameManager gm = cGameManager.GetInstance();
+			if (gm != null && (cUIManager.GetInstance().IsPageVisible("Settings") || cUIManager.GetInstance().IsPageVisible("pause_ui_page")))
+				sb.Append("settings: music ").Append(gm.m_bMusicEnabled ? "on" : "off").Append(", sound ").Append(gm.m_bSoundEnabled ? "on" : "off")
+					.Append(", quality level ").Append(QualitySettings.GetQualityLevel()).Append(", ").Append(gm.MAX_NUMBER_OF_SECTIONS_ON_SCENE)
+					.Append(" sections on scene, low quality ").Append(gm.m_bLowQuality ? "on" : "off").Append('\n');
 			sb.Append(texts);
 			return sb.ToString().TrimEnd('\n');
 		}

@@ -88,9 +88,11 @@ namespace Host
 			pm.m_PopupBackground = Make.Add<cPopupBackground>("PopupBackground", go);
 			pm.m_OnPopupShow = new UnityEvent();
 			pm.m_OnPopupHide = new UnityEvent();
+			FlowBuilder.Popups(pm);
 
 			cPopupWait wait = Popup<cPopupWait>(root, "popup_wait", "Please wait");
 			wait.m_CloseOnBackButton = false;
+			wait.m_ShowOverOtherPopups = true;
 			TextMeshProUGUI[] t = Texts(wait.gameObject, "Title", "Body");
 			wait.m_TitleComponent = t[0]; wait.m_BodyComponent = t[1];
 			wait.m_Body = "Talking to the store...";
@@ -269,6 +271,7 @@ namespace Host
 			Slider s = Make.Add<Slider>(name, parent);
 			s.minValue = 0f;
 			s.maxValue = 2f;
+			s.wholeNumbers = true;
 			return s;
 		}
 
@@ -279,6 +282,7 @@ namespace Host
 			area.m_StringToReplace = "[AREA]";
 			area.m_StartingAreaOptions = new cStartingAreaItem[3];
 			string[] areas = { "Jungle", "Town", "Snow" };
+			cSaveGame_Trigger save = area.gameObject.AddComponent<cSaveGame_Trigger>();
 			for (int i = 0; i < 3; i++)
 			{
 				cStartingAreaItem item = StoreItem<cStartingAreaItem>("Area_" + areas[i], area.gameObject, "Starting_Area_" + areas[i], false);
@@ -286,6 +290,7 @@ namespace Host
 				item.m_PurchaseCostText = Make.Go("CostText", item.gameObject);
 				item.m_PurchaseEquipText = Make.Go("EquipText", item.gameObject);
 				item.m_Action_OnSuccess = new UnityEvent();
+				item.m_Action_OnSuccess.AddListener(save.SaveGame);
 				item.m_Action_OnSuccess.AddListener(area.SuccessfulPurchase);
 				area.m_StartingAreaOptions[i] = item;
 			}
@@ -407,6 +412,7 @@ namespace Host
 			Make.Button("MysteryBoxPrizes", box.gameObject, () => cPopupManager.GetInstance().OpenPopup("popup_mystery_briefcase"));
 			cUIPage character = store.transform.Find("Character_Select").GetComponent<cUIPage>();
 			character.GetComponentInChildren<Button>(true).onClick.AddListener(() => cEasyMenu.GetInstance().ShowHUB());
+			StoreBuilder.Pages(store, stats, light, exit);
 			Button shopButton = hub.transform.Find("SHOP").GetComponent<Button>();
 			shopButton.onClick.AddListener(stats.EnterGadgets);
 			shopButton.onClick.AddListener(() => light.ChangeLightToMenu(true));
@@ -429,7 +435,7 @@ namespace Host
 				tile.m_ShowInfoPopupAction.AddListener(() => cPopupManager.GetInstance().OpenPopup("popup_Deals_Purchase"));
 				tile.gameObject.AddComponent<Button>().onClick.AddListener(tile.PurchaseItem);
 			}
-			Overlay(overlays, "Mission_Objectives", "Missions");
+			MissionBuilder.Panel(Overlay(overlays, "Mission_Objectives", "Missions"));
 			Overlay(overlays, "Credits", "Credits");
 			cUIPage more = Overlay(overlays, "MoreSettings", "More settings");
 			cDatabaseUpload sync = Make.Add<cDatabaseUpload>("Sync", more.gameObject);
@@ -456,6 +462,7 @@ namespace Host
 			Make.Text("Text", Page(runOverlays, "ingame_TapToShootPage").gameObject, "Tap to shoot!");
 			Make.Text("Text", Page(runOverlays, "ingame_BaseDestroyedPage").gameObject, "Base destroyed!");
 
+			SocialBuilder.Menu(ui, hub, Overlay(overlays, "Friends_Leaderboard", "Friends"));
 			ui.AddComponent<cUIManager>();
 			// The hub, run and game-over pages are shown by name where they switch; only the pages reached by a switch alone fade in with it.
 			menu.m_EasyMenuPages.Add(MenuPage(cEasyMenu.ePage.PAGE_HUB, null));
@@ -473,6 +480,8 @@ namespace Host
 				startCounter.m_pImage[i] = image;
 			}
 			Hud(root);
+			FlowBuilder.Menu(ui);
+			WorldBuilder.Menu(root);
 		}
 
 		static void Balance(string name, GameObject parent, string currency)
@@ -496,8 +505,7 @@ namespace Host
 			cWeeklyTournamentCountdown countdown = Make.Add<cWeeklyTournamentCountdown>("WeeklyCountdown", go);
 			countdown.m_TimerText = countdown.gameObject.AddComponent<TextMeshProUGUI>();
 			Make.Add<cShowWeeklyTournaments>("WeeklyTournaments", go).m_PopupToShow = "popup_weekly_leaderboard";
-			cFriendsButtonPressed friends = Make.Add<cFriendsButtonPressed>("Friends", go);
-			friends.gameObject.AddComponent<Button>().onClick.AddListener(() => { friends.OnFriendsPageOpened(); cPopupManager.GetInstance().OpenPopup("popup_weekly_leaderboard"); });
+			Make.Tab("Friends", go, "Friends_Leaderboard");
 			return hub;
 		}
 
@@ -594,14 +602,12 @@ namespace Host
 				bar.m_Canvas = bar.gameObject.AddComponent<Canvas>();
 				bar.m_Animation = bar.gameObject.AddComponent<Animation>();
 				bar.m_Slider = Make.Image("Fill", bar.gameObject);
-				Make.Text("Name", bar.gameObject, type.ToString());
 			}
 
-			cScoreChaseAvatar chase = Make.Add<cScoreChaseAvatar>("ScoreChase", hud);
-			chase.gameObject.AddComponent<Canvas>();
+			cScoreChaseAvatar chase = Make.Add<cScoreChaseAvatar>("ScoreChase", root.transform.Find("UI/pause_ui/InGame").gameObject);
 			chase.m_SocialTypes = new[] { eSocialType.SOCIAL_FACEBOOK };
 			chase.m_DisplayObject = Make.Go("Avatar", chase.gameObject);
-			cAvatarDisplay avatar = chase.gameObject.AddComponent<cAvatarDisplay>();
+			cAvatarDisplay avatar = chase.GetComponent<cAvatarDisplay>();
 			avatar.m_NameText = Make.Text("FriendName", chase.m_DisplayObject);
 			avatar.m_ScoreText = Make.Text("FriendScore", chase.m_DisplayObject);
 		}

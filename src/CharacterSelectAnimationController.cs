@@ -31,6 +31,7 @@ public class CharacterSelectAnimationController : MonoBehaviour
 
 	public void Fidget(bool firstVariant)
 	{
-		m_CharacterAnimator.SetTrigger(firstVariant ? m_ID_TriggerFidget1 : m_ID_TriggerFidget2);
+		if (m_CharacterAnimator != null)
+			m_CharacterAnimator.SetTrigger(firstVariant ? m_ID_TriggerFidget1 : m_ID_TriggerFidget2);
 	}
 }

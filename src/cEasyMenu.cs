@@ -412,6 +412,7 @@ public class cEasyMenu : MonoBehaviour
 
         cUIManager.GetInstance().HidePage("pause_ui_page");
         cUIManager.GetInstance().TryShowPage("HUB");
+        SwitchPage(ePage.PAGE_HUB);
 
         cGameManager.GetInstance().SetPause(false);
         cGameManager.GetInstance().RestartGame();

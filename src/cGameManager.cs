@@ -751,6 +751,7 @@ public class cGameManager : MonoBehaviour
 		// The overall and magnet totals use increase, which includes pickup value. The
 		// per-environment and per-colour counts use amount, which counts pickups.
 		statsComponent.IncrementStat(cStatsEnum.eIntStats.INTSTAT_GEMS_COLLECTED, cStatsEnum.eStatPeriod.STATPERIOD_CURRENT_GAME, increase);
+		cFatStoreManager.GetInstance().LevelUpIncScore("mainLevel", "gemsScore", increase);
 
 		if (GetInstance().m_BoostsManager.IsBoostActive(cBoostsManager.eBoosts.BOOST_MAGNET))
 			statsComponent.IncrementStat(cStatsEnum.eIntStats.INTSTAT_GEMS_WITH_MAGNET, cStatsEnum.eStatPeriod.STATPERIOD_CURRENT_GAME, increase);
@@ -1112,6 +1113,7 @@ public class cGameManager : MonoBehaviour
 
         cEasyMenu.GetInstance().ShowButton(cButton.eButton.INGAME_PAUSE);
 		m_bRunnerMode = true;
+		cFatStoreManager.GetInstance().LevelUpStartLevel("mainLevel");
 		cRenrarexMissionManager.GetInstance().BeginMissionCheck();
 
         // Adds one to the per-session run count, which Awake reset to zero.
@@ -1222,6 +1224,7 @@ public class cGameManager : MonoBehaviour
 		m_fDistancePerRunNoJump				= 0.0f;
 
         ResetMissionDistances();
+		cFatStoreManager.GetInstance().LevelUpEndLevel("mainLevel", false);
 
 		// Re-apply the score multiplier in case our distance per run or gemsPerRun we collected during a run, or even per auto refresh
 		cCharacterPerkManager.GetInstance().SetPerkScoreMultiplier();

@@ -70,6 +70,7 @@ public class cSectionsManager : MonoBehaviour
 	private int						m_SectionsPlaced;
 	private eEnvironment			m_EnvironmentBeforeBase		= eEnvironment.JUNGLE;
 	private bool					m_bShootingSection;
+	private bool					m_bFirstLoad				= true;
 
 	void Start()
 	{
@@ -97,11 +98,16 @@ public class cSectionsManager : MonoBehaviour
 
 		m_bInitialLoading = false;
 		if (cGameInit.m_Instance) cGameInit.m_Instance.UpdateLoadingProgress();
-		PrepareGameStart();
 	}
 
 	void Update()
 	{
+		// The first run's start waits until every section has had its first load (meshes, lights, effects).
+		if (m_bFirstLoad && m_Sections.TrueForAll(s => s.m_LoadingProgress == cSection.eProgress.PRE_GAME_COMPLETE))
+		{
+			PrepareGameStart();
+		}
+
 		cCharacterController character = cGameManager.GetInstance().GetCharacterController();
 		if (m_MainSection == null || character == null)
 		{
@@ -271,6 +277,8 @@ public class cSectionsManager : MonoBehaviour
 			{
 				section.m_TransitionFromBaseStage = previous.m_TransitionFromBaseStage + 1;
 			}
+			// The runner can neither jump nor slide while shooting, so these sections hold no obstacles.
+			bNoObstacles |= section.m_TransitionFromBaseStage != cSection.eTransitionFromBase.FROM_BASE_NONE;
 		}
 
 		PlaceSection(section, bNoObstacles);
@@ -441,6 +449,7 @@ public class cSectionsManager : MonoBehaviour
 
 	private void PlaceStartSection(eEnvironment environment)
 	{
+		m_bFirstLoad = false;
 		m_SectionsPlaced = 0;
 		m_GemsPlaced = 0;
 

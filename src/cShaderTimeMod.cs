@@ -36,6 +36,15 @@ public class cShaderTimeMod : MonoBehaviour
 			}
 		}
 		m_nMaterialsCount = m_Material.Count;
+
+		// The scene's table gives the timers of the first animated material, by its name.
+		cTimePerMaterialValue timers = FindObjectOfType<cTimePerMaterialValue>();
+		if(timers != null && m_nMaterialsCount > 0)
+		{
+			float multiplier, maxTime;
+			timers.GetTimers(m_Material[0].name.Replace(" (Instance)", string.Empty), out multiplier, out maxTime);
+			SetTimers(multiplier, maxTime);
+		}
 	}
 
 	void Update()

@@ -1,4 +1,4 @@
-// Stand-in for the Soomla Highway, Sync, Profile and LevelUp plug-ins: no server; sync reports started and finished at once, LevelUp holds its values.
+// Stand-in for the Soomla Highway, Sync, Profile and LevelUp plug-ins: no server; sync reports started and finished at once; a level's end saves its scores (an item score gives its item).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -71,11 +71,25 @@ namespace Soomla.Levelup
 	public class Score
 	{
 		public string ID;
-		public double Latest;
+		public double TempScore;
 
 		public Score(string id)
 		{
 			ID = id;
+		}
+
+		// Saving hands the running score on; either way it starts again.
+		public void Reset(bool save)
+		{
+			if (save)
+			{
+				performSaveActions();
+			}
+			TempScore = 0;
+		}
+
+		protected virtual void performSaveActions()
+		{
 		}
 	}
 
@@ -86,6 +100,12 @@ namespace Soomla.Levelup
 		public VirtualItemScore(string id, string associatedItemId) : base(id)
 		{
 			AssociatedItemId = associatedItemId;
+		}
+
+		// The score collected is given as its item.
+		protected override void performSaveActions()
+		{
+			Soomla.Store.StoreInventory.GiveItem(AssociatedItemId, (int)TempScore);
 		}
 	}
 
@@ -121,7 +141,7 @@ namespace Soomla.Levelup
 			Score score;
 			if (Scores.TryGetValue(scoreId, out score))
 			{
-				score.Latest += amount;
+				score.TempScore += amount;
 			}
 		}
 	}
@@ -160,6 +180,10 @@ namespace Soomla.Levelup
 			if (completed)
 			{
 				SetCompleted(true);
+			}
+			foreach (Score score in Scores.Values)
+			{
+				score.Reset(true);
 			}
 		}
 	}

@@ -54,14 +54,15 @@ namespace Soomla.Store
 			StoreEvents.OnMarketItemsRefreshFinished(items);
 		}
 
-		// There is no market to ask, so nothing is restored.
+		// There is no market to ask, so nothing is restored; the answer comes like a purchase's.
 		public static void RestoreTransactions()
 		{
 			StoreEvents.OnRestoreTransactionsStarted();
-			StoreEvents.OnRestoreTransactionsFinished(true);
+			new GameObject("SoomlaMarket").AddComponent<MarketAnswer>();
 		}
 
-		// Every market purchase is answered unpaid (cancelled, nothing given) unless a test set TestAnswerMarketPaid.
+		// Every market purchase is answered unpaid (cancelled, nothing given) unless a test set TestAnswerMarketPaid;
+		// the answer comes half a second later, as from the phone's store dialog (MarketAnswer).
 		public static void BuyMarketItem(string productId, string payload)
 		{
 			PurchasableVirtualItem pvi;
@@ -70,6 +71,13 @@ namespace Soomla.Store
 				return;
 			}
 			StoreEvents.OnMarketPurchaseStarted(pvi);
+			MarketAnswer answer = new GameObject("SoomlaMarket").AddComponent<MarketAnswer>();
+			answer.m_Item = pvi;
+			answer.m_Payload = payload;
+		}
+
+		internal static void AnswerMarketPurchase(PurchasableVirtualItem pvi, string payload)
+		{
 			if (!TestAnswerMarketPaid)
 			{
 				StoreEvents.OnMarketPurchaseCancelled(pvi);
@@ -78,6 +86,29 @@ namespace Soomla.Store
 			StoreEvents.OnMarketPurchase(pvi, payload, new Dictionary<string, string>());
 			pvi.Give(1);
 			StoreEvents.OnItemPurchased(pvi, payload);
+		}
+	}
+
+	internal class MarketAnswer : MonoBehaviour
+	{
+		internal PurchasableVirtualItem m_Item;
+		internal string m_Payload;
+		private float m_fTimer = 0.5f;
+
+		private void Update()
+		{
+			m_fTimer -= Time.unscaledDeltaTime;
+			if (m_fTimer > 0f)
+			{
+				return;
+			}
+			Destroy(gameObject);
+			if (m_Item == null)
+			{
+				StoreEvents.OnRestoreTransactionsFinished(true);
+				return;
+			}
+			SoomlaStore.AnswerMarketPurchase(m_Item, m_Payload);
 		}
 	}
 

@@ -38,12 +38,13 @@ namespace UnityEngine
 			return null;
 		}
 
-		// Untyped loads of unknown paths: audio folders give an AudioClip, picture folders a Texture2D, anything else a GameObject.
+		// Untyped loads of unknown paths: audio folders give an AudioClip, picture folders a Texture2D, "Meshes/" a Mesh, anything else a GameObject.
 		static Type Guess(string path)
 		{
 			if (Engine.s_Prefabs.ContainsKey(path)) return typeof(GameObject);
 			if (TextFile(path) != null) return typeof(TextAsset);
 			if (path.Contains("Audio/") || path.Contains("Sounds") || path.Contains("Music")) return typeof(AudioClip);
+			if (path.StartsWith("Meshes/")) return typeof(Mesh);
 			if (path.Contains("Textures") || path.Contains("Sprites") || path.Contains("UI") || path.Contains("Wallpapers")) return typeof(Texture2D);
 			return typeof(GameObject);
 		}

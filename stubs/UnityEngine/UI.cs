@@ -136,10 +136,11 @@ namespace UnityEngine.UI
 		public virtual void OnPointerClick(PointerEventData eventData) { if (IsActive() && IsInteractable()) isOn = !isOn; }
 	}
 
-	public class Slider : Selectable
+	public class Slider : Selectable, IPointerDownHandler
 	{
 		[Serializable] public class SliderEvent : UnityEvent<float> { }
 		public SliderEvent onValueChanged = new SliderEvent();
+		public bool wholeNumbers;
 		internal float m_MinValue, m_MaxValue = 1f, m_Value;
 		public float minValue { get { return m_MinValue; } set { m_MinValue = value; this.value = m_Value; } }
 		public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; this.value = m_Value; } }
@@ -149,10 +150,16 @@ namespace UnityEngine.UI
 			set
 			{
 				float n = Mathf.Clamp(value, Mathf.Min(m_MinValue, m_MaxValue), Mathf.Max(m_MinValue, m_MaxValue));
+				if (wholeNumbers) n = Mathf.Round(n);
 				if (m_Value == n) return;
 				m_Value = n;
 				onValueChanged.Invoke(n);
 			}
+		}
+		// A press on the track (a typed click has no position): the value steps to the next whole number, wrapping at maxValue.
+		public virtual void OnPointerDown(PointerEventData eventData)
+		{
+			if (IsActive() && IsInteractable()) value = Mathf.Floor(m_Value) + 1f > m_MaxValue ? m_MinValue : Mathf.Floor(m_Value) + 1f;
 		}
 	}
 
