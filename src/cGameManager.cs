@@ -410,7 +410,7 @@ public class cGameManager : MonoBehaviour
 		else if (m_bStartInAirDrop)
 			fSpeed = Mathf.Max(cTweakables.m_fRunnerStartSpeed, cTweakables.m_fAirDropSpeed * (1.0f - m_CameraFollow.m_fAirDropEndTimer / 2.0f));
 
-		// These two fields are for display only and are refreshed on every call.
+		// These two fields are refreshed on every call; other per-frame readers use them, since each call adds acceleration.
 		m_fMaximumRunnerSpeed = maxSpeed;
 		m_fCurrentRunnerSpeed = fSpeed;
 

@@ -58,7 +58,7 @@ public class cMagnet : MonoBehaviour
 			m_Acceleration += Time.deltaTime * 0.5f;
 			// Speed is the runner's fraction of maximum speed plus acceleration that grows by 0.5
 			// per second; it is scaled by timeScale, not by deltaTime.
-			selfParent.position += m_Distance.normalized * ((m_GameManager.GetRunnerSpeed(false) / cTweakables.GetMaximumSpeed()) + m_Acceleration) * Time.timeScale;
+			selfParent.position += m_Distance.normalized * ((m_GameManager.m_fCurrentRunnerSpeed / cTweakables.GetMaximumSpeed()) + m_Acceleration) * Time.timeScale;
 		}
 	
 	}
