@@ -22,10 +22,7 @@ namespace Game.Tests
 		// A start at the hub: the first start's tutorial is marked played and the game started again.
 		static void StartAtHub(GameSession game, string item = null, int amount = 0)
 		{
-			game.Start();
-			cSaveDataComponent_Player.GetInstance().GetSaveData().SetPlayerSetting(cSaveDataComponent_Player.ePlayerSettings.PLAYER_SETTINGS_PLAYED_TUTORIAL, true);
-			cSaveDataManager.GetInstance().SaveGame();
-			game.Restart();
+			game.StartAtHub();
 			if (item != null) cFatStoreManager.GetInstance().GiveItemForFree(item, amount, "test");
 			game.Type("wait 0.5");
 		}

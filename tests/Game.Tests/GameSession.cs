@@ -1,6 +1,7 @@
 // The start's own session in a temporary data folder with a fixed seed; the engine stand-in is static, so tests run one at a time.
 using System;
 using System.IO;
+using ElneRex.SaveData;
 using Host;
 using Xunit;
 
@@ -25,6 +26,15 @@ namespace Game.Tests
 		{
 			Session = new Session(m_DataDir, m_Seed);
 			Assert.True(Session.Boot(), "the game did not finish loading");
+		}
+
+		// A start at the hub: the first start's tutorial is marked played and the game started again.
+		public void StartAtHub()
+		{
+			Start();
+			cSaveDataComponent_Player.GetInstance().GetSaveData().SetPlayerSetting(cSaveDataComponent_Player.ePlayerSettings.PLAYER_SETTINGS_PLAYED_TUTORIAL, true);
+			cSaveDataManager.GetInstance().SaveGame();
+			Restart();
 		}
 
 		// Quits the game and starts it again on the same data folder.

@@ -14,10 +14,7 @@ namespace Game.Tests
 		static GameSession StartInHub()
 		{
 			GameSession game = new GameSession();
-			game.Start();
-			cSaveDataComponent_Player.GetInstance().GetSaveData().SetPlayerSetting(cSaveDataComponent_Player.ePlayerSettings.PLAYER_SETTINGS_PLAYED_TUTORIAL, true);
-			cSaveDataManager.GetInstance().SaveGame();
-			game.Restart();
+			game.StartAtHub();
 			return game;
 		}
 

@@ -23,10 +23,7 @@ namespace Game.Tests
 		static GameSession Hub(int gems = 0, int microfilms = 0)
 		{
 			GameSession game = new GameSession();
-			game.Start();
-			cSaveDataComponent_Player.GetInstance().GetSaveData().SetPlayerSetting(cSaveDataComponent_Player.ePlayerSettings.PLAYER_SETTINGS_PLAYED_TUTORIAL, true);
-			cSaveDataManager.GetInstance().SaveGame();
-			game.Restart();
+			game.StartAtHub();
 			if (gems > 0) Store.GiveItemForFree("currency_gems", gems, "test");
 			if (microfilms > 0) Store.GiveItemForFree("currency_microfilms", microfilms, "test");
 			game.Type("wait 1");

@@ -11,10 +11,7 @@ namespace Game.Tests
 		public static GameSession Start()
 		{
 			GameSession game = new GameSession();
-			game.Start();
-			cSaveDataComponent_Player.GetInstance().GetSaveData().SetPlayerSetting(cSaveDataComponent_Player.ePlayerSettings.PLAYER_SETTINGS_PLAYED_TUTORIAL, true);
-			cSaveDataManager.GetInstance().SaveGame();
-			game.Restart();
+			game.StartAtHub();
 			Assert.True(cUIManager.GetInstance().IsPageVisible("HUB"));
 			return game;
 		}
