@@ -75,15 +75,17 @@ namespace Host
 			return output;
 		}
 
-		// A click on an active object of that name; the first that takes it. Where no button takes it, the screen is
-		// pressed there (the mouse on a desktop), as the popups that wait for a touch read it.
+		// A click on an active object of that name; the first that takes it. While a popup shows, only the objects of the
+		// popup on top can take it. Where none takes it, the screen is touched there, as the popups that wait for a touch
+		// read it.
 		static bool Tap(string name)
 		{
+			Transform top = TopPopup();
 			bool shown = false;
 			foreach (GameObject go in EngineHost.SceneObjects())
 				if (go.name == name && go.activeInHierarchy && Shown(go.transform))
 				{
-					if (EngineHost.Click(go)) return true;
+					if ((top == null || go.transform.IsChildOf(top)) && EngineHost.Click(go)) return true;
 					shown = true;
 				}
 			if (!shown) return false;
@@ -120,6 +122,15 @@ namespace Host
 					.Append(" sections on scene, low quality ").Append(gm.m_bLowQuality ? "on" : "off").Append('\n');
 			sb.Append(texts);
 			return sb.ToString().TrimEnd('\n');
+		}
+
+		// The popup drawn over the others: one that shows over other popups, else the one that shows.
+		static Transform TopPopup()
+		{
+			Transform top = null;
+			foreach (GameObject go in EngineHost.SceneObjects())
+				if (go.activeInHierarchy && go.GetComponent<cPopupBase>() != null && Shown(go.transform) && (top == null || go.GetComponent<cPopupBase>().ShowOverOtherPopups())) top = go.transform;
+			return top;
 		}
 
 		static bool Shown(Transform t)

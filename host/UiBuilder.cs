@@ -600,7 +600,7 @@ namespace Host
 				cIngameProgressBar bar = Make.Add<cIngameProgressBar>("Bar_" + type, hud);
 				bar.m_Type = type;
 				bar.m_Canvas = bar.gameObject.AddComponent<Canvas>();
-				bar.m_Animation = bar.gameObject.AddComponent<Animation>();
+				bar.m_Animation = Slides(bar.gameObject);
 				bar.m_Slider = Make.Image("Fill", bar.gameObject);
 			}
 
@@ -619,9 +619,23 @@ namespace Host
 			b.m_Type = type;
 			b.m_Canvas = go.AddComponent<Canvas>();
 			b.m_Raycaster = go.AddComponent<GraphicRaycaster>();
-			b.m_Animation = go.AddComponent<Animation>();
+			b.m_Animation = Slides(go);
 			b.m_Text = Make.Text("Count", go);
 			return go;
+		}
+
+		// The slide clips of the in-run buttons and bars: a fade-out slides the canvas out of view as it ends, a fade-in
+		// brings it in.
+		static Animation Slides(GameObject go)
+		{
+			Animation a = go.AddComponent<Animation>();
+			foreach (string name in new[] { "FadeIn_Slide_Up", "FadeIn_Slide_Left", "FadeIn_Slide_Right", "FadeIn_Slide_Right_Delayed", "FadeOut_Slide_Down", "FadeOut_Slide_Left", "FadeOut_Slide_Right" })
+			{
+				AnimationClip clip = new AnimationClip { name = name, length = 0.5f };
+				clip.SetCurve("", typeof(Canvas), "m_Enabled", new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(0.5f, name.StartsWith("FadeIn") ? 1f : 0f)));
+				a.AddClip(clip, name);
+			}
+			return a;
 		}
 	}
 }

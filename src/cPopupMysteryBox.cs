@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Popup that shows a locked briefcase, opens it on the first tap, reveals the current mystery
-/// prize, then closes on the next tap. Input is read every frame from the first touch, or the mouse off phones.
+/// prize, then closes on the next tap. Input is read every frame from the first touch only.
 /// </summary>
 public class cPopupMysteryBox : cPopupBase
 {
@@ -239,8 +239,8 @@ public class cPopupMysteryBox : cPopupBase
 
     protected override void UpdatePopup()
     {
-        //  Check touch input, or the mouse off phones
-        if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer) ProcessTouchInput(); else ProcessMouseInput();
+        //  Check touch input
+        ProcessTouchInput();
     }
 
     /// <summary>

@@ -1,4 +1,4 @@
-// Stand-in for the ad network: an interstitial, rewarded video or in-house message shows for a moment of unscaled time, then closes and sends its reward to AdFrameworkManager on this GameObject.
+// Stand-in for the ad network: an interstitial, rewarded video or in-house message shows full-screen for a moment, pausing the app as on a phone, then closes and sends its reward to AdFrameworkManager on this GameObject.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -105,16 +105,13 @@ public class AdFrameworkInterface : MonoBehaviour
 		Debug.Log("Ad network: showing " + kind + " at " + location);
 		m_fTimeLeft = m_AdDuration;
 		m_RewardCurrency = currency;
+		EngineHost.Suspend(m_AdDuration);
 	}
 
+	// The first frame that the app runs again, the ad has closed.
 	void Update()
 	{
-		if (m_fTimeLeft <= 0.0f)
-		{
-			return;
-		}
-		m_fTimeLeft -= Time.unscaledDeltaTime;
-		if (m_fTimeLeft > 0.0f)
+		if (m_fTimeLeft <= 0.0f || EngineHost.Suspended)
 		{
 			return;
 		}

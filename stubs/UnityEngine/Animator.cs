@@ -213,10 +213,42 @@ namespace UnityEngine
 		}
 	}
 
+	public struct Keyframe
+	{
+		public float time, value;
+		public Keyframe(float time, float value) { this.time = time; this.value = value; }
+	}
+
+	public class AnimationCurve
+	{
+		public Keyframe[] keys;
+		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
+		public float Evaluate(float time)
+		{
+			for (int i = 1; i < keys.Length; i++)
+				if (time < keys[i].time) return Mathf.Lerp(keys[i - 1].value, keys[i].value, (time - keys[i - 1].time) / (keys[i].time - keys[i - 1].time));
+			return keys.Length > 0 ? keys[keys.Length - 1].value : 0f;
+		}
+	}
+
 	public class AnimationClip : Object
 	{
 		public float length = 1f;
 		public WrapMode wrapMode;
+		// Curves on a Behaviour's "m_Enabled" under the animated object, sampled as the clip plays.
+		internal readonly List<(string path, Type type, AnimationCurve curve)> m_Curves = new List<(string, Type, AnimationCurve)>();
+		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
+		{
+			if (propertyName == "m_Enabled") m_Curves.Add((relativePath, type, curve));
+		}
+		internal void Sample(GameObject go, float time)
+		{
+			foreach (var c in m_Curves)
+			{
+				Transform t = c.path == "" ? go.transform : go.transform.Find(c.path);
+				if (t != null && t.GetComponent(c.type) is Behaviour b) b.enabled = c.curve.Evaluate(time) != 0f;
+			}
+		}
 	}
 
 	public class AnimationState
@@ -293,6 +325,7 @@ namespace UnityEngine
 				if (!s.enabled) continue;
 				s.time += Time.deltaTime * s.speed;
 				WrapMode w = s.wrapMode != WrapMode.Default ? s.wrapMode : wrapMode;
+				s.clip.Sample(gameObject, Mathf.Min(s.time, s.length));
 				if (s.time < s.length) continue;
 				if (w == WrapMode.Loop || w == WrapMode.PingPong) { s.time = s.length > 0f ? s.time % s.length : 0f; continue; }
 				if (w == WrapMode.ClampForever) { s.time = s.length; continue; }

@@ -29,8 +29,8 @@ namespace UnityEngine
 		public static void Frame(float dt) { Engine.Frame(dt); }
 		public static void RunFor(float seconds)
 		{
-			float end = Time.unscaledTime + seconds - 0.0001f;
-			while (Time.unscaledTime < end) Engine.Frame(FrameStep);
+			float end = Time.realtimeSinceStartup + seconds - 0.0001f;
+			while (Time.realtimeSinceStartup < end) Engine.Frame(FrameStep);
 		}
 		public static void PressKey(KeyCode key) { Input.s_Pending.Add(key); }
 		public static void Touch(Vector2 position, TouchPhase phase) { Input.s_PendingTouches.Enqueue(new Touch { position = position, phase = phase }); }
@@ -40,6 +40,14 @@ namespace UnityEngine
 			Engine.Broadcast("OnApplicationPause", paused);
 			Engine.Broadcast("OnApplicationFocus", !paused);
 		}
+		// Another program's full-screen view (an ad) over the app, as on a phone: the app is paused and no frame of the
+		// game runs until it closes after that much real time.
+		public static void Suspend(float seconds)
+		{
+			ApplicationPause(true);
+			Engine.s_Suspended = seconds;
+		}
+		public static bool Suspended { get { return Engine.s_Suspended > 0f; } }
 		public static void Quit()
 		{
 			Engine.Broadcast("OnApplicationQuit", null);
@@ -63,6 +71,7 @@ namespace UnityEngine
 		static readonly List<KeyValuePair<Object, float>> s_Destroy = new List<KeyValuePair<Object, float>>();
 		static readonly Dictionary<long, KeyValuePair<Collider, Collider>> s_Overlaps = new Dictionary<long, KeyValuePair<Collider, Collider>>();
 		internal static bool s_InFrame;
+		internal static float s_Suspended;
 		static int s_Loading;
 		internal static string s_PendingLevel;
 
@@ -80,7 +89,7 @@ namespace UnityEngine
 			s_Objects.Clear(); s_All.Clear(); s_Deferred.Clear(); s_Coroutines.Clear(); s_Invokes.Clear(); s_AsyncOps.Clear();
 			s_Scenes.Clear(); s_Prefabs.Clear(); s_Destroy.Clear(); s_Overlaps.Clear();
 			s_AssetDepth = s_DeferDepth = s_CloneDepth = 0;
-			s_InFrame = false; s_PendingLevel = null; s_Loading = 0;
+			s_InFrame = false; s_PendingLevel = null; s_Loading = 0; s_Suspended = 0f;
 			Time.Reset(); Input.Reset(); Resources.Reset(); Application.Reset(); Animator.s_Graphs.Clear();
 			Social.Reset(); AudioListener.pause = false; AudioListener.volume = 1f; EventSystem.current = null;
 		}
@@ -213,6 +222,13 @@ namespace UnityEngine
 
 		internal static void Frame(float dt)
 		{
+			if (s_Suspended > 0f)
+			{
+				Time.s_Real += dt;
+				s_Suspended -= dt;
+				if (s_Suspended <= 0f) { s_Suspended = 0f; EngineHost.ApplicationPause(false); }
+				return;
+			}
 			s_InFrame = true;
 			try
 			{

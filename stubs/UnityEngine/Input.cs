@@ -1,4 +1,4 @@
-// Stands in for the Unity engine: Input on a desktop player (keys and mouse fed by EngineHost; no touches), KeyCode, Touch.
+// Stands in for the Unity engine: Input (keys and touches fed by EngineHost; a touch also moves the mouse, as Unity simulates it), KeyCode, Touch.
 using System;
 using System.Collections.Generic;
 
@@ -28,7 +28,7 @@ namespace UnityEngine
 		internal static readonly HashSet<KeyCode> s_Pending = new HashSet<KeyCode>();
 		internal static readonly Queue<Touch> s_PendingTouches = new Queue<Touch>();
 		static HashSet<KeyCode> s_Down = new HashSet<KeyCode>(), s_Held = new HashSet<KeyCode>(), s_Up = new HashSet<KeyCode>();
-		static readonly Touch[] s_Touches = new Touch[0];
+		static Touch[] s_Touches = new Touch[0];
 		static bool s_MouseDown, s_MouseHeld, s_MouseUp;
 		static Vector3 s_MousePos;
 
@@ -37,7 +37,7 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			s_Pending.Clear(); s_PendingTouches.Clear(); s_Down.Clear(); s_Held.Clear(); s_Up.Clear();
-			s_MouseDown = s_MouseHeld = s_MouseUp = false; s_MousePos = Vector3.zero;
+			s_MouseDown = s_MouseHeld = s_MouseUp = false; s_MousePos = Vector3.zero; s_Touches = new Touch[0];
 		}
 		internal static void NextFrame()
 		{
@@ -46,9 +46,11 @@ namespace UnityEngine
 			s_Held = new HashSet<KeyCode>(s_Pending);
 			s_Pending.Clear();
 			s_MouseDown = s_MouseUp = false;
+			s_Touches = new Touch[0];
 			if (s_PendingTouches.Count > 0)
 			{
 				Touch t = s_PendingTouches.Dequeue();
+				s_Touches = new[] { t };
 				s_MousePos = t.position;
 				s_MouseDown = t.phase == TouchPhase.Began;
 				s_MouseUp = t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled;

@@ -57,10 +57,16 @@ namespace Game.Tests
 				float deathDistance = Gm.m_fDistancePerRun;
 				Assert.Contains("GameOver/Video: Watch a video to continue", game.Session.Screen());
 
+				// Pressed in the offer's last second: the full-screen ad pauses the app, so the offer does not run out under it.
+				game.Type("wait 4.4");
+				Assert.True(Visible("GameOver"));
 				game.Type("tap WatchVideo", "wait 0.5");
 				Assert.True(Gm.IsAdShowing());
 				Assert.True(Gm.IsGamePaused());
+				game.Type("wait 0.4");
+				Assert.False(Visible("Results_Results"));
 				game.Type("wait 6");
+				Assert.False(Visible("Results_Results"));
 
 				Assert.True(Gm.m_bVideoContinueUsed);
 				Assert.Equal(1, Gm.GetContinuesUsed());
@@ -268,6 +274,8 @@ namespace Game.Tests
 				Assert.Equal(0f, Gm.GetCharacterController().selfTransform.position.y, 2);
 				Assert.True(Gm.IsRunnerAliveAndRunnerMode());
 				Assert.True(Gm.m_fDistancePerRun > 200f);
+				// The offer slid out of view after its 5 s: a tap buys no second drop.
+				Assert.Equal("nothing to tap named 'INGAME_AIRDROP'", game.Session.Execute("tap INGAME_AIRDROP"));
 			}
 		}
 

@@ -110,6 +110,9 @@ namespace Game.Tests
 				Assert.Equal(Boosts.m_fBoostTime[(int)boost], time, 0);
 				game.Type("wait 1.5");
 				Assert.DoesNotContain("Bar_", game.Session.Screen());
+				// The in-run buttons slid out of view at the death: not shown and not pressed.
+				Assert.DoesNotContain("Count", game.Session.Screen());
+				Assert.Equal("nothing to tap named 'INGAME_SLOMO'", game.Session.Execute("tap INGAME_SLOMO"));
 				Assert.Equal(1f, Time.timeScale);
 			}
 		}
@@ -195,6 +198,9 @@ namespace Game.Tests
 				Assert.False(Runner.m_cRunnerScript.m_GemMagnetTrigger.gameObject.activeSelf);
 				game.Type("wait 1.5");
 				Assert.DoesNotContain("Bar_", game.Session.Screen());
+				// The in-run buttons slid out of view at the death: not shown and not pressed.
+				Assert.DoesNotContain("Count", game.Session.Screen());
+				Assert.Equal("nothing to tap named 'INGAME_SLOMO'", game.Session.Execute("tap INGAME_SLOMO"));
 			}
 		}
 
@@ -245,6 +251,7 @@ namespace Game.Tests
 				cTweakables.m_bRunnerCollisionsDisabled = true;
 				float time = 0.5f + RunUntil(game, () => !Runner.IsDroneActivated(), 20f);
 				Assert.Equal(Runner.m_Drone.GetDuration(), time, 0);
+				Assert.Equal("nothing to tap named 'INGAME_BUY_DRONE'", game.Session.Execute("tap INGAME_BUY_DRONE"));
 			}
 		}
 

@@ -34,6 +34,10 @@ namespace Game.Tests
 				Assert.False(Popups.IsPopupActive("popup_Daily_Play"));
 				Assert.True(Popups.IsPopupInQueue("popup_Daily_Play"));
 				Assert.Contains("popups: popup_rate_me\n", game.Session.Screen());
+				// The popup lies over the hub and takes the tap: the run does not start.
+				game.Type("tap TAP_TO_PLAY", "wait 0.5");
+				Assert.True(Popups.IsPopupActive("popup_rate_me"));
+				Assert.Contains("run: hub", game.Session.Screen());
 
 				game.Type("tap Later", "wait 0.5");
 				Assert.False(Popups.IsPopupActive("popup_rate_me"));
@@ -141,6 +145,9 @@ namespace Game.Tests
 				game.Type("wait 0.5");
 				Assert.True(Popups.IsPopupActive("popup_wait"));
 				Assert.Equal(2, Popups.GetNumberOfActivePopups());
+				// A tap reaches the popup on top only.
+				game.Type("tap OK", "wait 0.5");
+				Assert.True(Popups.IsPopupActive("popup_Daily_Play"));
 
 				// The back key goes to the top popup only, and the wait popup does not close on it.
 				Popups.OpenPopup("popup_rate_me");
