@@ -1,5 +1,8 @@
-// Stand-in for the Facebook sign-in and sharing service: signs the local player in when the game asks and prints shared stories; there is no Facebook app here.
+// Stand-in for the Facebook sign-in and sharing service: signs the local player in when the game asks, keeps the sign-in across starts as the Facebook app does, hands on the friends that the user wrote in friends.json in the data folder, and prints shared stories; there is no Facebook app here.
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
 using UnityEngine;
 
 namespace ElneRex.FFSocial
@@ -10,9 +13,12 @@ namespace ElneRex.FFSocial
 		public static Action OnFBFirstEverLoginSuccess = () => {};
 		public static Action OnFBConflictContinue = () => {};
 		public static Action OnFBConflictOccured = () => {};
+		// Each friend of the signed-in player, with the scores keyed as cSocialPlayer keeps them.
+		public static Action<string, Dictionary<string, int>> OnFriendFound = (name, scores) => {};
 
 		const string m_FirstLoginKey = "FacebookFirstLogin";
 		const string m_LastKnownUserKey = "FacebookLastKnownUserID";
+		const string m_SignedInKey = "FacebookSignedIn";
 		const string m_UserID = "local_player";
 
 		static cFacebookManager m_Instance = null;
@@ -28,6 +34,14 @@ namespace ElneRex.FFSocial
 			else
 			{
 				DestroyImmediate(gameObject);
+			}
+		}
+
+		void Start()
+		{
+			if (PlayerPrefs.GetInt(m_SignedInKey, 0) == 1)
+			{
+				Login();
 			}
 		}
 
@@ -48,11 +62,20 @@ namespace ElneRex.FFSocial
 				return;
 			}
 			m_bLoggedIn = true;
+			PlayerPrefs.SetInt(m_SignedInKey, 1);
 			Debug.Log("Facebook: signed in as " + m_UserID);
 			if (!PlayerPrefs.HasKey(m_FirstLoginKey))
 			{
 				PlayerPrefs.SetInt(m_FirstLoginKey, 1);
 				OnFBFirstEverLoginSuccess();
+			}
+			string friends = Path.Combine(Application.persistentDataPath, "friends.json");
+			if (File.Exists(friends))
+			{
+				foreach (KeyValuePair<string, Dictionary<string, int>> friend in JsonSerializer.Deserialize<Dictionary<string, Dictionary<string, int>>>(File.ReadAllText(friends)))
+				{
+					OnFriendFound(friend.Key, friend.Value);
+				}
 			}
 		}
 

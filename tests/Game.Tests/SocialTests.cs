@@ -56,13 +56,11 @@ namespace Game.Tests
 				cSaveDataComponent_Player.GetInstance().GetSaveData().SetPlayerSetting(cSaveDataComponent_Player.ePlayerSettings.PLAYER_SETTINGS_PLAYED_TUTORIAL, true);
 				cSaveDataComponent_Player.GetInstance().SceneQuality = (int)Quality.eSceneQuality.HIGH;
 				game.Restart();
-				cSocialPlayer ann = cSocialPlayerManager.GetInstance().AddFriend("Ann");
-				cSocialPlayer bob = cSocialPlayerManager.GetInstance().AddFriend("Bob");
-				foreach (int history in new[] { -1, 0 })
-				{
-					ann.SetHighscore(50, "Main", history, -1);
-					bob.SetHighscore(150, "Main", history, -1);
-				}
+				// The signed-in player's friends, as the user wrote them for the Facebook stand-in.
+				int week = cFFDatabaseController.GetWeekNumber();
+				File.WriteAllText(Path.Combine(Application.persistentDataPath, "friends.json"),
+					"{\"Ann\": {\"Main|all\": 50, \"Main|" + week + "\": 50}, \"Bob\": {\"Main|all\": 150, \"Main|" + week + "\": 150}}");
+				Assert.Equal(1, cSocialPlayerManager.GetInstance().GetNumberOfSocialPlayersForSocialService(new[] { eSocialType.SOCIAL_SELF, eSocialType.SOCIAL_FACEBOOK }));
 				game.Type("tap Settings", "wait 1", "tap Facebook", "tap Back", "wait 1", "tap TAP_TO_PLAY", "wait 3");
 				Assert.Contains("InGame/FriendName: Ann", game.Session.Screen());
 				game.Type("left", "wait 3");
@@ -70,6 +68,9 @@ namespace Game.Tests
 				game.Type("wait 4", "tap NoThanks", "wait 1", "back", "wait 1", "back", "wait 1", "tap Home", "wait 1");
 				int score = cSocialPlayerManager.GetInstance().GetMe().GetHighscore("Main");
 				Assert.Contains("HUB/Highscore: " + score, game.Session.Screen());
+				// The sign-in is kept: the next start has the friends again.
+				game.Restart();
+				Assert.Equal(3, cSocialPlayerManager.GetInstance().GetNumberOfSocialPlayersForSocialService(new[] { eSocialType.SOCIAL_SELF, eSocialType.SOCIAL_FACEBOOK }));
 
 				cFFDatabaseController.m_ServerClockOffsetSeconds = cFFDatabaseController.GetInstance().GetTimeLeftThisWeek() - 90;
 				game.Type("wait 1");

@@ -1,4 +1,4 @@
-// Stand-in for the social service's player manager: the local player, friends a test adds, scores and weekly results kept in the data folder, story sharing; it also submits each finished run's score and joins the save data to the database server.
+// Stand-in for the social service's player manager: the local player, the friends that the Facebook service hands on, scores and weekly results kept in the data folder, story sharing; it also submits each finished run's score and joins the save data to the database server.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -51,11 +51,17 @@ namespace ElneRex.FFSocial
 				DontDestroyOnLoad(gameObject);
 				m_Players.Add(m_Me);
 				Load();
+				cFacebookManager.OnFriendFound += AddFriend;
 			}
 			else
 			{
 				DestroyImmediate(gameObject);
 			}
+		}
+
+		void OnDestroy()
+		{
+			cFacebookManager.OnFriendFound -= AddFriend;
 		}
 
 		public static cSocialPlayerManager GetInstance()
@@ -68,12 +74,12 @@ namespace ElneRex.FFSocial
 			return m_Me;
 		}
 
-		// Test hook: the service has no friends unless a test adds them.
-		public cSocialPlayer AddFriend(string name)
+		// A friend of the signed-in player, with the scores that the Facebook service keeps.
+		public void AddFriend(string name, Dictionary<string, int> scores)
 		{
 			cSocialPlayer friend = new cSocialPlayer(name, eSocialType.SOCIAL_FACEBOOK);
+			friend.m_Scores = scores;
 			m_Players.Add(friend);
-			return friend;
 		}
 
 		public bool IsConnetedToFacebook()
