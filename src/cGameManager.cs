@@ -1692,6 +1692,7 @@ public class cGameManager : MonoBehaviour
         m_ContinueUsed = 0;
         m_PaidContinuesUsed = 0;
         m_bVideoContinueUsed = false;
+        PrepareStartRun();
 
         cCharacterPerkManager.GetInstance().SetPerkScoreMultiplier();
         cCharacterPerkManager.GetInstance().SetPerkDiamondMultiplier();

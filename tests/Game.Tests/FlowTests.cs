@@ -246,9 +246,15 @@ namespace Game.Tests
 				game.Type("tap INGAME_PAUSE", "wait 1", "tap PAUSE_HOME", "wait 3");
 				Assert.True(TutorialPlayed());
 				Assert.StartsWith("pages: HUB, Top_Bar_Hub", game.Session.Screen());
+				PlayIntoTheBarrel(game);
+				game.Type("tap NoThanks", "wait 1");
+				while (cPopupManager.GetInstance().AreAnyPopupsActive()) game.Type("back", "wait 1");
+				game.Type("tap Home", "wait 1");
 
+				// Started again after a run, the tutorial scores from 0.
 				game.Type("tap Settings", "wait 1", "tap TUTORIAL", "wait 1");
 				Assert.Equal("pages: InGame", game.Session.Screen().Split('\n')[0]);
+				Assert.Contains("distance " + (int)Gm.m_fDistancePerRun + "m, score " + (int)Gm.m_fDistancePerRun + ",", game.Session.Screen());
 				Assert.True(Gm.m_TutorialManager.m_bTutorialEnabled);
 				WaitForLesson(game, cTutorialManager.eInput.SWIPE_LEFT);
 			}

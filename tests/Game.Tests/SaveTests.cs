@@ -25,7 +25,8 @@ namespace Game.Tests
 				game.Restart();
 
 				Assert.Contains("HUB/Highscore: " + score.ToString("#,##0"), game.Session.Screen());
-				Assert.Equal(1, Stats.GetIntStat(Stat.INTSTAT_RUNS_STARTED, Period.STATPERIOD_ALL_TIME));
+				// The first start's tutorial and the run.
+				Assert.Equal(2, Stats.GetIntStat(Stat.INTSTAT_RUNS_STARTED, Period.STATPERIOD_ALL_TIME));
 				Assert.True(Stats.GetIntStat(Stat.INTSTAT_TOTAL_TIME_PLAYED, Period.STATPERIOD_ALL_TIME) >= played);
 			}
 		}
@@ -67,11 +68,12 @@ namespace Game.Tests
 			{
 				Stats.IncrementStat(Stat.INTSTAT_GEMS_COLLECTED, Period.STATPERIOD_CURRENT_GAME, 60);
 				Stats.IncrementStat(Stat.INTSTAT_GEMS_COLLECTED, Period.STATPERIOD_ALL_TIME, 5);
+				int runs = Stats.GetIntStat(Stat.INTSTAT_RUNS_STARTED, Period.STATPERIOD_MISSION_STATS);
 				Stats.IncrementStatAllPeriods(Stat.INTSTAT_RUNS_STARTED, 2);
 				Assert.Equal(60, Stats.GetIntStat(Stat.INTSTAT_GEMS_COLLECTED, Period.STATPERIOD_CURRENT_GAME));
 				Assert.Equal(60, Stats.GetIntStat(Stat.INTSTAT_GEMS_COLLECTED, Period.STATPERIOD_MISSION_STATS));
 				Assert.Equal(5, Stats.GetIntStat(Stat.INTSTAT_GEMS_COLLECTED, Period.STATPERIOD_ALL_TIME));
-				Assert.Equal(2, Stats.GetIntStat(Stat.INTSTAT_RUNS_STARTED, Period.STATPERIOD_MISSION_STATS));
+				Assert.Equal(runs + 2, Stats.GetIntStat(Stat.INTSTAT_RUNS_STARTED, Period.STATPERIOD_MISSION_STATS));
 				Assert.Equal(0, Stats.GetIntStat(Stat.INTSTAT_GEMS_COLLECTED, Period.STATPERIOD_COUNT));
 
 				// Mission 2 of the first set, 100 gems in one run, counts the current-game gems through the mission period.
@@ -84,7 +86,8 @@ namespace Game.Tests
 				Assert.Equal(0, Stats.GetIntStat(Stat.INTSTAT_GEMS_COLLECTED, Period.STATPERIOD_MISSION_STATS));
 				Assert.Equal(5, Stats.GetIntStat(Stat.INTSTAT_GEMS_COLLECTED, Period.STATPERIOD_ALL_TIME));
 				Assert.Equal(1, Stats.GetIntStat(Stat.INTSTAT_RUNS_STARTED, Period.STATPERIOD_CURRENT_GAME));
-				Assert.Equal(3, Stats.GetIntStat(Stat.INTSTAT_RUNS_STARTED, Period.STATPERIOD_ALL_TIME));
+				// The first start's tutorial, the two added and this run.
+				Assert.Equal(4, Stats.GetIntStat(Stat.INTSTAT_RUNS_STARTED, Period.STATPERIOD_ALL_TIME));
 			}
 		}
 

@@ -139,7 +139,8 @@ namespace Game.Tests
 				game.Start();
 				Assert.True(cGameManager.GetInstance().m_TutorialManager.m_bTutorialEnabled);
 				Assert.Equal(distance, cMissionManager.GetInstance().GetActiveMission(0).GetCurrentCount());
-				Assert.Equal(runs, Stat(cStatsEnum.eIntStats.INTSTAT_RUNS_STARTED, cStatsEnum.eStatPeriod.STATPERIOD_ALL_TIME));
+				// The kept runs and the new install's tutorial run.
+				Assert.Equal(runs + 1, Stat(cStatsEnum.eIntStats.INTSTAT_RUNS_STARTED, cStatsEnum.eStatPeriod.STATPERIOD_ALL_TIME));
 			}
 		}
 

@@ -211,7 +211,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void SuggestedUpgradeFollowsTheSecondRunCanBeBoughtAndIsNotRepeatedInTheRun()
+		public void SuggestedUpgradeFollowsTheMissionOfferTwoRunsLaterCanBeBoughtAndIsNotRepeatedInTheRun()
 		{
 			using (GameSession game = Hub(250))
 			{
@@ -220,9 +220,18 @@ namespace Game.Tests
 				Assert.Equal("NONE", cSuggestedPurchaseManager.GetInstance().GetSuggestedPurchaseAsString());
 				Assert.True(Popups.IsPopupActive("popup_unlocked_message"));
 
-				game.Type("back", "wait 1", "tap Retry", "wait 3", "left", "up");
-				WaitUntil(game, () => cUIManager.GetInstance().IsPageVisible("GameOver"), 15f);
-				game.Type("tap NoThanks");
+				// The tutorial and two runs since a mission was completed: the mission's offer comes first, the upgrade's
+				// after the next two runs.
+				for (int run = 2; run <= 4; run++)
+				{
+					while (Popups.AreAnyPopupsActive()) game.Type("back", "wait 1");
+					game.Type("tap Retry", "wait 3", "left", "up");
+					WaitUntil(game, () => cUIManager.GetInstance().IsPageVisible("GameOver"), 15f);
+					game.Type("tap NoThanks");
+					WaitUntil(game, () => cUIManager.GetInstance().IsPageVisible("Results_Results"), 5f);
+					game.Type("wait 1");
+					if (run == 2) WaitUntil(game, () => Popups.IsPopupActive("popup_Suggested_Purchase_Mission"), 8f);
+				}
 				WaitUntil(game, () => Popups.IsPopupActive("popup_Suggested_Purchase_Upgrade"), 8f);
 				Assert.Equal("UPGRADE", cSuggestedPurchaseManager.GetInstance().GetSuggestedPurchaseAsString());
 				Assert.Contains("popup_Suggested_Purchase_Upgrade/Name: Jetpack Level 1", Screen(game));
