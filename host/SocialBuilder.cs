@@ -23,17 +23,7 @@ namespace Host
 			cFriendsButtonPressed pressed = friends.AddComponent<cFriendsButtonPressed>();
 			friends.GetComponent<Button>().onClick.AddListener(() => { pressed.OnFriendsPageOpened(); board.RequestRefresh(true); });
 
-			ui.transform.Find("pause_ui/Results_Results/Share").gameObject.AddComponent<RunScoreShare>();
-		}
-	}
-
-	// The results page's share button shares the run's score.
-	public class RunScoreShare : MonoBehaviour
-	{
-		void OnEnable()
-		{
-			if (cSaveDataComponent_Stats.GetInstance() != null)
-				GetComponent<cShareAction>().SetScoreShareDetails(false, cSaveDataComponent_Stats.GetInstance().GetIntStat(cStatsEnum.eIntStats.INTSTAT_POINTS_SCORED, cStatsEnum.eStatPeriod.STATPERIOD_CURRENT_GAME));
+			ui.transform.Find("pause_ui/Results_Results/Share").gameObject.AddComponent<cRunScoreShare>();
 		}
 	}
 }

@@ -61,7 +61,6 @@ namespace ElneRex {
 			AddGood("Boosts", new SingleUseVG("Airdrop", "Start a run from the air.", "Boost_AirDrop", Gems(750)));
 			AddGood("Boosts", new SingleUseVG("Drone", "A drone that flies with you.", "Standard_Drone", Gems(500)));
 			AddGood("Boosts", new SingleUseVG("Continue", "Carry on after a crash.", "Continue_Run", Gems(250)));
-			AddGood("Boosts", new SingleUseVG("Mission Skip", "Completes a mission.", "Mission_Skip", Gems(2000)));
 
 			AddGood("Goodies", new SingleUseVG("Mystery Box", "Holds a prize.", "Mystery_Box", Gems(1500)));
 			foreach (string area in new string[] { "Jungle", "Town", "Snow", "Base" }) {

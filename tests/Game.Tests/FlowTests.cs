@@ -19,14 +19,6 @@ namespace Game.Tests
 			return cSaveDataComponent_Player.GetInstance().GetSaveData().GetPlayerSetting(cSaveDataComponent_Player.ePlayerSettings.PLAYER_SETTINGS_PLAYED_TUTORIAL);
 		}
 
-		// A start at the hub: the first start's tutorial is marked played and the game started again.
-		static void StartAtHub(GameSession game, string item = null, int amount = 0)
-		{
-			game.StartAtHub();
-			if (item != null) cFatStoreManager.GetInstance().GiveItemForFree(item, amount, "test");
-			game.Type("wait 0.5");
-		}
-
 		// Runs the game in short steps until the condition holds or the time is up.
 		static void WaitUntil(GameSession game, System.Func<bool> condition, float seconds)
 		{
@@ -50,9 +42,8 @@ namespace Game.Tests
 		[Fact]
 		public void WatchingTheVideoResurrectsTheRunnerWhoRunsOn()
 		{
-			using (GameSession game = new GameSession())
+			using (GameSession game = GameSession.AtHub())
 			{
-				StartAtHub(game);
 				PlayIntoTheBarrel(game);
 				float deathDistance = Gm.m_fDistancePerRun;
 				Assert.Contains("GameOver/Video: Watch a video to continue", game.Session.Screen());
@@ -65,7 +56,7 @@ namespace Game.Tests
 				Assert.True(Gm.IsGamePaused());
 				game.Type("wait 0.4");
 				Assert.False(Visible("Results_Results"));
-				game.Type("wait 6");
+				Assert.Contains("Analytics: Continue {Type=Watched, Watched=1, ", MissionTests.Log(() => game.Type("wait 6")));
 				Assert.False(Visible("Results_Results"));
 
 				Assert.True(Gm.m_bVideoContinueUsed);
@@ -82,9 +73,8 @@ namespace Game.Tests
 		[Fact]
 		public void PaidContinueCostsDoubleTheNextTimeAndIsRefusedWithoutTheGems()
 		{
-			using (GameSession game = new GameSession())
+			using (GameSession game = GameSession.AtHub(600))
 			{
-				StartAtHub(game, "currency_gems", 600);
 				PlayIntoTheBarrel(game);
 				Assert.Contains("GameOver/Price: 250", game.Session.Screen());
 
@@ -107,9 +97,8 @@ namespace Game.Tests
 		[Fact]
 		public void GoldAgentDashContinuesFreeOnceThenPaysTheBasePrice()
 		{
-			using (GameSession game = new GameSession())
+			using (GameSession game = GameSession.AtHub())
 			{
-				StartAtHub(game);
 				cFatStoreManager.GetInstance().GiveItemForFreeIfNotOwned("AgentDash_Gold", "test", true);
 				cSaveDataComponent_Player.GetInstance().GetSaveData().SetEquippedCharacter((int)cCharacterManager.eRunner.AgentDash_Gold);
 				WaitUntil(game, () => Gm.GetCharacterController().IsCharacterReady() && Gm.GetCharacterController().m_CharacterSelected == cCharacterManager.eRunner.AgentDash_Gold, 10f);
@@ -133,9 +122,8 @@ namespace Game.Tests
 		[Fact]
 		public void BackgroundFreezesTheRunAndForegroundCountsDownBeforePlayGoesOn()
 		{
-			using (GameSession game = new GameSession())
+			using (GameSession game = GameSession.AtHub())
 			{
-				StartAtHub(game);
 				game.Type("tap TAP_TO_PLAY", "wait 4", "background", "wait 1");
 				float distance = Gm.m_fDistancePerRun;
 				game.Type("wait 1");
@@ -157,9 +145,8 @@ namespace Game.Tests
 		[Fact]
 		public void PauseButtonHoldsThroughTheAppSwitchResumeCountsDownAndQuitReturnsToTheHub()
 		{
-			using (GameSession game = new GameSession())
+			using (GameSession game = GameSession.AtHub())
 			{
-				StartAtHub(game);
 				game.Type("tap TAP_TO_PLAY", "wait 4", "tap INGAME_PAUSE", "wait 1");
 				float distance = Gm.m_fDistancePerRun;
 				game.Type("background", "foreground", "wait 2");
@@ -182,9 +169,8 @@ namespace Game.Tests
 		[Fact]
 		public void ForegroundLeavesTheRunPausedWhileAPopupIsUp()
 		{
-			using (GameSession game = new GameSession())
+			using (GameSession game = GameSession.AtHub(1000))
 			{
-				StartAtHub(game, "currency_gems", 1000);
 				// The multiplier takes every gem, so the airdrop offered beside it can't be paid for.
 				game.Type("tap TAP_TO_PLAY", "wait 0.5", "tap INGAME_PLUS_5_MULTIPLIER", "wait 0.5", "tap INGAME_AIRDROP", "wait 3");
 				Assert.True(cPopupManager.GetInstance().IsPopupActive("popup_not_enough_gems"));
@@ -263,9 +249,8 @@ namespace Game.Tests
 		[Fact]
 		public void AirdropBoughtAtTheRunStartDropsTheRunnerFromTheAirAndLandsFurtherOn()
 		{
-			using (GameSession game = new GameSession())
+			using (GameSession game = GameSession.AtHub(1000))
 			{
-				StartAtHub(game, "currency_gems", 1000);
 				game.Type("tap TAP_TO_PLAY", "wait 1", "tap INGAME_AIRDROP", "wait 1");
 
 				Assert.Equal(250, Balance("currency_gems"));
@@ -288,10 +273,9 @@ namespace Game.Tests
 		[Fact]
 		public void OwnedAirdropIsUsedBeforeAnyGems()
 		{
-			using (GameSession game = new GameSession())
+			using (GameSession game = GameSession.AtHub(1000))
 			{
-				StartAtHub(game, "Boost_AirDrop", 1);
-				cFatStoreManager.GetInstance().GiveItemForFree("currency_gems", 1000, "test");
+				cFatStoreManager.GetInstance().GiveItemForFree("Boost_AirDrop", 1, "test");
 				game.Type("tap TAP_TO_PLAY", "wait 1", "tap INGAME_AIRDROP", "wait 1");
 
 				Assert.Equal(0, Balance("Boost_AirDrop"));

@@ -38,9 +38,8 @@ namespace Game.Tests
 		[Fact]
 		public void GemsRunOverCountByColourAndAreaAndGoToTheBalanceWhenTheRunEnds()
 		{
-			using (GameSession game = new GameSession())
+			using (GameSession game = GameSession.AtHub(tweak: () => cTweakables.m_DifficultyLevelForBlueGems = cTweakables.m_DifficultyLevelForRedGems = 1))
 			{
-				StartInHub(game, () => cTweakables.m_DifficultyLevelForBlueGems = cTweakables.m_DifficultyLevelForRedGems = 1);
 				game.Type("tap TAP_TO_PLAY", "wait 3");
 				cTweakables.m_bRunnerCollisionsDisabled = true;
 				RunUntil(game, () => Gm.m_fDistancePerRun > 500f, 40f);
@@ -64,9 +63,8 @@ namespace Game.Tests
 		[Fact]
 		public void GemMultiplierFractionsCarryOverAndTheGemClonerDoubles()
 		{
-			using (GameSession game = new GameSession())
+			using (GameSession game = GameSession.AtHub())
 			{
-				StartInHub(game);
 				cFatStoreManager.GetInstance().GiveItemForFree("Gem_Cloner", 1, "test");
 				game.Type("tap TAP_TO_PLAY", "wait 3");
 				cSaveDataComponent_Player.GetInstance().GetSaveData().SetTemporaryDiamondMultiplier(1.25f);
@@ -89,9 +87,8 @@ namespace Game.Tests
 		[Fact]
 		public void APickupOnTheTrackRunsItsGadgetWithItsBarForItsTime()
 		{
-			using (GameSession game = new GameSession())
+			using (GameSession game = GameSession.AtHub())
 			{
-				StartInHub(game);
 				game.Type("tap TAP_TO_PLAY", "wait 3");
 				cTweakables.m_bRunnerCollisionsDisabled = true;
 				RunUntil(game, () => Boosts.IsBoostActive(cBoostsManager.eBoosts.BOOST_COUNT), 60f);
@@ -120,13 +117,12 @@ namespace Game.Tests
 		[Fact]
 		public void TheBriefcaseOnTheTrackIsCollectedForTheMysteryBox()
 		{
-			using (GameSession game = new GameSession())
+			using (GameSession game = GameSession.AtHub(tweak: () => { cTweakables.m_MysteryBoxMinDist = cTweakables.m_MysteryBoxMaxDist = 0; Gm.m_fNextMysteryBoxPossibleIn = 0f; }))
 			{
-				StartInHub(game, () => cTweakables.m_MysteryBoxMinDist = cTweakables.m_MysteryBoxMaxDist = 0);
-				Assert.True(Sections.m_MysteryBox.IsPlaced());
-				Assert.Equal(cTweakables.m_MysteryBoxSpawnedRunWait, Gm.m_iMysteryBoxRunCount);
 				game.Type("tap TAP_TO_PLAY", "wait 3");
 				cTweakables.m_bRunnerCollisionsDisabled = true;
+				RunUntil(game, () => Sections.m_MysteryBox.IsPlaced(), 30f);
+				Assert.Equal(cTweakables.m_MysteryBoxSpawnedRunWait, Gm.m_iMysteryBoxRunCount);
 
 				RunUntil(game, () => Sections.m_MysteryBox.m_PlacedBoxObject == null, 30f);
 				Assert.False(Sections.m_MysteryBox.m_Box.activeSelf);
@@ -138,9 +134,8 @@ namespace Game.Tests
 		[Fact]
 		public void AMagnetLastsItsUpgradedTimeWithThePerkAndPullsInGemsFromOtherLanes()
 		{
-			using (GameSession game = new GameSession())
+			using (GameSession game = GameSession.AtHub())
 			{
-				StartInHub(game);
 				cFatStoreManager.GetInstance().UpgradeVirtualGoodToLevel("Upgrade_Magnet", 2, true, "test");
 				Equip(game, cCharacterManager.eRunner.AgentRiley);
 				game.Type("tap TAP_TO_PLAY", "wait 3");
@@ -174,9 +169,8 @@ namespace Game.Tests
 		[Fact]
 		public void DeathEndsEveryGadgetWithItsBarAndSlowMotion()
 		{
-			using (GameSession game = new GameSession())
+			using (GameSession game = GameSession.AtHub())
 			{
-				StartInHub(game);
 				game.Type("tap TAP_TO_PLAY", "wait 3");
 				PickUp(game, cBoostsManager.eBoosts.BOOST_MAGNET);
 				PickUp(game, cBoostsManager.eBoosts.BOOST_MULTIPLIER);
@@ -209,9 +203,8 @@ namespace Game.Tests
 		[InlineData(cCharacterManager.eRunner.JawBone_Wrestler, false)]
 		public void ACrateSmashesForPointsWhereTheRunnersPerkSaysSo(cCharacterManager.eRunner runner, bool smashes)
 		{
-			using (GameSession game = new GameSession())
+			using (GameSession game = GameSession.AtHub())
 			{
-				StartInHub(game);
 				Equip(game, runner);
 				game.Type("tap TAP_TO_PLAY", "wait 3");
 				int score = Stat(cStatsEnum.eIntStats.INTSTAT_POINTS_SCORED), distance = (int)Gm.m_fDistancePerRun;
@@ -231,9 +224,8 @@ namespace Game.Tests
 		[Fact]
 		public void ADroneBoughtInTheRunFliesOnItsButtonAndClearsAnObstacle()
 		{
-			using (GameSession game = new GameSession())
+			using (GameSession game = GameSession.AtHub())
 			{
-				StartInHub(game);
 				cFatStoreManager.GetInstance().GiveItemForFree("currency_gems", 500, "test");
 				game.Type("tap TAP_TO_PLAY", "wait 1", "tap INGAME_BUY_DRONE");
 				Assert.Equal(0, Balance("currency_gems"));
@@ -258,23 +250,25 @@ namespace Game.Tests
 		[Fact]
 		public void ShotsAtTheBaseBringTheTanksDownAndDestroyItWithItsBonus()
 		{
-			using (GameSession game = new GameSession())
+			using (GameSession game = GameSession.AtHub())
 			{
-				StartInHub(game);
 				game.Type("tap TAP_TO_PLAY", "wait 3");
 				cTweakables.m_bRunnerCollisionsDisabled = true;
 				RunUntil(game, () => Gm.m_pShootingManager.IsShootingAllowed(), 90f);
 				Assert.True(InState("_run_with_gun"));
 				cShootingDestructible[] tanks = Gm.m_pShootingManager.m_DestructibleList.ToArray();
 				Assert.True(tanks.Length > 1);
-				int score = Stat(cStatsEnum.eIntStats.INTSTAT_POINTS_SCORED), distance = (int)Gm.m_fDistancePerRun;
+				// Points besides the shots': the metres run and the gems run over meanwhile.
+				System.Func<int> others = () => (int)Gm.m_fDistancePerRun + Stat(cStatsEnum.eIntStats.INTSTAT_GEMS_WHITE_COLLECTED) * cTweakables.m_WhiteGemsScore
+					+ Stat(cStatsEnum.eIntStats.INTSTAT_GEMS_BLUE_COLLECTED) * cTweakables.m_BlueGemsScore + Stat(cStatsEnum.eIntStats.INTSTAT_GEMS_RED_COLLECTED) * cTweakables.m_RedGemsScore;
+				int score = Stat(cStatsEnum.eIntStats.INTSTAT_POINTS_SCORED) - others();
 				game.Type("up");
 				Assert.Equal(0, Stat(cStatsEnum.eIntStats.INTSTAT_JUMP));
 
 				for (int i = 0; i < cTweakables.m_NumberOfShots; i++) game.Type("space");
 				Assert.Equal(cTweakables.m_NumberOfShots, Stat(cStatsEnum.eIntStats.INTSTAT_SHOTS_FIRED));
 				Assert.Equal(1, Stat(cStatsEnum.eIntStats.INTSTAT_BASES_DESTROYED));
-				Assert.Equal(score + cTweakables.m_NumberOfShots * 50 + 2000, Stat(cStatsEnum.eIntStats.INTSTAT_POINTS_SCORED) - ((int)Gm.m_fDistancePerRun - distance));
+				Assert.Equal(score + cTweakables.m_NumberOfShots * 50 + 2000, Stat(cStatsEnum.eIntStats.INTSTAT_POINTS_SCORED) - others());
 				int down = System.Array.FindAll(tanks, t => t.m_Destroyed.activeSelf && !t.m_Intact.activeSelf).Length;
 				Assert.Equal(2, down);
 				Assert.Equal(tanks.Length - down, Gm.m_pShootingManager.m_DestructibleList.Count);

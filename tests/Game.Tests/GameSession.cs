@@ -2,6 +2,7 @@
 using System;
 using System.IO;
 using ElneRex.SaveData;
+using ElneRex.Store;
 using Host;
 using Xunit;
 
@@ -28,13 +29,21 @@ namespace Game.Tests
 			Assert.True(Session.Boot(), "the game did not finish loading");
 		}
 
-		// A start at the hub: the first start's tutorial is marked played and the game started again.
-		public void StartAtHub()
+		// A new session started at the hub: the first start's tutorial is marked played and the game started again; then
+		// the statics that the test sets over the boot's, and the gems and microfilms it is given.
+		public static GameSession AtHub(int gems = 0, int microfilms = 0, Action tweak = null)
 		{
-			Start();
+			GameSession game = new GameSession();
+			game.Start();
 			cSaveDataComponent_Player.GetInstance().GetSaveData().SetPlayerSetting(cSaveDataComponent_Player.ePlayerSettings.PLAYER_SETTINGS_PLAYED_TUTORIAL, true);
 			cSaveDataManager.GetInstance().SaveGame();
-			Restart();
+			game.Restart();
+			Assert.True(cUIManager.GetInstance().IsPageVisible("HUB"));
+			if (tweak != null) tweak();
+			if (gems > 0) cFatStoreManager.GetInstance().GiveItemForFree("currency_gems", gems, "test");
+			if (microfilms > 0) cFatStoreManager.GetInstance().GiveItemForFree("currency_microfilms", microfilms, "test");
+			if (gems > 0 || microfilms > 0) game.Type("wait 0.5");
+			return game;
 		}
 
 		// Quits the game and starts it again on the same data folder.

@@ -10,14 +10,6 @@ namespace Game.Tests
 {
 	public class MissionTests
 	{
-		// Leaves the first start's tutorial run for the hub; later starts go straight to the hub.
-		internal static void Hub(GameSession game)
-		{
-			game.Start();
-			cSaveDataComponent_Player.GetInstance().GetSaveData().SetPlayerSetting(cSaveDataComponent_Player.ePlayerSettings.PLAYER_SETTINGS_PLAYED_TUTORIAL, true);
-			game.Type("tap INGAME_PAUSE", "wait 1", "tap PAUSE_HOME", "wait 2");
-		}
-
 		// What the game printed while this ran.
 		internal static string Log(Action action)
 		{
@@ -52,9 +44,8 @@ namespace Game.Tests
 		[Fact]
 		public void JumpsInARunCompleteAMissionAndSkippingTheOthersWithGemsCompletesTheSet()
 		{
-			using (GameSession game = new GameSession())
+			using (GameSession game = GameSession.AtHub())
 			{
-				Hub(game);
 				cFatStoreManager.GetInstance().GiveItemForFree("currency_gems", 5000, "test");
 				game.Type("wait 1", "tap TAP_TO_PLAY", "wait 3");
 				// Jumps until ten are counted, buying a continue after each death.
@@ -93,12 +84,10 @@ namespace Game.Tests
 		[Fact]
 		public void AMissionCountsItsBestRunOfItsOwnEventAndTheSetWaitsForAllThree()
 		{
-			using (GameSession game = new GameSession())
+			using (GameSession game = GameSession.AtHub())
 			{
-				Hub(game);
 				cMissionManager manager = cMissionManager.GetInstance();
 				cMission distance = manager.GetActiveMission(0), gems = manager.GetActiveMission(1), jumps = manager.GetActiveMission(2);
-				int distanceCount = distance.GetCurrentCount();
 				cSaveDataComponent_Stats stats = cSaveDataComponent_Stats.GetInstance();
 				stats.SetStat(cStatsEnum.eIntStats.INTSTAT_JUMP, cStatsEnum.eStatPeriod.STATPERIOD_MISSION_STATS, 6);
 				manager.UpdateMissions();
@@ -106,6 +95,7 @@ namespace Game.Tests
 				manager.UpdateMissions();
 				Assert.Equal(6, jumps.GetCurrentCount());
 				Assert.False(jumps.IsComplete());
+				int distanceCount = distance.GetCurrentCount();
 
 				// Looking at friends' scores and sliding are no goals of set 1.
 				game.Type("tap Friends", "wait 1", "back", "wait 1");
@@ -144,9 +134,8 @@ namespace Game.Tests
 		[Fact]
 		public void CloudMissionsAreTakenOnlyWhenTheyAreFurtherOn()
 		{
-			using (GameSession game = new GameSession())
+			using (GameSession game = GameSession.AtHub())
 			{
-				Hub(game);
 				cMissionManager.cSaveDataMissions local = Missions();
 				int distance = local.m_pActiveMissionIndexs[0], gems = local.m_pActiveMissionIndexs[1];
 				local.m_MissionsData[distance].m_iCount = 100;
@@ -176,9 +165,8 @@ namespace Game.Tests
 		[Fact]
 		public void UpgradingAGadgetReportsItsAchievementToThePlatformAndKeepsIt()
 		{
-			using (GameSession game = new GameSession())
+			using (GameSession game = GameSession.AtHub())
 			{
-				Hub(game);
 				cFatStoreManager.GetInstance().GiveItemForFree("currency_gems", 1000, "test");
 				game.Type("wait 1", "tap SHOP", "wait 1", "tap Buy_Upgrade_Jetpack", "wait 1", "tap Back", "wait 1", "tap Settings", "wait 1", "tap MORE_SETTINGS", "wait 1");
 				string log = Log(() => game.Type("tap VIEW_NATIVE_SOCIAL_ACHIEVEMENTS"));

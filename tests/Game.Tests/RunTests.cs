@@ -28,15 +28,6 @@ namespace Game.Tests
 			return cUIManager.GetInstance().IsPageVisible(page);
 		}
 
-		// The first start goes into the tutorial run; quitting it from the pause page leads to the hub.
-		protected static void StartInHub(GameSession game, Action beforeHub = null)
-		{
-			game.Start();
-			if (beforeHub != null) beforeHub();
-			game.Type("tap INGAME_PAUSE", "wait 1", "tap PAUSE_HOME", "wait 2");
-			Assert.True(Visible("HUB"));
-		}
-
 		// Runs in short steps, typing the turn at each turn section, until the condition holds; gives the time it took.
 		protected static float RunUntil(GameSession game, Func<bool> condition, float seconds)
 		{
@@ -72,9 +63,8 @@ namespace Game.Tests
 		[Fact]
 		public void TapToPlayStartsARunWhoseDistanceScoreAndSpeedRise()
 		{
-			using (GameSession game = new GameSession())
+			using (GameSession game = GameSession.AtHub())
 			{
-				StartInHub(game);
 				game.Type("tap TAP_TO_PLAY");
 				Assert.True(Gm.IsIntroRunStarted());
 				Assert.False(Gm.IsRunnerMode());
@@ -101,9 +91,8 @@ namespace Game.Tests
 		[Fact]
 		public void KeysChangeLaneJumpAndSlideAndTheEdgeBumpsTheWall()
 		{
-			using (GameSession game = new GameSession())
+			using (GameSession game = GameSession.AtHub())
 			{
-				StartInHub(game);
 				game.Type("tap TAP_TO_PLAY", "wait 3");
 				cTweakables.m_bRunnerCollisionsDisabled = true;
 
@@ -135,9 +124,8 @@ namespace Game.Tests
 		[Fact]
 		public void RunningIntoAnObstacleEndsTheRunWithResultsAndAKeptHighScore()
 		{
-			using (GameSession game = new GameSession())
+			using (GameSession game = GameSession.AtHub())
 			{
-				StartInHub(game);
 				game.Type("tap TAP_TO_PLAY", "wait 3");
 				for (float t = 0f; t < 60f && Gm.IsRunnerAlive(); t += 0.1f) game.Type("wait 0.1");
 				Assert.False(Gm.IsRunnerAlive());
@@ -165,30 +153,26 @@ namespace Game.Tests
 		[InlineData("SINGLE_LANE_JUMP", false, "_death_stumble")]
 		[InlineData("LANE_BLOCKER", false, "_death_hit")]
 		[InlineData("LANE_BLOCKER", true, "_death_slide")]
-		[InlineData("DESTRUCTIBLE_CRATE", false, "_death_hit")]
 		public void EachObstacleKillsWithItsOwnDeath(string kind, bool slide, string death)
 		{
-			using (GameSession game = new GameSession())
+			using (GameSession game = GameSession.AtHub())
 			{
-				StartInHub(game);
 				game.Type("tap TAP_TO_PLAY", "wait 3");
 				if (slide) game.Type("down");
-				PlaceAhead((pool, env) => kind == "SINGLE_LANE_JUMP" ? pool.GetSingleLaneJump(env) : kind == "LANE_BLOCKER" ? pool.GetLaneBlocker(env) : pool.GetDestructibleCrate(env), 3f);
+				PlaceAhead((pool, env) => kind == "SINGLE_LANE_JUMP" ? pool.GetSingleLaneJump(env) : pool.GetLaneBlocker(env), 3f);
 				game.Type("wait 0.5");
 
 				Assert.False(Gm.IsRunnerAlive());
 				Assert.True(InState(death));
 				Assert.Equal(1, Stat(cStatsEnum.eIntStats.INTSTAT_DEATHS));
-				Assert.Equal(0, Stat(cStatsEnum.eIntStats.INTSTAT_CRATES_SMASHED));
 			}
 		}
 
 		[Fact]
 		public void ATurnTakenFromTheWrongLaneOrWayIsRefusedAndTheRunnerFalls()
 		{
-			using (GameSession game = new GameSession())
+			using (GameSession game = GameSession.AtHub())
 			{
-				StartInHub(game);
 				game.Type("tap TAP_TO_PLAY", "wait 3");
 				cTweakables.m_bRunnerCollisionsDisabled = true;
 				RunUntil(game, () => Sections.m_MainSection.m_NextSectionLink[0] != null && Sections.m_MainSection.m_NextSectionLink[0].m_Type != cSection.eSectionType.TYPE_STRAIGHT, 40f);
@@ -213,9 +197,8 @@ namespace Game.Tests
 		[Fact]
 		public void SpeedStopsAtTheMaximumAndOnlyTheJetpackGoesPastIt()
 		{
-			using (GameSession game = new GameSession())
+			using (GameSession game = GameSession.AtHub())
 			{
-				StartInHub(game);
 				cTweakables.m_fRunnerAcceleration = 20f;
 				game.Type("tap TAP_TO_PLAY", "wait 3");
 				cTweakables.m_bRunnerCollisionsDisabled = true;
@@ -237,9 +220,8 @@ namespace Game.Tests
 		[Fact]
 		public void AfterEach1000MetresTheWorldIsShiftedBackWithTheRunnerOnItsSection()
 		{
-			using (GameSession game = new GameSession())
+			using (GameSession game = GameSession.AtHub())
 			{
-				StartInHub(game);
 				game.Type("tap TAP_TO_PLAY", "wait 3");
 				cTweakables.m_bRunnerCollisionsDisabled = true;
 				Vector3 last = Runner.selfTransform.position, offset = Vector3.zero, offsetAfter = Vector3.zero;

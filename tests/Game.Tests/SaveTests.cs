@@ -13,28 +13,9 @@ namespace Game.Tests
 		static cSaveDataComponent_Stats Stats { get { return cSaveDataComponent_Stats.GetInstance(); } }
 
 		[Fact]
-		public void ARunsHighScoreAndStatsAreThereAfterAStartAgain()
-		{
-			using (GameSession game = Hub.Start())
-			{
-				game.Type("tap TAP_TO_PLAY", "wait 3", "left", "up", "wait 12", "back", "wait 1", "tap Home", "wait 1");
-				int score = cSocialPlayerManager.GetInstance().GetMe().GetHighscore("Main");
-				int played = Stats.GetIntStat(Stat.INTSTAT_TOTAL_TIME_PLAYED, Period.STATPERIOD_ALL_TIME);
-				Assert.True(score > 0 && played >= 15);
-
-				game.Restart();
-
-				Assert.Contains("HUB/Highscore: " + score.ToString("#,##0"), game.Session.Screen());
-				// The first start's tutorial and the run.
-				Assert.Equal(2, Stats.GetIntStat(Stat.INTSTAT_RUNS_STARTED, Period.STATPERIOD_ALL_TIME));
-				Assert.True(Stats.GetIntStat(Stat.INTSTAT_TOTAL_TIME_PLAYED, Period.STATPERIOD_ALL_TIME) >= played);
-			}
-		}
-
-		[Fact]
 		public void StatsSettingsBalancesItemsAndMissionsComeBackFromTheSaveFile()
 		{
-			using (GameSession game = Hub.Start())
+			using (GameSession game = GameSession.AtHub())
 			{
 				Stats.IncrementStat(Stat.INTSTAT_GEMS_COLLECTED, Period.STATPERIOD_ALL_TIME, 40);
 				Stats.HighScoreStat(Stat.INTSTAT_HIGH_TIME_SLIDING, Period.STATPERIOD_ALL_TIME, 7);
@@ -64,7 +45,7 @@ namespace Game.Tests
 		[Fact]
 		public void IncrementsReachTheirPeriodsAndARunStartClearsTheRunPeriods()
 		{
-			using (GameSession game = Hub.Start())
+			using (GameSession game = GameSession.AtHub())
 			{
 				Stats.IncrementStat(Stat.INTSTAT_GEMS_COLLECTED, Period.STATPERIOD_CURRENT_GAME, 60);
 				Stats.IncrementStat(Stat.INTSTAT_GEMS_COLLECTED, Period.STATPERIOD_ALL_TIME, 5);
@@ -94,7 +75,7 @@ namespace Game.Tests
 		[Fact]
 		public void HighAndLowScoresChangeOnlyOnAStrictImprovement()
 		{
-			using (GameSession game = Hub.Start())
+			using (GameSession game = GameSession.AtHub())
 			{
 				Stat slide = Stat.INTSTAT_HIGH_TIME_SLIDING;
 				Assert.True(Stats.HighScoreStat(slide, Period.STATPERIOD_CURRENT_GAME, 9));

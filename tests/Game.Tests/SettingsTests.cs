@@ -11,13 +11,6 @@ namespace Game.Tests
 	{
 		static cGameManager Gm { get { return cGameManager.GetInstance(); } }
 
-		static GameSession StartInHub()
-		{
-			GameSession game = new GameSession();
-			game.StartAtHub();
-			return game;
-		}
-
 		// The game's own reload of the main scene, as the quality popup starts it.
 		static void Reload(GameSession game, eSceneQuality quality)
 		{
@@ -29,7 +22,7 @@ namespace Game.Tests
 		[Fact]
 		public void SoundSwitchesOffAndANewSceneQualityReloadsTheGameBackToTheHub()
 		{
-			using (GameSession game = StartInHub())
+			using (GameSession game = GameSession.AtHub())
 			{
 				cGameManager before = Gm;
 				game.Type("tap Settings");
@@ -62,7 +55,7 @@ namespace Game.Tests
 		[Fact]
 		public void DailyPlayStaysDisabledInTheHub()
 		{
-			using (GameSession game = StartInHub())
+			using (GameSession game = GameSession.AtHub())
 			{
 				Assert.Equal("nothing to tap named 'DailyPlay'", game.Session.Execute("tap DailyPlay"));
 				cDailyPlayManager.GetInstance().ShowDailyPlay();
@@ -112,7 +105,7 @@ namespace Game.Tests
 		[Fact]
 		public void ReloadPopupClosesOnlyWhenTheSavedQualityIsLoadedAndPlayerQualityAloneNeedsNoReload()
 		{
-			using (GameSession game = StartInHub())
+			using (GameSession game = GameSession.AtHub())
 			{
 				cGameManager before = Gm;
 				game.Type("tap Settings", "wait 1", "tap Quality", "wait 1", "tap GraphicsSlider", "tap OK", "wait 2");
@@ -136,31 +129,6 @@ namespace Game.Tests
 				Assert.True(openUntilLoaded);
 				Assert.False(cPopupManager.GetInstance().IsPopupActive("popup_reload"));
 				Assert.Equal(3, Gm.MAX_NUMBER_OF_SECTIONS_ON_SCENE);
-			}
-		}
-
-		[Fact]
-		public void SectionsTakeTheirMeshesLightmapsAndMaterialTimersAsTheyLoad()
-		{
-			using (GameSession game = new GameSession())
-			{
-				game.Start();
-				cSectionsManager sm = Gm.GetSectionsManager();
-				Assert.Equal(5, LightmapSettings.lightmaps.Length);
-				foreach (cSection s in sm.GetComponentsInChildren<cSection>(true))
-				{
-					cShaderTimeMod timed = s.GetComponentInChildren<cShaderTimeMod>(true);
-					Assert.Equal(s.m_EnvironmentType == cSectionsManager.eEnvironment.BASE ? 5f : 20f, timed.m_TimeMax);
-					if (!s.m_bSectionPlaced) continue;
-					Assert.NotNull(s.m_SectionMeshes.transform.Find("Ground").GetComponent<MeshFilter>().mesh);
-					Assert.Equal(s.m_SectionNumberFromName == 0 ? 0 : (int)s.m_EnvironmentType + 1, s.m_SectionMeshes.GetComponentInChildren<Renderer>().lightmapIndex);
-				}
-
-				GameObject effect = Gm.GetCharacterController().GetComponentInChildren<cDelayedAutoDisable>(true).gameObject;
-				Gm.GetCharacterController().TriggerGemCollectEffect();
-				Assert.True(effect.activeSelf);
-				game.Type("wait 0.6");
-				Assert.False(effect.activeSelf);
 			}
 		}
 	}

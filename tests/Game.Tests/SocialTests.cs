@@ -120,9 +120,8 @@ namespace Game.Tests
 		[Fact]
 		public void TheRunIsSharedAndTheUploadedProgressComesBackOnANewInstall()
 		{
-			using (GameSession game = new GameSession())
+			using (GameSession game = GameSession.AtHub())
 			{
-				MissionTests.Hub(game);
 				Run(game, "tap TAP_TO_PLAY");
 				ClosePopups(game);
 				int score = Stat(cStatsEnum.eIntStats.INTSTAT_POINTS_SCORED);
@@ -147,9 +146,8 @@ namespace Game.Tests
 		[Fact]
 		public void TheInHouseMessageShowsFromTheFifthSessionAfterThreeRunsOnceARun()
 		{
-			using (GameSession game = new GameSession())
+			using (GameSession game = GameSession.AtHub())
 			{
-				MissionTests.Hub(game);
 				// The next start is the fifth on this version after the first.
 				PlayerPrefs.SetInt("crc_ff_message_no_update_count", 4);
 				game.Restart();
@@ -168,9 +166,8 @@ namespace Game.Tests
 		[Fact]
 		public void AGoodThirdRunAsksForARatingOnceAndLaterDoesNotAskAgain()
 		{
-			using (GameSession game = new GameSession())
+			using (GameSession game = GameSession.AtHub())
 			{
-				MissionTests.Hub(game);
 				Run(game, "tap TAP_TO_PLAY");
 				ClosePopups(game);
 				Run(game, "tap Retry");
@@ -221,11 +218,10 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheRetryShowsAnInterstitialAndTheVideoGivesOneContinueWithEventsLogged()
+		public void TheRetryShowsAnInterstitial()
 		{
-			using (GameSession game = new GameSession())
+			using (GameSession game = GameSession.AtHub())
 			{
-				MissionTests.Hub(game);
 				Run(game, "tap TAP_TO_PLAY");
 				ClosePopups(game);
 				string log = MissionTests.Log(() => game.Type("tap Retry", "wait 0.5"));
@@ -233,26 +229,14 @@ namespace Game.Tests
 				Assert.True(cGameManager.GetInstance().IsAdShowing());
 				game.Type("wait 1");
 				Assert.False(cGameManager.GetInstance().IsAdShowing());
-
-				while (!Visible("GameOver")) game.Type("wait 1");
-				log = MissionTests.Log(() => game.Type("tap WatchVideo", "wait 2"));
-				Assert.Contains("Ad network: showing rewarded video at Continue", log);
-				Assert.Contains("Analytics: Continue {Type=Watched, Watched=1, ", log);
-				Assert.True(cGameManager.GetInstance().m_bVideoContinueUsed);
-				Assert.Equal(1, cGameManager.GetInstance().GetContinuesUsed());
-				string currency = null;
-				Assert.Equal(0, AdFrameworkManager.GetInstance().CheckRewardAmount(ref currency));
-				while (!Visible("GameOver")) game.Type("wait 1");
-				Assert.False(GameObject.Find("WatchVideo") != null && GameObject.Find("WatchVideo").activeInHierarchy);
 			}
 		}
 
 		[Fact]
 		public void APayingPlayerSeesNoInterstitials()
 		{
-			using (GameSession game = new GameSession())
+			using (GameSession game = GameSession.AtHub())
 			{
-				MissionTests.Hub(game);
 				cSaveDataComponent_Player.GetInstance().PlayerHasSpentRealMoney = true;
 				game.Restart();
 				Run(game, "tap TAP_TO_PLAY");

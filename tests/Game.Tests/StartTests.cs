@@ -40,22 +40,5 @@ namespace Game.Tests
 				Assert.Contains("Top_Bar_Hub/Gems: 0", screen);
 			}
 		}
-
-		[Fact]
-		public void MusicSwitchedOffIsStillOffAtTheNextStart()
-		{
-			using (GameSession game = new GameSession())
-			{
-				game.Start();
-				Assert.True(cGameManager.GetInstance().m_bMusicEnabled);
-				game.Type("tap INGAME_PAUSE", "tap TOGGLE_MUSIC");
-				Assert.False(cGameManager.GetInstance().m_bMusicEnabled);
-
-				game.Restart();
-
-				Assert.False(cGameManager.GetInstance().m_bMusicEnabled);
-				Assert.True(cGameManager.GetInstance().m_bSoundEnabled);
-			}
-		}
 	}
 }

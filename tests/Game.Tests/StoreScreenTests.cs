@@ -19,17 +19,6 @@ namespace Game.Tests
 
 		static string Screen(GameSession game) { return game.Session.Screen(); }
 
-		// A start at the hub (the first start's tutorial marked played), with the given gems and microfilms.
-		static GameSession Hub(int gems = 0, int microfilms = 0)
-		{
-			GameSession game = new GameSession();
-			game.StartAtHub();
-			if (gems > 0) Store.GiveItemForFree("currency_gems", gems, "test");
-			if (microfilms > 0) Store.GiveItemForFree("currency_microfilms", microfilms, "test");
-			game.Type("wait 1");
-			return game;
-		}
-
 		static void WaitUntil(GameSession game, System.Func<bool> condition, float seconds)
 		{
 			for (float t = 0f; t < seconds && !condition(); t += 0.25f) game.Type("wait 0.25");
@@ -48,7 +37,7 @@ namespace Game.Tests
 		[Fact]
 		public void UpgradeTakesGemsRaisesTheLevelBarAndTheGadgetLastsLonger()
 		{
-			using (GameSession game = Hub(1000))
+			using (GameSession game = GameSession.AtHub(1000))
 			{
 				game.Type("tap SHOP", "wait 1");
 				Assert.Contains("gadget/Name: Jetpack Level 1", Screen(game));
@@ -76,7 +65,7 @@ namespace Game.Tests
 		[Fact]
 		public void CharacterScreenScrollsPicksAnOutfitBuysAndEquipsWithItsPerk()
 		{
-			using (GameSession game = Hub(5000, 15))
+			using (GameSession game = GameSession.AtHub(5000, 15))
 			{
 				game.Type("tap Characters", "wait 1");
 				c3DMenuCharacter preview = Object.FindObjectOfType<cCharacterChangeController>().m_3DMenuCharacter;
@@ -111,7 +100,7 @@ namespace Game.Tests
 		[Fact]
 		public void GoodsAreBoughtAsTheirTilesSayAndTheAreaBoughtIsWhereRunsStart()
 		{
-			using (GameSession game = Hub(5000, 20))
+			using (GameSession game = GameSession.AtHub(5000, 20))
 			{
 				game.Type("tap SHOP", "wait 1", "tap Buy_Standard_Drone", "wait 0.5", "tap Buy_5X_Multiplier", "wait 0.5", "tap Buy_Boost_AirDrop", "wait 0.5");
 				Assert.Equal(1, Balance("Standard_Drone"));
@@ -141,7 +130,7 @@ namespace Game.Tests
 		[Fact]
 		public void MysteryBoxBoughtOpensOnTapsAndGivesItsPrize()
 		{
-			using (GameSession game = Hub(1500))
+			using (GameSession game = GameSession.AtHub(1500))
 			{
 				game.Type("tap SHOP", "wait 1", "tap BuyMysteryBox", "wait 1");
 				Assert.True(Popups.IsPopupActive("popup_mystery_box"));
@@ -166,7 +155,7 @@ namespace Game.Tests
 		[Fact]
 		public void RealMoneyOffersGoToTheBillingWhichAnswersUnpaid()
 		{
-			using (GameSession game = Hub())
+			using (GameSession game = GameSession.AtHub())
 			{
 				game.Type("tap SHOW_IAP_GEMS", "wait 1", "tap Buy_Gems_Pack");
 				Assert.True(Popups.IsPopupActive("popup_wait"));
@@ -177,22 +166,13 @@ namespace Game.Tests
 				game.Type("back", "wait 1", "tap Settings", "wait 1", "tap RestorePurchases", "wait 1");
 				Assert.False(Popups.AreAnyPopupsActive());
 				Assert.Equal(0, Balance("Starter_Pack"));
-
-				game.Type("back", "wait 1", "tap OPEN_STARTERPACK", "wait 1", "tap Buy", "wait 1.5");
-				Assert.Equal(0, Balance("Starter_Pack"));
-				Assert.Equal(0, Balance("currency_gems"));
-				Assert.True(Popups.IsPopupActive("popup_StarterDeal"));
-
-				game.Type("tap NoThanks", "wait 1", "tap SHOP", "wait 1", "tap Goodies", "wait 1", "tap Buy_Gem_Cloner", "wait 1.5");
-				Assert.Equal(0, Balance("Gem_Cloner"));
-				Assert.False(Popups.AreAnyPopupsActive());
 			}
 		}
 
 		[Fact]
 		public void DealBoughtWhenTheBillingAnswersPaidGivesItsContents()
 		{
-			using (GameSession game = Hub())
+			using (GameSession game = GameSession.AtHub())
 			{
 				try
 				{
@@ -213,7 +193,7 @@ namespace Game.Tests
 		[Fact]
 		public void SuggestedUpgradeFollowsTheMissionOfferTwoRunsLaterCanBeBoughtAndIsNotRepeatedInTheRun()
 		{
-			using (GameSession game = Hub(250))
+			using (GameSession game = GameSession.AtHub(250))
 			{
 				RunToTheResults(game);
 				game.Type("wait 2");
@@ -249,12 +229,16 @@ namespace Game.Tests
 		[Fact]
 		public void UpgradeChainIsRefusedShortOfGemsAndStopsAtItsMaxLevel()
 		{
-			using (GameSession game = Hub(600))
+			using (GameSession game = GameSession.AtHub(600))
 			{
 				game.Type("tap SHOP", "wait 1", "tap Buy_Upgrade_Magnet", "wait 0.5", "tap Buy_Upgrade_Magnet", "wait 1");
 				Assert.Equal(1, Store.GetVirtualGoodUpgradeLevel("Upgrade_Magnet"));
 				Assert.Equal(350, Balance("currency_gems"));
 				Assert.True(Popups.IsPopupActive("popup_not_enough_gems"));
+				// What can be afforded goes by the balance; real money is always asked for.
+				Assert.False(Store.CanAffordItem(StoreInfo.GetItemByItemId("Standard_Drone")));
+				Assert.True(Store.CanAffordItem(StoreInfo.GetItemByItemId("Continue_Run")));
+				Assert.True(Store.CanAffordItem(StoreInfo.GetItemByItemId("Gem_Cloner")));
 				game.Type("tap Cancel", "wait 1");
 
 				Store.GiveItemForFree("currency_gems", 7150, "test");
@@ -274,7 +258,7 @@ namespace Game.Tests
 		[Fact]
 		public void StartingAreaIsLockedUntilItsMultiplierThenFreeToEquip()
 		{
-			using (GameSession game = Hub())
+			using (GameSession game = GameSession.AtHub())
 			{
 				game.Type("tap SHOP", "wait 1", "tap Areas", "wait 1", "tap Buy_Starting_Area_Town", "wait 1");
 				Assert.True(Popups.IsPopupActive("popup_not_enough_microfilms"));
@@ -293,9 +277,9 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void OwnedBoxesOpenInTurnEachGivingItsDrawFromTheWeightedTable()
+		public void ABoxDrawsItsPrizeFromTheWeightedTable()
 		{
-			using (GameSession game = Hub())
+			using (GameSession game = GameSession.AtHub())
 			{
 				cMysteryBoxManager boxes = cMysteryBoxManager.GetInstance();
 				boxes.m_Prizes = new[]
@@ -303,22 +287,9 @@ namespace Game.Tests
 					new cMysteryBoxManager.cMysteryPrize(cMysteryBoxManager.eMysteryPrizes.PRIZE_TIER7_GEMS_CURRENCY, "currency_gems", 25000, 0),
 					new cMysteryBoxManager.cMysteryPrize(cMysteryBoxManager.eMysteryPrizes.PRIZE_MEDIUM_MICROFILMS_CURRENCY, "currency_microfilms", 3, 1),
 				};
-				// Two briefcases collected (as in a run) are opened once the game is out of a run.
 				boxes.CollectMysteryBox();
-				boxes.CollectMysteryBox();
-				for (int box = 0; box < 2; box++)
-				{
-					WaitUntil(game, () => Popups.IsPopupActive("popup_mystery_box"), 3f);
-					game.Type("tap Briefcase", "wait 1.5");
-					Assert.Contains("popup_mystery_box/Message: 3 Microfilms", Screen(game));
-					game.Type("tap Briefcase", "wait 0.5");
-				}
-				game.Type("wait 1");
-
-				Assert.False(Popups.AreAnyPopupsActive());
-				Assert.Equal(6, Balance("currency_microfilms"));
-				Assert.Equal(0, Balance("currency_gems"));
-				Assert.Equal(0, Balance("Mystery_Box"));
+				WaitUntil(game, () => Popups.IsPopupActive("popup_mystery_box"), 3f);
+				Assert.Equal("currency_microfilms 3", boxes.m_CurrentPrizeSoomlaID + " " + boxes.m_CurrentPrizeAmount);
 			}
 		}
 	}

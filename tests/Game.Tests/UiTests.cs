@@ -5,18 +5,6 @@ using Xunit;
 
 namespace Game.Tests
 {
-	static class Hub
-	{
-		// A first start plays the tutorial; once it is marked played, a new start shows the hub.
-		public static GameSession Start()
-		{
-			GameSession game = new GameSession();
-			game.StartAtHub();
-			Assert.True(cUIManager.GetInstance().IsPageVisible("HUB"));
-			return game;
-		}
-	}
-
 	public class UiTests
 	{
 		static cPopupManager Popups { get { return cPopupManager.GetInstance(); } }
@@ -24,7 +12,7 @@ namespace Game.Tests
 		[Fact]
 		public void TwoPopupsShowOneAfterTheOtherAndClose()
 		{
-			using (GameSession game = Hub.Start())
+			using (GameSession game = GameSession.AtHub())
 			{
 				Popups.OpenPopup("popup_rate_me");
 				Popups.OpenPopup("popup_Daily_Play");
@@ -54,7 +42,7 @@ namespace Game.Tests
 		[Fact]
 		public void PagesShowAndHideWithTheirEvents()
 		{
-			using (GameSession game = Hub.Start())
+			using (GameSession game = GameSession.AtHub())
 			{
 				List<string> events = new List<string>();
 				System.Action<string> shown = name => events.Add("show " + name), hidden = name => events.Add("hide " + name);
@@ -104,7 +92,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheQueueTakesAPopupOnceAndDropsUnknownNames()
 		{
-			using (GameSession game = Hub.Start())
+			using (GameSession game = GameSession.AtHub())
 			{
 				Popups.OpenPopup("popup_rate_me");
 				Popups.OpenPopup("popup_rate_me");
@@ -131,7 +119,7 @@ namespace Game.Tests
 		[Fact]
 		public void APopupThatShowsOverOthersIsNotQueuedBehindThem()
 		{
-			using (GameSession game = Hub.Start())
+			using (GameSession game = GameSession.AtHub())
 			{
 				Popups.OpenPopup("popup_Daily_Play");
 				game.Type("wait 0.5");
@@ -163,7 +151,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheBackKeyClosesThePopupBeforeThePageAndThenThePage()
 		{
-			using (GameSession game = Hub.Start())
+			using (GameSession game = GameSession.AtHub())
 			{
 				cUIManager ui = cUIManager.GetInstance();
 				int backs = 0;
