@@ -8,11 +8,8 @@ namespace ElneRex.FFSocial
 			ALWAYS
 		}
 
-		int m_HighestLevel;
-
 		public void UpdateHighestLevel(int level, eUpdateDataRules rule)
 		{
-			m_HighestLevel = level;
 		}
 	}
 }

@@ -25,7 +25,7 @@ namespace Soomla.Sync
 
 	public static class SoomlaSync
 	{
-		public enum ConflictStrategy { REMOTE_STATE, LOCAL_STATE }
+		public enum ConflictStrategy { REMOTE_STATE }
 
 		public static ConflictStrategy StateConflictStrategy = ConflictStrategy.REMOTE_STATE;
 

@@ -18,7 +18,6 @@ namespace ElneRex.Sync
 		static cFFDatabaseController m_Instance = null;
 
 		List<Action<Dictionary<string, object>>> m_Uploaders = new List<Action<Dictionary<string, object>>>();
-		List<Action<Dictionary<string, object>>> m_Downloaders = new List<Action<Dictionary<string, object>>>();
 
 		void Awake()
 		{
@@ -58,7 +57,6 @@ namespace ElneRex.Sync
 		public void RegisterComponent(Action<Dictionary<string, object>> upload, Action<Dictionary<string, object>> download)
 		{
 			m_Uploaders.Add(upload);
-			m_Downloaders.Add(download);
 			Dictionary<string, object> kept = ReadKeptData();
 			if (kept != null)
 			{
@@ -75,20 +73,6 @@ namespace ElneRex.Sync
 			}
 			File.WriteAllText(GetDataPath(), JsonSerializer.Serialize(data));
 			Debug.Log("Database: uploaded " + data.Count + " data sets");
-		}
-
-		public void RequestDataDownload()
-		{
-			Dictionary<string, object> kept = ReadKeptData();
-			if (kept == null)
-			{
-				return;
-			}
-			foreach (Action<Dictionary<string, object>> download in m_Downloaders)
-			{
-				download(kept);
-			}
-			Debug.Log("Database: downloaded " + kept.Count + " data sets");
 		}
 
 		static string GetDataPath()

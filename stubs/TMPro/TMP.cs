@@ -6,22 +6,16 @@ using UnityEngine.UI;
 
 namespace TMPro
 {
-	public enum TextAlignmentOptions { TopLeft = 257, Top = 258, TopRight = 260, Left = 513, Center = 514, Right = 516, BottomLeft = 1025, Bottom = 1026, BottomRight = 1028 }
-
 	public class TMP_Text : MaskableGraphic
 	{
 		internal string m_Text = "";
 		public float fontSize = 36f;
-		public bool richText = true, havePropertiesChanged;
-		public TextAlignmentOptions alignment = TextAlignmentOptions.TopLeft;
+		public bool havePropertiesChanged;
 		public bool hasChanged { get { return havePropertiesChanged; } set { havePropertiesChanged = value; } }
 		public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; havePropertiesChanged = true; } }
-		public float alpha { get { return m_Color.a; } set { m_Color.a = value; } }
 		public float preferredWidth { get { return m_Text.Length * fontSize * 0.5f; } }
 		public void SetText(string text) { this.text = text; }
 		public void SetText(string format, float arg0) { text = Format(format, arg0, 0f, 0f); }
-		public void SetText(string format, float arg0, float arg1) { text = Format(format, arg0, arg1, 0f); }
-		public void SetText(string format, float arg0, float arg1, float arg2) { text = Format(format, arg0, arg1, arg2); }
 		public void ForceMeshUpdate() { }
 
 		// {n} writes the number rounded to a whole, {n:d} with d digits after the point (TMP's meaning).

@@ -4,8 +4,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
-	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum AnimatorUpdateMode { Normal, UnscaledTime }
+	public enum WrapMode { Default = 0, Loop = 2, PingPong = 4, ClampForever = 8 }
 	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
 
 	// One layer's state machine, registered by the start program: states, transitions and events.
@@ -40,8 +40,6 @@ namespace UnityEngine
 		public AnimatorGraph AddTransition(Transition t) { Transitions.Add(t); return this; }
 		public AnimatorGraph OnTrigger(string from, string to, string trigger, float duration = 0f) { return AddTransition(new Transition { From = from, To = to, Trigger = trigger, Duration = duration }); }
 		public AnimatorGraph OnBool(string from, string to, string param, bool value, float duration = 0f) { return AddTransition(new Transition { From = from, To = to, Bool = param, BoolValue = value, Duration = duration }); }
-		public AnimatorGraph OnInt(string from, string to, string param, int value, float duration = 0f) { return AddTransition(new Transition { From = from, To = to, Int = param, IntValue = value, Duration = duration }); }
-		public AnimatorGraph OnFloat(string from, string to, string param, float threshold, bool greater, float duration = 0f) { return AddTransition(new Transition { From = from, To = to, Float = param, FloatValue = threshold, FloatGreater = greater, Duration = duration }); }
 		public AnimatorGraph OnExit(string from, string to, float exitTime = 1f, float duration = 0f) { return AddTransition(new Transition { From = from, To = to, ExitTime = exitTime, Duration = duration }); }
 		public State Find(string name) { foreach (State s in States) if (s.Name == name) return s; return null; }
 	}
@@ -50,13 +48,7 @@ namespace UnityEngine
 	{
 		internal AnimatorGraph.State m_State;
 		internal string m_Layer;
-		internal float m_Time;
 		public bool IsName(string name) { return m_State != null && (m_State.Name == name || m_Layer + "." + m_State.Name == name); }
-		public bool IsTag(string tag) { return m_State != null && m_State.Tag == tag; }
-		public float normalizedTime { get { return m_State == null || m_State.Length <= 0f ? 0f : m_Time / m_State.Length; } }
-		public float length { get { return m_State != null ? m_State.Length : 0f; } }
-		public int shortNameHash { get { return m_State != null ? Animator.StringToHash(m_State.Name) : 0; } }
-		public int fullPathHash { get { return m_State != null ? Animator.StringToHash(m_Layer + "." + m_State.Name) : 0; } }
 	}
 
 	public class RuntimeAnimatorController : Object { }
@@ -64,7 +56,6 @@ namespace UnityEngine
 	public class Animator : Behaviour
 	{
 		internal static readonly Dictionary<string, AnimatorGraph[]> s_Graphs = new Dictionary<string, AnimatorGraph[]>();
-		static readonly Dictionary<int, string> s_Names = new Dictionary<int, string>();
 
 		class Layer
 		{
@@ -76,7 +67,7 @@ namespace UnityEngine
 		internal RuntimeAnimatorController m_Controller;
 		public float speed = 1f;
 		public AnimatorUpdateMode updateMode;
-		public bool applyRootMotion, keepAnimatorControllerStateOnDisable;
+		public bool keepAnimatorControllerStateOnDisable;
 		AnimatorGraph[] m_Own;
 		[NonSerialized] Layer[] m_Layers = new Layer[0];
 		[NonSerialized] readonly Dictionary<int, float> m_Floats = new Dictionary<int, float>();
@@ -85,13 +76,11 @@ namespace UnityEngine
 		[NonSerialized] readonly HashSet<int> m_Triggers = new HashSet<int>();
 
 		public static void RegisterGraph(string controllerName, params AnimatorGraph[] layers) { s_Graphs[controllerName] = layers; }
-		public void SetGraph(params AnimatorGraph[] layers) { m_Own = layers; Rebind(); }
 
 		public static int StringToHash(string name)
 		{
 			uint h = 2166136261;
 			foreach (char c in name) { h ^= c; h *= 16777619; }
-			lock (s_Names) s_Names[(int)h] = name;
 			return (int)h;
 		}
 
@@ -109,27 +98,20 @@ namespace UnityEngine
 		internal override void EngineAwake() { Rebind(); }
 		internal override void EngineEnable() { if (!keepAnimatorControllerStateOnDisable) Rebind(); }
 
-		public void SetTrigger(string name) { m_Triggers.Add(StringToHash(name)); }
 		public void SetTrigger(int id) { m_Triggers.Add(id); }
-		public void ResetTrigger(string name) { m_Triggers.Remove(StringToHash(name)); }
 		public void ResetTrigger(int id) { m_Triggers.Remove(id); }
-		public void SetBool(string name, bool v) { m_Bools[StringToHash(name)] = v; }
 		public void SetBool(int id, bool v) { m_Bools[id] = v; }
 		public bool GetBool(string name) { return GetBool(StringToHash(name)); }
 		public bool GetBool(int id) { return m_Bools.TryGetValue(id, out bool v) && v; }
-		public void SetFloat(string name, float v) { m_Floats[StringToHash(name)] = v; }
 		public void SetFloat(int id, float v) { m_Floats[id] = v; }
 		public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
 		public float GetFloat(int id) { return m_Floats.TryGetValue(id, out float v) ? v : 0f; }
-		public void SetInteger(string name, int v) { m_Ints[StringToHash(name)] = v; }
-		public void SetInteger(int id, int v) { m_Ints[id] = v; }
 		public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
 		public int GetInteger(int id) { return m_Ints.TryGetValue(id, out int v) ? v : 0; }
 
-		static AnimatorStateInfo Info(Layer l, AnimatorGraph.State s, float t) { return new AnimatorStateInfo { m_State = s, m_Layer = l.m_Graph.Name, m_Time = t }; }
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return layer < m_Layers.Length ? Info(m_Layers[layer], m_Layers[layer].m_State, m_Layers[layer].m_Time) : default(AnimatorStateInfo); }
-		public AnimatorStateInfo GetNextAnimatorStateInfo(int layer) { return layer < m_Layers.Length && m_Layers[layer].m_Next != null ? Info(m_Layers[layer], m_Layers[layer].m_Next, m_Layers[layer].m_NextTime) : default(AnimatorStateInfo); }
-		public bool IsInTransition(int layer) { return layer < m_Layers.Length && m_Layers[layer].m_Next != null; }
+		static AnimatorStateInfo Info(Layer l, AnimatorGraph.State s) { return new AnimatorStateInfo { m_State = s, m_Layer = l.m_Graph.Name }; }
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return layer < m_Layers.Length ? Info(m_Layers[layer], m_Layers[layer].m_State) : default(AnimatorStateInfo); }
+		public AnimatorStateInfo GetNextAnimatorStateInfo(int layer) { return layer < m_Layers.Length && m_Layers[layer].m_Next != null ? Info(m_Layers[layer], m_Layers[layer].m_Next) : default(AnimatorStateInfo); }
 
 		AnimatorGraph.State FindState(Layer l, int hash)
 		{
@@ -139,7 +121,6 @@ namespace UnityEngine
 		}
 		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { Play(StringToHash(stateName), layer, normalizedTime); }
 		public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity) { CrossFade(stateNameHash, 0f, layer, normalizedTime); }
-		public void CrossFade(string stateName, float duration, int layer = -1, float normalizedTime = float.NegativeInfinity) { CrossFade(StringToHash(stateName), duration, layer, normalizedTime); }
 		public void CrossFade(int stateHash, float duration, int layer = -1, float normalizedTime = float.NegativeInfinity)
 		{
 			for (int i = 0; i < m_Layers.Length; i++)
@@ -159,7 +140,6 @@ namespace UnityEngine
 			else { l.m_Next = s; l.m_NextTime = time; l.m_TransTime = 0f; l.m_TransDuration = duration; }
 		}
 
-		public void Update(float deltaTime) { Advance(deltaTime); }
 		internal override void EngineUpdate() { Advance((updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime) * speed); }
 
 		void Advance(float dt)
@@ -259,7 +239,6 @@ namespace UnityEngine
 		public bool enabled;
 		public WrapMode wrapMode;
 		public float length { get { return clip != null ? clip.length : 0f; } }
-		public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
 	}
 
 	public class Animation : Behaviour
@@ -299,7 +278,6 @@ namespace UnityEngine
 		}
 
 		public bool isPlaying { get { foreach (AnimationState s in States.Values) if (s.enabled) return true; return false; } }
-		public bool IsPlaying(string name) { return States.TryGetValue(name, out AnimationState s) && s.enabled; }
 		public bool Play() { return clip != null && Play(clip.name); }
 		public bool Play(string animation)
 		{
@@ -309,14 +287,11 @@ namespace UnityEngine
 			st.enabled = true; st.time = 0f;
 			return true;
 		}
-		public void CrossFade(string animation, float fadeLength = 0.3f) { Play(animation); }
 		public AnimationState PlayQueued(string animation, QueueMode queue = QueueMode.CompleteOthers)
 		{
 			if (queue == QueueMode.PlayNow || !isPlaying) Play(animation); else m_Queue.Enqueue(animation);
 			return this[animation];
 		}
-		public void Stop() { foreach (AnimationState s in States.Values) { s.enabled = false; s.time = 0f; } m_Queue.Clear(); }
-		public void Stop(string name) { if (States.TryGetValue(name, out AnimationState s)) { s.enabled = false; s.time = 0f; } }
 		internal override void EngineEnable() { if (playAutomatically && clip != null) Play(clip.name); }
 		internal override void EngineUpdate()
 		{

@@ -18,18 +18,14 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1f, pitch = 1f;
-		public bool loop, mute, playOnAwake = true, ignoreListenerVolume, ignoreListenerPause;
+		public bool loop, playOnAwake = true, ignoreListenerVolume, ignoreListenerPause;
 		[NonSerialized] bool m_Playing, m_Paused;
 		[NonSerialized] float m_Time, m_Delay;
 		public bool isPlaying { get { return m_Playing && !m_Paused && m_Delay <= 0f; } }
 		public float time { get { return m_Time; } set { m_Time = Mathf.Max(0f, value); } }
 		public void Play() { if (clip == null) return; m_Playing = true; m_Paused = false; m_Delay = 0f; m_Time = 0f; }
-		public void PlayDelayed(float delay) { Play(); m_Delay = delay; }
-		public void PlayOneShot(AudioClip c) { }
-		public void PlayOneShot(AudioClip c, float volumeScale) { }
 		public void Stop() { m_Playing = false; m_Paused = false; m_Time = 0f; }
 		public void Pause() { if (m_Playing) m_Paused = true; }
-		public void UnPause() { m_Paused = false; }
 		internal override void EngineEnable() { if (playOnAwake) Play(); }
 		internal override void EngineDisable() { Stop(); }
 		internal override void EngineUpdate()

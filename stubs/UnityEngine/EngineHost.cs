@@ -13,7 +13,6 @@ namespace UnityEngine
 	{
 		public static float FrameStep = 1f / 30f;
 		public static string DataDir { get; private set; } = Directory.GetCurrentDirectory();
-		public static bool QuitRequested { get { return Application.s_QuitRequested; } }
 
 		public static void Reset(string dataDir, int seed)
 		{
@@ -91,7 +90,7 @@ namespace UnityEngine
 			s_AssetDepth = s_DeferDepth = s_CloneDepth = 0;
 			s_InFrame = false; s_PendingLevel = null; s_Loading = 0; s_Suspended = 0f;
 			Time.Reset(); Input.Reset(); Resources.Reset(); Application.Reset(); Animator.s_Graphs.Clear();
-			Social.Reset(); AudioListener.pause = false; AudioListener.volume = 1f; EventSystem.current = null;
+			AudioListener.pause = false; AudioListener.volume = 1f; EventSystem.current = null;
 		}
 
 		internal static void DestroyAll()
@@ -390,8 +389,6 @@ namespace UnityEngine
 			foreach (GameObject g in s_Objects.ToArray())
 				if (!g.m_Destroyed && g.m_Transform.m_Parent == null && !g.m_DontDestroy) DestroyNow(g);
 			Compact();
-			Application.s_LoadedLevelName = name;
-			Time.s_LevelLoad = Time.time;
 			s_DeferDepth++;
 			s_Loading++;
 			try

@@ -6,16 +6,11 @@ namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
 	public delegate void UnityAction<T0>(T0 arg0);
-	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-	public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
 	[Serializable]
 	public abstract class UnityEventBase
 	{
 		internal List<Delegate> m_Calls = new List<Delegate>();
-		public void RemoveAllListeners() { m_Calls.Clear(); }
-		public int GetPersistentEventCount() { return 0; }
-		internal int Count { get { return m_Calls.Count; } }
 		internal UnityEventBase CloneFor(Dictionary<Object, Object> map)
 		{
 			UnityEventBase n = (UnityEventBase)Activator.CreateInstance(GetType(), true);
@@ -24,7 +19,6 @@ namespace UnityEngine.Events
 			return n;
 		}
 		protected void Add(Delegate d) { if (d != null) m_Calls.Add(d); }
-		protected void Remove(Delegate d) { m_Calls.Remove(d); }
 		protected Delegate[] Calls { get { return m_Calls.ToArray(); } }
 	}
 
@@ -32,7 +26,6 @@ namespace UnityEngine.Events
 	public class UnityEvent : UnityEventBase
 	{
 		public void AddListener(UnityAction call) { Add(call); }
-		public void RemoveListener(UnityAction call) { Remove(call); }
 		public void Invoke() { foreach (Delegate d in Calls) ((UnityAction)d)(); }
 	}
 
@@ -40,23 +33,6 @@ namespace UnityEngine.Events
 	public abstract class UnityEvent<T0> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0> call) { Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { Remove(call); }
 		public void Invoke(T0 arg0) { foreach (Delegate d in Calls) ((UnityAction<T0>)d)(arg0); }
-	}
-
-	[Serializable]
-	public abstract class UnityEvent<T0, T1> : UnityEventBase
-	{
-		public void AddListener(UnityAction<T0, T1> call) { Add(call); }
-		public void RemoveListener(UnityAction<T0, T1> call) { Remove(call); }
-		public void Invoke(T0 arg0, T1 arg1) { foreach (Delegate d in Calls) ((UnityAction<T0, T1>)d)(arg0, arg1); }
-	}
-
-	[Serializable]
-	public abstract class UnityEvent<T0, T1, T2> : UnityEventBase
-	{
-		public void AddListener(UnityAction<T0, T1, T2> call) { Add(call); }
-		public void RemoveListener(UnityAction<T0, T1, T2> call) { Remove(call); }
-		public void Invoke(T0 arg0, T1 arg1, T2 arg2) { foreach (Delegate d in Calls) ((UnityAction<T0, T1, T2>)d)(arg0, arg1, arg2); }
 	}
 }

@@ -72,13 +72,6 @@ namespace UnityEngine
 			return null;
 		}
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in m_Components) if (!c.m_Destroyed && (c.GetType().Name == type || c.GetType().FullName == type)) return c;
-			return null;
-		}
-		public Component[] GetComponents(Type t) { List<Component> l = new List<Component>(); Collect(t, l, false, true, false); return l.ToArray(); }
-		public T[] GetComponents<T>() { List<Component> l = new List<Component>(); Collect(typeof(T), l, false, true, false); return Cast<T>(l); }
 
 		internal void Collect(Type t, List<Component> l, bool children, bool includeInactive, bool first)
 		{
@@ -94,7 +87,6 @@ namespace UnityEngine
 		}
 		static T[] Cast<T>(List<Component> l) { T[] r = new T[l.Count]; for (int i = 0; i < r.Length; i++) r[i] = (T)(object)l[i]; return r; }
 
-		public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) { List<Component> l = new List<Component>(); Collect(t, l, true, includeInactive, false); return l.ToArray(); }
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { List<Component> l = new List<Component>(); Collect(typeof(T), l, true, includeInactive, false); return Cast<T>(l); }
 		public Component GetComponentInChildren(Type t, bool includeInactive = false) { List<Component> l = new List<Component>(); Collect(t, l, true, includeInactive, true); return l.Count > 0 ? l[0] : null; }
@@ -113,9 +105,7 @@ namespace UnityEngine
 		public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T), false); }
 		public T GetComponentInParent<T>(bool includeInactive) { return (T)(object)GetComponentInParent(typeof(T), includeInactive); }
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			if (!activeInHierarchy) return;
@@ -123,14 +113,6 @@ namespace UnityEngine
 			foreach (Component c in m_Components.ToArray())
 				if (c is MonoBehaviour mb && !c.m_Destroyed) got |= Engine.Call(mb, methodName, value, true);
 			if (!got && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
-			foreach (Transform ch in m_Transform.m_Children.ToArray()) ch.gameObject.BroadcastMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
 		}
 
 		public static GameObject Find(string name)
@@ -153,12 +135,6 @@ namespace UnityEngine
 		{
 			foreach (GameObject g in Engine.LiveObjects()) if (g.m_Tag == tag && g.activeInHierarchy) return g;
 			return null;
-		}
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> l = new List<GameObject>();
-			foreach (GameObject g in Engine.LiveObjects()) if (g.m_Tag == tag && g.activeInHierarchy) l.Add(g);
-			return l.ToArray();
 		}
 	}
 }

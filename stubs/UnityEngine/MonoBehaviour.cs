@@ -9,7 +9,6 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool m_Started;
-		public bool useGUILayout = true;
 
 		internal override void EngineAwake() { Engine.Message(this, "Awake"); }
 		internal override void EngineEnable() { Engine.Message(this, "OnEnable"); }
@@ -42,12 +41,7 @@ namespace UnityEngine
 			object[] args = m.GetParameters().Length == 1 ? new[] { value } : null;
 			return StartCoroutine((IEnumerator)m.Invoke(this, args), methodName);
 		}
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
 		public void StopCoroutine(Coroutine routine) { if (routine != null && routine.m_Owner == this) routine.m_Done = true; }
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine c in Engine.s_Coroutines) if (c.m_Owner == this && c.m_Root == routine) c.m_Done = true;
-		}
 		public void StopCoroutine(string methodName)
 		{
 			foreach (Coroutine c in Engine.s_Coroutines) if (c.m_Owner == this && c.m_MethodName == methodName) c.m_Done = true;
@@ -57,57 +51,24 @@ namespace UnityEngine
 			foreach (Coroutine c in Engine.s_Coroutines) if (c.m_Owner == this) c.m_Done = true;
 		}
 
-		public void Invoke(string methodName, float time) { Engine.s_Invokes.Add(new Engine.Invocation { m_Owner = this, m_Method = methodName, m_Time = Time.time + time, m_Repeat = -1f }); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate)
 		{
 			Engine.s_Invokes.Add(new Engine.Invocation { m_Owner = this, m_Method = methodName, m_Time = Time.time + time, m_Repeat = repeatRate });
 		}
 		public void CancelInvoke() { foreach (Engine.Invocation i in Engine.s_Invokes) if (i.m_Owner == this) i.m_Done = true; }
-		public void CancelInvoke(string methodName) { foreach (Engine.Invocation i in Engine.s_Invokes) if (i.m_Owner == this && i.m_Method == methodName) i.m_Done = true; }
-		public bool IsInvoking() { foreach (Engine.Invocation i in Engine.s_Invokes) if (i.m_Owner == this && !i.m_Done) return true; return false; }
-		public bool IsInvoking(string methodName) { foreach (Engine.Invocation i in Engine.s_Invokes) if (i.m_Owner == this && !i.m_Done && i.m_Method == methodName) return true; return false; }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction { }
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 	public sealed class WaitForSeconds : YieldInstruction
 	{
 		internal float m_Seconds;
 		public WaitForSeconds(float seconds) { m_Seconds = seconds; }
 	}
 
-	public abstract class CustomYieldInstruction : IEnumerator
-	{
-		public abstract bool keepWaiting { get; }
-		public object Current { get { return null; } }
-		public bool MoveNext() { return keepWaiting; }
-		public virtual void Reset() { }
-	}
-	public class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		float m_End;
-		public WaitForSecondsRealtime(float time) { m_End = Time.realtimeSinceStartup + time; }
-		public override bool keepWaiting { get { return Time.realtimeSinceStartup < m_End; } }
-	}
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		Func<bool> m_P;
-		public WaitUntil(Func<bool> predicate) { m_P = predicate; }
-		public override bool keepWaiting { get { return !m_P(); } }
-	}
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		Func<bool> m_P;
-		public WaitWhile(Func<bool> predicate) { m_P = predicate; }
-		public override bool keepWaiting { get { return m_P(); } }
-	}
-
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal readonly MonoBehaviour m_Owner;
-		internal readonly IEnumerator m_Root;
 		internal readonly string m_MethodName;
 		readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
 		internal bool m_Done, m_EndOfFrame;
@@ -116,7 +77,7 @@ namespace UnityEngine
 		Coroutine m_WaitFor;
 		AsyncOperation m_WaitOp;
 
-		internal Coroutine(MonoBehaviour owner, IEnumerator root, string name) { m_Owner = owner; m_Root = root; m_MethodName = name; m_Stack.Push(root); }
+		internal Coroutine(MonoBehaviour owner, IEnumerator root, string name) { m_Owner = owner; m_MethodName = name; m_Stack.Push(root); }
 
 		internal bool Ready()
 		{

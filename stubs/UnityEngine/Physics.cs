@@ -36,7 +36,6 @@ namespace UnityEngine
 
 	public class Rigidbody : Component
 	{
-		public bool isKinematic, useGravity = true;
-		public Vector3 velocity;
+		public bool isKinematic;
 	}
 }

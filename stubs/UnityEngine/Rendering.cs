@@ -4,23 +4,16 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Rendering
 {
-	public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
+	public enum ShadowCastingMode { Off, On }
 }
 
 namespace UnityEngine
 {
 	using UnityEngine.Rendering;
 
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
-	public enum LightShadows { None, Hard, Soft }
-	public enum ShadowQuality { Disable, HardOnly, All }
-
 	public struct LayerMask
 	{
 		static readonly List<string> s_Names = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "" };
-		public int value;
-		public static implicit operator int(LayerMask m) { return m.value; }
-		public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
 		// Layer names the project defined are given numbers from 8 on as they are first asked for.
 		public static int NameToLayer(string layerName)
 		{
@@ -31,7 +24,6 @@ namespace UnityEngine
 			s_Names.Add(layerName);
 			return s_Names.Count - 1;
 		}
-		public static string LayerToName(int layer) { return layer >= 0 && layer < s_Names.Count ? s_Names[layer] : ""; }
 		public static int GetMask(params string[] layerNames)
 		{
 			int m = 0;
@@ -43,18 +35,12 @@ namespace UnityEngine
 	public class Shader : Object
 	{
 		static readonly Dictionary<string, int> s_Ids = new Dictionary<string, int>();
-		internal static readonly Dictionary<string, object> s_Globals = new Dictionary<string, object>();
-		public static Shader Find(string name) { return new Shader { name = name }; }
 		public static int PropertyToID(string name)
 		{
 			if (!s_Ids.TryGetValue(name, out int id)) s_Ids[name] = id = s_Ids.Count + 1;
 			return id;
 		}
 		internal static string IdName(int id) { foreach (var kv in s_Ids) if (kv.Value == id) return kv.Key; return id.ToString(); }
-		public static void SetGlobalFloat(string name, float v) { s_Globals[name] = v; }
-		public static void SetGlobalFloat(int id, float v) { s_Globals[IdName(id)] = v; }
-		public static void SetGlobalColor(string name, Color v) { s_Globals[name] = v; }
-		public static void SetGlobalVector(string name, Vector4 v) { s_Globals[name] = v; }
 	}
 
 	public class Material : Object
@@ -73,16 +59,10 @@ namespace UnityEngine
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 		T Get<T>(string n, T def) { return m_Props.TryGetValue(n, out object v) && v is T t ? t : def; }
 		public bool HasProperty(string n) { return true; }
-		public bool HasProperty(int id) { return true; }
 		public void SetFloat(string n, float v) { m_Props[n] = v; }
 		public void SetFloat(int id, float v) { m_Props[Shader.IdName(id)] = v; }
-		public float GetFloat(string n) { return Get(n, 0f); }
-		public float GetFloat(int id) { return GetFloat(Shader.IdName(id)); }
-		public void SetInt(string n, int v) { m_Props[n] = (float)v; }
 		public void SetColor(string n, Color v) { m_Props[n] = v; }
 		public Color GetColor(string n) { return Get(n, Color.white); }
-		public void SetVector(string n, Vector4 v) { m_Props[n] = v; }
-		public Vector4 GetVector(string n) { return Get(n, Vector4.zero); }
 		public void SetTexture(string n, Texture v) { m_Props[n] = v; }
 		public Texture GetTexture(string n) { return Get<Texture>(n, null); }
 	}
@@ -101,10 +81,8 @@ namespace UnityEngine
 	public class Sprite : Object
 	{
 		internal Texture2D m_Texture;
-		internal Rect m_Rect;
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { m_Texture = texture, m_Rect = rect, name = texture != null ? texture.name : "" }; }
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { m_Texture = texture, name = texture != null ? texture.name : "" }; }
 		public Texture2D texture { get { return m_Texture; } }
-		public Rect rect { get { return m_Rect; } }
 	}
 
 	public class Mesh : Object { }
@@ -125,7 +103,6 @@ namespace UnityEngine
 		public bool receiveShadows = true;
 		public int lightmapIndex = -1;
 		public Vector4 lightmapScaleOffset = new Vector4(1, 1, 0, 0);
-		public bool isVisible { get { return m_Visible; } }
 		public Material sharedMaterial { get { return m_Materials.Length > 0 ? m_Materials[0] : null; } set { m_Materials = new[] { value }; m_Instanced = false; } }
 		public Material[] sharedMaterials { get { return (Material[])m_Materials.Clone(); } set { m_Materials = (Material[])value.Clone(); m_Instanced = false; } }
 		public Material material { get { Instance(); return sharedMaterial; } set { sharedMaterial = value; m_Instanced = true; } }
@@ -146,7 +123,6 @@ namespace UnityEngine
 	{
 		public Color color = Color.white;
 		public float intensity = 1f;
-		public LightShadows shadows;
 	}
 
 	public class LightmapData
@@ -161,11 +137,7 @@ namespace UnityEngine
 
 	public static class RenderSettings
 	{
-		public static bool fog;
-		public static Color fogColor = Color.gray;
-		public static float fogDensity = 0.01f, fogStartDistance, fogEndDistance = 300f;
 		public static Color ambientLight = Color.gray;
-		public static Material skybox;
 	}
 
 	public static class QualitySettings
@@ -173,18 +145,13 @@ namespace UnityEngine
 		static int s_Level = 5;
 		public static string[] names { get { return new[] { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" }; } }
 		public static int GetQualityLevel() { return s_Level; }
-		public static void SetQualityLevel(int index) { SetQualityLevel(index, true); }
 		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { s_Level = Mathf.Clamp(index, 0, names.Length - 1); }
-		public static int antiAliasing;
-		public static ShadowQuality shadows = ShadowQuality.All;
 	}
 
 	public class Camera : Behaviour
 	{
-		public float fieldOfView = 60f, orthographicSize = 5f, depth;
+		public float fieldOfView = 60f, orthographicSize = 5f;
 		public bool orthographic;
-		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
 		public int cullingMask = -1;
 		public Rect rect = new Rect(0, 0, 1, 1);
 		public static Camera main
@@ -195,15 +162,6 @@ namespace UnityEngine
 				return null;
 			}
 		}
-		public static Camera[] allCameras
-		{
-			get
-			{
-				List<Camera> l = new List<Camera>();
-				foreach (Object o in Engine.FindAll(typeof(Camera))) if (((Camera)o).enabled) l.Add((Camera)o);
-				return l.ToArray();
-			}
-		}
 		public float aspect { get { return pixelWidth / (float)pixelHeight; } }
 		public int pixelWidth { get { return (int)(Screen.width * rect.width); } }
 		public int pixelHeight { get { return (int)(Screen.height * rect.height); } }
@@ -212,55 +170,23 @@ namespace UnityEngine
 			get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, pixelWidth, pixelHeight); }
 			set { rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
 		}
-		public Vector3 WorldToViewportPoint(Vector3 p)
-		{
-			Vector3 l = Quaternion.Inverse(transform.rotation) * (p - transform.position);
-			float h = orthographic ? orthographicSize : Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * l.z;
-			if (h == 0f) return new Vector3(0.5f, 0.5f, l.z);
-			return new Vector3(l.x / (h * aspect) * 0.5f + 0.5f, l.y / h * 0.5f + 0.5f, l.z);
-		}
 		public Vector3 ViewportToWorldPoint(Vector3 v)
 		{
 			float h = orthographic ? orthographicSize : Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * v.z;
 			return transform.position + transform.rotation * new Vector3((v.x - 0.5f) * 2f * h * aspect, (v.y - 0.5f) * 2f * h, v.z);
 		}
-		public Vector3 WorldToScreenPoint(Vector3 p) { Vector3 v = WorldToViewportPoint(p); return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z); }
 		public Vector3 ScreenToWorldPoint(Vector3 p) { return ViewportToWorldPoint(new Vector3(p.x / pixelWidth, p.y / pixelHeight, p.z)); }
 	}
 
-	public class Projector : Behaviour
-	{
-		public Material material;
-	}
+	public class Projector : Behaviour { }
 
 	public class ParticleSystem : Component
 	{
-		public struct MainModule
-		{
-			internal ParticleSystem m_System;
-			public float duration { get { return m_System.m_Duration; } set { m_System.m_Duration = value; } }
-			public bool loop { get { return m_System.m_Loop; } set { m_System.m_Loop = value; } }
-			public bool playOnAwake { get { return m_System.m_PlayOnAwake; } set { m_System.m_PlayOnAwake = value; } }
-		}
-		public struct EmissionModule
-		{
-			internal ParticleSystem m_System;
-			public bool enabled { get { return m_System.m_Emission; } set { m_System.m_Emission = value; } }
-		}
 		internal float m_Duration = 5f;
-		internal bool m_Loop = true, m_PlayOnAwake = true, m_Emission = true;
+		internal bool m_Loop = true, m_PlayOnAwake = true;
 		[NonSerialized] bool m_Playing, m_Paused;
 		[NonSerialized] float m_Time;
-		public MainModule main { get { return new MainModule { m_System = this }; } }
-		public EmissionModule emission { get { return new EmissionModule { m_System = this }; } }
-		public bool isPlaying { get { return m_Playing && !m_Paused; } }
-		public float time { get { return m_Time; } set { m_Time = value; } }
-		public void Play() { Play(true); }
 		public void Play(bool withChildren) { foreach (ParticleSystem p in Systems(withChildren)) { if (!p.m_Playing) p.m_Time = 0f; p.m_Playing = true; p.m_Paused = false; } }
-		public void Stop() { Stop(true); }
-		public void Stop(bool withChildren) { foreach (ParticleSystem p in Systems(withChildren)) { p.m_Playing = false; p.m_Paused = false; } }
-		public void Pause(bool withChildren = true) { foreach (ParticleSystem p in Systems(withChildren)) p.m_Paused = true; }
-		public void Clear(bool withChildren = true) { }
 		public void Simulate(float t, bool withChildren = true, bool restart = true)
 		{
 			foreach (ParticleSystem p in Systems(withChildren)) { if (restart) p.m_Time = 0f; p.m_Playing = true; p.m_Paused = true; p.Advance(t); }

@@ -10,9 +10,7 @@ namespace UnityEngine
 	{
 		internal byte[] m_Bytes = new byte[0];
 		public TextAsset() { }
-		public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text); }
 		public string text { get { return Encoding.UTF8.GetString(m_Bytes).TrimStart('\uFEFF'); } }
-		public byte[] bytes { get { return m_Bytes; } }
 		public override string ToString() { return text; }
 	}
 
@@ -92,30 +90,11 @@ namespace UnityEngine
 		}
 
 		public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
-		public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
 		public static ResourceRequest LoadAsync(string path, Type type)
 		{
 			ResourceRequest r = new ResourceRequest { m_Asset = Load(path, type) };
 			Engine.s_AsyncOps.Add(r);
 			return r;
-		}
-		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-		public static T[] LoadAll<T>(string path) where T : Object { return Array.ConvertAll(LoadAll(path, typeof(T)), o => (T)o); }
-		public static Object[] LoadAll(string path, Type type)
-		{
-			List<Object> l = new List<Object>();
-			string prefix = path.TrimEnd('/') + "/";
-			foreach (string p in new List<string>(Engine.s_Prefabs.Keys))
-				if (p.StartsWith(prefix) && (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)))
-				{
-					Object o = Load(p, type == typeof(Object) ? typeof(GameObject) : type);
-					if (o != null) l.Add(o);
-				}
-			string dir = Path.Combine(AppContext.BaseDirectory, "Resources", path);
-			if ((type == typeof(Object) || type == typeof(TextAsset)) && Directory.Exists(dir))
-				foreach (string f in Directory.GetFiles(dir))
-					if (Array.IndexOf(s_TextExt, Path.GetExtension(f)) >= 0) l.Add(Load(prefix + Path.GetFileNameWithoutExtension(f), typeof(TextAsset)));
-			return l.ToArray();
 		}
 		public static void UnloadAsset(Object assetToUnload)
 		{

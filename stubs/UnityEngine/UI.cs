@@ -6,14 +6,9 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
-	public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-
 	public sealed class Canvas : Behaviour
 	{
-		public RenderMode renderMode;
-		public Camera worldCamera;
 		public float scaleFactor = 1f;
-		public int sortingOrder;
 		public Rect pixelRect { get { return new Rect(0, 0, Screen.width, Screen.height); } }
 	}
 
@@ -22,13 +17,6 @@ namespace UnityEngine
 		internal float m_Alpha = 1f;
 		public float alpha { get { return m_Alpha; } set { m_Alpha = Mathf.Clamp01(value); } }
 		public bool interactable = true, blocksRaycasts = true, ignoreParentGroups;
-	}
-
-	public sealed class CanvasRenderer : Component
-	{
-		internal float m_Alpha = 1f;
-		public void SetAlpha(float a) { m_Alpha = a; }
-		public float GetAlpha() { return m_Alpha; }
 	}
 
 	public struct UIVertex
@@ -54,25 +42,21 @@ namespace UnityEngine.UI
 	{
 		internal Color m_Color = Color.white;
 		internal Material m_Material;
-		public bool raycastTarget = true;
 		public virtual Color color { get { return m_Color; } set { m_Color = value; } }
 		public virtual Material material { get { return m_Material; } set { m_Material = value; } }
-		public RectTransform rectTransform { get { return transform as RectTransform; } }
-		public CanvasRenderer canvasRenderer { get { return GetComponent<CanvasRenderer>() ?? gameObject.AddComponent<CanvasRenderer>(); } }
-		public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { canvasRenderer.SetAlpha(alpha); }
 	}
 
 	public class MaskableGraphic : Graphic { }
 
 	public class Image : MaskableGraphic
 	{
-		public enum Type { Simple, Sliced, Tiled, Filled }
-		public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
+		public enum Type { Simple, Filled }
+		public enum FillMethod { Radial360 }
 		public Sprite sprite;
 		public Type type;
 		public FillMethod fillMethod = FillMethod.Radial360;
 		public int fillOrigin;
-		public bool fillClockwise = true, preserveAspect;
+		public bool fillClockwise = true;
 		internal float m_FillAmount = 1f;
 		public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
 	}
@@ -80,13 +64,11 @@ namespace UnityEngine.UI
 	public class RawImage : MaskableGraphic
 	{
 		public Texture texture;
-		public Rect uvRect = new Rect(0, 0, 1, 1);
 	}
 
 	public class Text : MaskableGraphic
 	{
 		internal string m_Text = "";
-		public int fontSize = 14;
 		public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
 	}
 
@@ -101,7 +83,6 @@ namespace UnityEngine.UI
 	{
 		internal bool m_Interactable = true;
 		public ColorBlock colors = ColorBlock.defaultColorBlock;
-		public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
 		public virtual bool IsInteractable()
 		{
 			if (!m_Interactable) return false;
@@ -121,19 +102,6 @@ namespace UnityEngine.UI
 		internal ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
 		public ButtonClickedEvent onClick { get { return m_OnClick; } set { m_OnClick = value; } }
 		public virtual void OnPointerClick(PointerEventData eventData) { if (IsActive() && IsInteractable()) m_OnClick.Invoke(); }
-	}
-
-	public class Toggle : Selectable, IPointerClickHandler
-	{
-		[Serializable] public class ToggleEvent : UnityEvent<bool> { }
-		public ToggleEvent onValueChanged = new ToggleEvent();
-		internal bool m_IsOn;
-		public bool isOn
-		{
-			get { return m_IsOn; }
-			set { if (m_IsOn == value) return; m_IsOn = value; onValueChanged.Invoke(value); }
-		}
-		public virtual void OnPointerClick(PointerEventData eventData) { if (IsActive() && IsInteractable()) isOn = !isOn; }
 	}
 
 	public class Slider : Selectable, IPointerDownHandler
@@ -195,7 +163,6 @@ namespace UnityEngine.UI
 		}
 		public float horizontalNormalizedPosition { get { return Get(0); } set { Set(0, value); } }
 		public float verticalNormalizedPosition { get { return Get(1); } set { Set(1, value); } }
-		public void StopMovement() { velocity = Vector2.zero; }
 	}
 
 	public class GraphicRaycaster : BaseRaycaster { }
