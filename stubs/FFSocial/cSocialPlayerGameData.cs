@@ -8,8 +8,11 @@ namespace ElneRex.FFSocial
 			ALWAYS
 		}
 
+		int m_HighestLevel;
+
 		public void UpdateHighestLevel(int level, eUpdateDataRules rule)
 		{
+			m_HighestLevel = level;
 		}
 	}
 }

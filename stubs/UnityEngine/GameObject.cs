@@ -115,22 +115,6 @@ namespace UnityEngine
 			if (!got && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
-		public static GameObject Find(string name)
-		{
-			if (name.Contains("/"))
-			{
-				string[] parts = name.TrimStart('/').Split(new[] { '/' }, 2);
-				foreach (GameObject g in Engine.LiveObjects())
-					if (g.m_Transform.m_Parent == null && g.m_Name == parts[0] && g.activeInHierarchy)
-					{
-						Transform t = parts.Length > 1 ? g.m_Transform.Find(parts[1]) : g.m_Transform;
-						if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-					}
-				return null;
-			}
-			foreach (GameObject g in Engine.LiveObjects()) if (g.m_Name == name && g.activeInHierarchy) return g;
-			return null;
-		}
 		public static GameObject FindGameObjectWithTag(string tag)
 		{
 			foreach (GameObject g in Engine.LiveObjects()) if (g.m_Tag == tag && g.activeInHierarchy) return g;
