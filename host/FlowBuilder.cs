@@ -20,13 +20,15 @@ namespace Host
 
 		static void ContinueTimeout(float speed)
 		{
-			if (ContinueOffer() != null) ContinueOffer().speed = speed;
+			Animator offer = ContinueOffer();
+			if (offer != null) offer.speed = speed;
 		}
 
 		// The offer ends as its page goes: what is left of it no longer brings up the results.
 		static void OfferEnds(string page)
 		{
-			if (page == "GameOver" && ContinueOffer() != null) ContinueOffer().Play("Done");
+			Animator offer = page == "GameOver" ? ContinueOffer() : null;
+			if (offer != null) offer.Play("Done");
 		}
 
 		public static void Menu(GameObject ui)

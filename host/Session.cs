@@ -129,7 +129,10 @@ namespace Host
 		{
 			Transform top = null;
 			foreach (GameObject go in EngineHost.SceneObjects())
-				if (go.activeInHierarchy && go.GetComponent<cPopupBase>() != null && Shown(go.transform) && (top == null || go.GetComponent<cPopupBase>().ShowOverOtherPopups())) top = go.transform;
+			{
+				cPopupBase popup = go.GetComponent<cPopupBase>();
+				if (popup != null && go.activeInHierarchy && Shown(go.transform) && (top == null || popup.ShowOverOtherPopups())) top = go.transform;
+			}
 			return top;
 		}
 

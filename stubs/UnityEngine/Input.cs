@@ -1,4 +1,5 @@
 // Stands in for the Unity engine: Input (keys and touches fed by EngineHost; a touch also moves the mouse, as Unity simulates it), KeyCode, Touch.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -22,7 +23,7 @@ namespace UnityEngine
 		internal static readonly HashSet<KeyCode> s_Pending = new HashSet<KeyCode>();
 		internal static readonly Queue<Touch> s_PendingTouches = new Queue<Touch>();
 		static HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
-		static Touch[] s_Touches = new Touch[0];
+		static Touch[] s_Touches = Array.Empty<Touch>();
 		static bool s_MouseDown, s_MouseHeld, s_MouseUp;
 		static Vector3 s_MousePos;
 
@@ -31,14 +32,14 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			s_Pending.Clear(); s_PendingTouches.Clear(); s_Down.Clear();
-			s_MouseDown = s_MouseHeld = s_MouseUp = false; s_MousePos = Vector3.zero; s_Touches = new Touch[0];
+			s_MouseDown = s_MouseHeld = s_MouseUp = false; s_MousePos = Vector3.zero; s_Touches = Array.Empty<Touch>();
 		}
 		internal static void NextFrame()
 		{
 			s_Down = new HashSet<KeyCode>(s_Pending);
 			s_Pending.Clear();
 			s_MouseDown = s_MouseUp = false;
-			s_Touches = new Touch[0];
+			s_Touches = Array.Empty<Touch>();
 			if (s_PendingTouches.Count > 0)
 			{
 				Touch t = s_PendingTouches.Dequeue();
