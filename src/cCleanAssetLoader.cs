@@ -30,7 +30,7 @@ public class cCleanAssetLoader : MonoBehaviour
 	//on destory
 	void OnDestroy()
 	{
-		if(m_SpriteAsset.Length > 0)
+		if(m_SpriteAsset.Length > 0 && m_Image != null && m_Image.sprite != null)
 		{
 			// Unloads the texture so the loading screen image does not stay in memory after the
 			// screen is gone.

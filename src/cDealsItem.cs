@@ -132,12 +132,12 @@ public class cDealsItem : cStoreItem
 				try
 				{
 					m_IconLayout.transform.GetChild( index ).GetComponent<Image>().sprite = icon;
-					
-					// The index advances only after a successful assignment, so a child without an
-					// Image is reused for the next icon.
-					index++;
 				}
 				catch{}
+
+				// The index advances even when the assignment failed, so a child without an Image
+				// does not hold back the icons after it.
+				index++;
 			}
 			
 			// Children left over after the last icon are hidden, so a deal with 2 icons in a

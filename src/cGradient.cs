@@ -48,7 +48,7 @@ public class cGradient : BaseVertexEffect
             UIVertex vertex = vertexList[i];
             // A vertex at the bottom gets bottomColor and one at the top gets topColor. For
             // example, a vertex halfway up gets an even mix of the two.
-            vertex.color = Color32.Lerp(bottomColor, topColor, (vertex.position.y - bottomY) / uiElementHeight);
+            vertex.color = Color32.Lerp(bottomColor, topColor, uiElementHeight > 0f ? (vertex.position.y - bottomY) / uiElementHeight : 0f);
             vertexList[i] = vertex;
         }
     }

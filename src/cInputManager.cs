@@ -425,7 +425,7 @@ public class cInputManager : MonoBehaviour
 
     /// <summary>
     /// While waiting, only the arrow key matching the expected input moves and resumes the
-    /// tutorial; other keys are ignored.
+    /// tutorial, and Space resumes a wait for a tap; other keys are ignored.
     /// </summary>
     private void ProcessTutorialKeyboardInput(cTutorialManager.eInput waitingForInput)
     {
@@ -455,7 +455,8 @@ public class cInputManager : MonoBehaviour
                 m_GameManager.m_TutorialManager.SetTutorialStage(cTutorialManager.eStage.RUNNING);
             }
         }
-        else if (Input.GetKeyDown(KeyCode.Space))
+
+        if (Input.GetKeyDown(KeyCode.Space))
         {
             if (m_GameManager.m_TutorialManager.m_Stage == cTutorialManager.eStage.WAIT_FOR_INPUT)
             {

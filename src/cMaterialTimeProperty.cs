@@ -33,6 +33,14 @@ public class cMaterialTimeProperty : MonoBehaviour
 		m_Image.material = m_MaterialInstance;
 	}
 
+	void OnDestroy()
+	{
+		if(m_MaterialInstance != null)
+		{
+			Destroy(m_MaterialInstance);
+		}
+	}
+
 	void Update ()
 	{
 		if(m_MaterialInstance == null)

@@ -209,8 +209,6 @@ public class cPopupManager : MonoBehaviour
                 }
                 else
                 {
-                    ShowCanvas();
-
                     // Show the popup in the queue if nothing is showing
                     cPopupBase popup = m_Popups[m_PopupQueue[0]];
 
@@ -227,6 +225,8 @@ public class cPopupManager : MonoBehaviour
 
                     if (popup.OpenPopup())
                     {
+                        ShowCanvas();
+
                         // Insert the popup at the front of the array. We insert it at the
                         // front rather than add it to the end so we are consistent with
                         // how we show popups (front of array) and how we close them (front
@@ -247,9 +247,8 @@ public class cPopupManager : MonoBehaviour
                         popup.gameObject.SetActive(false);
                     }
 
-                    // The background is shown even when OpenPopup refused; the block below hides
-                    // it again while nothing is active.
-                    if(m_PopupBackground != null)
+                    // The canvas and background are shown only for a popup that opened.
+                    if(m_PopupBackground != null && AreAnyPopupsActive())
                     {
                         m_PopupBackground.gameObject.SetActive(true);
                         m_PopupBackground.ShowBackground(false);

@@ -171,7 +171,7 @@ public class cPopupSuggestedPurchase_Area : cPopupBase
 	{		
 		cAnalyticsManager.GetInstance().LogEvent( "Suggested Purchase", 
 												 "Type", "Area",
-												 "Ignored", "Area: " + m_AreaString,
+												 "Ignored", "Area - " + m_AreaString,
 												 "Time", cSaveDataComponent_Stats.GetInstance().GetTimePlayedCategory());
 		cAudioManager.instance.TryPlaySound( cAudioManager.eSound.UI_BACK, null, true);
 		ClosePopup();

@@ -24,9 +24,14 @@ public class cPopupSuggestedPurchase_Mission : cPopupBase
 	protected override void UpdateContents()
 	{
 		cMission firstMission = cMissionManager.GetInstance().GetRandomActiveMission();
-		// With no active mission the store item and texts keep whatever they showed before.
+		// With no active mission the store item and analytics get -1; the texts keep whatever they
+		// showed before.
 		if (firstMission == null)
+		{
+			m_MissionID = -1;
+			m_StoreItem.ChangeMissionID(m_MissionID);
 			return;
+		}
 
 		if( m_StoreItem.m_SuggestedMissionController == null)
 		{

@@ -78,7 +78,7 @@ public class cPopupSuggestedPurchase_Upgrade : cPopupBase
 	{
 		cAnalyticsManager.GetInstance().LogEvent( "Suggested Purchase", 
 		                                          "Type", "Gadget",
-		                                          "Ignored", "Gadget: " + m_CurrentUpgradeType,
+		                                          "Ignored", "Gadget - " + m_CurrentUpgradeType,
 		                                          "Time", cSaveDataComponent_Stats.GetInstance().GetTimePlayedCategory());
 		
 		cAudioManager.instance.TryPlaySound( cAudioManager.eSound.UI_BACK, null, true);

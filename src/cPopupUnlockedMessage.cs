@@ -191,7 +191,7 @@ public class cPopupUnlockedMessage : cPopupBase
 		if(m_ShareButtonRect != null && m_PopupCamera != null)
 		{
 			//Check if we tapped the share button
-			if( RectTransformUtility.RectangleContainsScreenPoint( m_ShareButtonRect, Input.mousePosition, m_PopupCamera))
+			if( RectTransformUtility.RectangleContainsScreenPoint( m_ShareButtonRect, inputPos, m_PopupCamera))
 			{
 				//We pressed the button so don't close the popup
 				return;

@@ -11,9 +11,8 @@ public class cResults3DCharacterControl : MonoBehaviour
 	{
 		m_Character = GetComponent<c3DMenuCharacter>();
 
-		if(m_Character != null)
+		if(m_Character != null && m_Character.m_Shadow != null)
 		{
-			// Start does not null-check m_Shadow, though OnEnable does.
 			m_Character.m_Shadow.SetScale(2f);
 		}
     }

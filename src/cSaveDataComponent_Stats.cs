@@ -233,7 +233,7 @@ public class cSaveDataComponent_Stats : cSaveDataComponent
     }
 
     /// <summary>
-    /// The cumulative current-run period is updated as a high score here too, not a low score.
+    /// The cumulative current-run period is updated as a low score too.
     /// </summary>
     public bool LowScoreStat(cStatsEnum.eIntStats intStat, cStatsEnum.eStatPeriod period, int amount)
     {
@@ -241,7 +241,7 @@ public class cSaveDataComponent_Stats : cSaveDataComponent
         {
             if (period == cStatsEnum.eStatPeriod.STATPERIOD_CURRENT_GAME)
             {
-                ((cSaveDataComponent_Stats.cSaveDataStats)m_SaveData).SetMaxScore((int)intStat, (int)cStatsEnum.eStatPeriod.STATPERIOD_CUMULATIVE_CURRENT_RUN, amount, true);
+                ((cSaveDataComponent_Stats.cSaveDataStats)m_SaveData).SetMaxScore((int)intStat, (int)cStatsEnum.eStatPeriod.STATPERIOD_CUMULATIVE_CURRENT_RUN, amount, false);
             }
             return ((cSaveDataComponent_Stats.cSaveDataStats)m_SaveData).SetMaxScore((int)intStat, (int)period, amount, false);
         }
@@ -298,8 +298,8 @@ public class cSaveDataComponent_Stats : cSaveDataComponent
     }
 
     /// <summary>
-    /// Buckets this game's metres run. Example: 1200 gives "1000m - 1500m". An index of 22 or more,
-    /// meaning 90000 or over, gives "100000m +".
+    /// Buckets this game's metres run. Example: 1200 gives "1000m - 1500m". An index of 23, meaning
+    /// 100000 or over, gives "100000m +".
     /// </summary>
     public string GetDistanceRunCategory()
     {
@@ -319,7 +319,7 @@ public class cSaveDataComponent_Stats : cSaveDataComponent
         {
             resultCateogry = "< " + distanceCategory[index].ToString() + "m";
         }
-        else if (index >= (distanceCategory.Length - 1))
+        else if (index >= distanceCategory.Length)
         {
             resultCateogry = distanceCategory[distanceCategory.Length - 1].ToString() + "m +";
         }

@@ -174,9 +174,8 @@ public class cScrollBoxSnap : MonoBehaviour
 			m_ScreensContainer.localPosition = m_Positions[m_CurrentScreen];
 		}
 
-        // This overrides the starting-screen position set just above, so the container always
-        // starts at page 0.
-        m_ScreensContainer.localPosition = m_Positions[0];
+        // The container starts at the starting screen's page.
+        m_ScreensContainer.localPosition = m_Positions[m_CurrentScreen];
         m_LerpTarget = m_ScreensContainer.localPosition;
 
         m_ScrollRect.verticalNormalizedPosition = (float)m_StartingScreen / (m_NumScreens - 1);
@@ -194,7 +193,9 @@ public class cScrollBoxSnap : MonoBehaviour
     public void MoveToScreen(int screenNo, bool doAction = true)
     {
 
-        if(screenNo != m_CurrentScreen)
+        // Compared with the page being snapped to, so a request back to the page a snap started
+        // from is taken.
+        if(screenNo != m_MoveToScreen)
         {
             StartScroll(screenNo);
         }

@@ -37,6 +37,8 @@ public class cShareAction : MonoBehaviour
 	public void SetScoreShareDetails (bool isHighscore, int score)
 	{
 		//NOTE: cFacebook manager lasts for the entire life of game world, so it will never be destroyed
+		// A setter called again subscribes once only.
+		cFacebookManager.OnShareStorySuccess -= ShareCompleted;
 		cFacebookManager.OnShareStorySuccess += ShareCompleted;
 
 		m_ShareHighscore = isHighscore;
@@ -48,6 +50,8 @@ public class cShareAction : MonoBehaviour
 	public void SetScoreShareDetails (bool isHighscore, string score)
 	{
 		//NOTE: cFacebook manager lasts for the entire life of game world, so it will never be destroyed
+		// A setter called again subscribes once only.
+		cFacebookManager.OnShareStorySuccess -= ShareCompleted;
 		cFacebookManager.OnShareStorySuccess += ShareCompleted;
 		
 		m_ShareHighscore = isHighscore;
@@ -57,6 +61,7 @@ public class cShareAction : MonoBehaviour
 
 	public void SetCharacterUnlockShareDetails(string characterName, string characterSoomlaId)
 	{
+		cFacebookManager.OnShareStorySuccess -= ShareCompleted;
 		m_ShareHighscore = false;
 		m_ScoreToShare = string.Empty;
 		m_ShareCharacterUnlock = true;

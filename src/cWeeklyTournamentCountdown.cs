@@ -41,7 +41,7 @@ public class cWeeklyTournamentCountdown : MonoBehaviour {
 
                 // Builds a TimeSpan from the seconds so they can be split into days, hours,
                 // minutes and seconds; e.g. 90061 gives 1:01:01:01.
-                System.TimeSpan temp = System.DateTime.Now.AddSeconds(m_SecondsLeft) - System.DateTime.Now;
+                System.TimeSpan temp = System.TimeSpan.FromSeconds(m_SecondsLeft);
 
                 if (m_ShowDays)
                 {

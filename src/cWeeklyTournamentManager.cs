@@ -142,12 +142,6 @@ public class cWeeklyTournamentManager : MonoBehaviour {
         */
          void Update () {
 
-        // The flag is cleared before the checks below read it, so it has no effect in them.
-        if (m_TestShow == true)
-        {
-            m_TestShow = false;
-        }
-
         if (cGameManager.GetInstance() == null)
         {
             return;
@@ -192,6 +186,12 @@ public class cWeeklyTournamentManager : MonoBehaviour {
                     }
                 }
                 m_Timer = 0;
+
+                // The flag is cleared once the checks above have read it, so it forces one check.
+                if (m_TestShow == true)
+                {
+                    m_TestShow = false;
+                }
             }
 
         }
