@@ -11,7 +11,7 @@ namespace Host
 		// The lightmaps in cLightmapManager's order: start sections use the first, the others their environment's.
 		static readonly string[] Lightmaps = { "env_jungle_section00_lightmap", "env_jungle_lightmap", "env_town_lightmap", "env_snow_lightmap", "env_base_lightmap" };
 
-		// The ground mesh comes through the assets manager; the lamp is lit when the section shows; details are for high-end devices.
+		// The ground mesh comes through the assets manager; the lamps are lit when the section shows; details are for high-end devices.
 		public static void Section(cSection s)
 		{
 			int env = (int)s.m_EnvironmentType;
@@ -23,6 +23,7 @@ namespace Host
 			s.m_AsyncMeshesList.Add(new cSection.cNewMeshLoader { m_ObjectName = "Ground", m_MeshResourceName = "Meshes/" + s.m_EnvironmentType + "/" + s.m_SectionNumberFromName, m_Environment = s.m_EnvironmentType });
 			Mesh(TimedMaterials[env], s.m_SectionMeshes, TimedMaterials[env]).AddComponent<cShaderTimeMod>();
 			s.m_SectionLights = Make.Go("Lights", s.gameObject);
+			Make.Add<Light>("Lamp", s.m_SectionLights, false).intensity = 2f;
 			Make.Add<Light>("Lamp", s.m_SectionLights, false).intensity = 2f;
 			Make.Add<MeshRenderer>("Details", s.gameObject).gameObject.AddComponent<cDisableObjectForLowEndDevices>();
 		}

@@ -126,7 +126,7 @@ public class cAchievementManager : ElneRex.SaveData.cSaveDataComponent
 				if (listRetrieved != null)
 				{
 					int len = listRetrieved.Count;
-					for(cAchievements.eAchievements achievementToGet = (cAchievements.eAchievements)0; (int)achievementToGet < len; achievementToGet = achievementToGet + 1)
+					for(cAchievements.eAchievements achievementToGet = (cAchievements.eAchievements)0; (int)achievementToGet < len && achievementToGet < cAchievements.eAchievements.ACHIEVEMENT_COUNT; achievementToGet = achievementToGet + 1)
 					{
 						float previous = GetSaveData().m_AchievementProgressData[(int)achievementToGet];
 						float dataFromServer = System.Convert.ToSingle(listRetrieved[(int)achievementToGet]);

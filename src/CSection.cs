@@ -288,18 +288,19 @@ public class cSection : MonoBehaviour
 
 				m_ObjectCreationIterator++;
 			}
-			
-			//Bar to update
-			cGameInit gameInit = cGameInit.m_Instance;
-			if(gameInit)
+			else
 			{
-				gameInit.UpdateLoadingProgress(0.03f);
-			}
+				//Bar to update
+				cGameInit gameInit = cGameInit.m_Instance;
+				if(gameInit)
+				{
+					gameInit.UpdateLoadingProgress(0.03f);
+				}
 
-			// This runs every time, whether or not a child was processed above. The lights stage
-			// therefore lasts exactly one frame.
-			m_LoadingProgress = eProgress.PRE_GAME_EFFECTS;
-			m_ObjectCreationIterator = 0;
+				// Runs once every child light has been taken, one a frame, or at once in low quality.
+				m_LoadingProgress = eProgress.PRE_GAME_EFFECTS;
+				m_ObjectCreationIterator = 0;
+			}
 		}
 		else if(m_LoadingProgress == eProgress.PRE_GAME_EFFECTS) //Add Effects
 		{

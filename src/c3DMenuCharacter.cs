@@ -151,7 +151,10 @@ public class c3DMenuCharacter : MonoBehaviour
 				  m_AnimationController.IsUnloadRunner() )
 		{
 			Destroy( m_RunnerObject );
-			m_Shadow.gameObject.SetActive( false );
+			if( m_Shadow )
+			{
+				m_Shadow.gameObject.SetActive( false );
+			}
 			return;
 		}
 		// Fidgets wait until m_Character matches the selection, which only happens after the

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 public class cAsyncAssetsManager : MonoBehaviour
 {
 	private ResourceRequest m_AssetRequest;
+	private int m_AssetRequestIndex;
 	
 	public List<cSection.cNewMeshLoader> m_RequestedMeshesList = new List<cSection.cNewMeshLoader>();
 	/// <summary>
@@ -48,11 +49,12 @@ public class cAsyncAssetsManager : MonoBehaviour
 			if ( m_MeshLoaded[ envIndex ].ContainsKey( uniqueID ) )
 			{
 				// A key with a null mesh marks a freed mesh, so it is loaded again rather than
-				// skipped.
+				// attached from the cache.
 				if ( m_MeshLoaded[ envIndex ][ uniqueID ] == null )
 					m_MeshLoaded[ envIndex ][ uniqueID ] = Resources.Load( objectData.m_MeshResourceName ) as Mesh;
 				else
 				{
+					objectData.m_MeshFilterReference.mesh = m_MeshLoaded[ envIndex ][ uniqueID ];
 					return;
 				}
 			}
@@ -85,8 +87,9 @@ public class cAsyncAssetsManager : MonoBehaviour
 		int envIndex = ( int )meshLoader.m_Environment;
 
 		// The key must already exist. It is kept with a null value so a later request reloads the
-		// mesh.
-		m_MeshToUnload.Push( m_MeshLoaded[ envIndex ][ uniqueID ] );
+		// mesh; a mesh already freed is not unloaded again.
+		if ( m_MeshLoaded[ envIndex ][ uniqueID ] != null )
+			m_MeshToUnload.Push( m_MeshLoaded[ envIndex ][ uniqueID ] );
 
 		m_MeshLoaded[ envIndex ][ uniqueID ] = null;
 		meshLoader.m_MeshFilterReference.mesh = null;
@@ -127,11 +130,12 @@ public class cAsyncAssetsManager : MonoBehaviour
 		else if ( m_AssetRequest == null && m_RequestedMeshesList.Count > 0 )
 		{
 			// Requests are served from the end of the list, newest first.
-			m_AssetRequest = Resources.LoadAsync( m_RequestedMeshesList[ m_RequestedMeshesList.Count - 1 ].m_MeshResourceName );
+			m_AssetRequestIndex = m_RequestedMeshesList.Count - 1;
+			m_AssetRequest = Resources.LoadAsync( m_RequestedMeshesList[ m_AssetRequestIndex ].m_MeshResourceName );
 		}
 		else if ( m_AssetRequest != null && m_AssetRequest.isDone )
 		{
-			int lastPoppedNumber = m_RequestedMeshesList.Count - 1;
+			int lastPoppedNumber = m_AssetRequestIndex;
 			int envIndex = (int)m_RequestedMeshesList[ lastPoppedNumber ].m_Environment;
 			int uniqueID = m_RequestedMeshesList[ lastPoppedNumber ].m_UniqueID;
 

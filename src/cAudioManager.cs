@@ -850,6 +850,11 @@ public class cAudioManager : MonoBehaviour
 						m_LastFrameTime = m_MusicSource[m_CurrentMusicSource].time;
 					}
 				}
+				else
+				{
+					// A long frame let the track end before the check above saw it coming.
+					makeSwitch = true;
+				}
 
 				if (makeSwitch)
 				{
@@ -1436,7 +1441,7 @@ public class cAudioManager : MonoBehaviour
 		// are null.
 		if (m_CharacterSoundsLoaded.HasValue)
 		{
-			if(!bKid)
+			if(!bKid || bMale != m_bMaleSoundsLoaded)
 			{
 				// kid needs unloading
 				if(m_bKidSoundsLoaded == true)

@@ -481,11 +481,10 @@ public class cEasyMenu : MonoBehaviour
                     page.m_PageObject.FadeObject(true);
                 }
 
-                // Fades the page held as m_PreviousPage before the update, which is the one before
-                // the current page, not the current page itself.
+                // Fades the page being left, which is still m_CurrentPage before the update.
                 foreach (var prevPage in m_EasyMenuPages)
                 {
-                    if (prevPage.m_PageType == m_PreviousPage)
+                    if (prevPage.m_PageType == m_CurrentPage)
                     {
                         if (prevPage.m_PageObject != null)
                         {

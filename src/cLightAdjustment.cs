@@ -49,9 +49,9 @@ public class cLightAdjustment : MonoBehaviour
 			// exact equality test below end it.
 			m_SwitchTimer = Mathf.Min(1.0f, m_SwitchTimer + Time.deltaTime * 2.0f);
 
-			// Entering the menu always blends from the current environment as a starting area,
-			// which resolves to the menu colours themselves.
-			if (GetLightsForEnvironment(m_CurrentEnvironment, ref m_CurrentAmbientLightColour, ref m_CurrentDirectionalLightColour, true) &&
+			// Entering the menu blends from the current environment's colours, or from the menu
+			// colours when it is a starting area.
+			if (GetLightsForEnvironment(m_CurrentEnvironment, ref m_CurrentAmbientLightColour, ref m_CurrentDirectionalLightColour, m_bCurrentStartingArea) &&
 				GetLightsForMenu(ref m_TargetAmbientLightColour, ref m_TargetDirectionalLightColour))
 			{
 				RenderSettings.ambientLight = Color.Lerp(m_CurrentAmbientLightColour, m_TargetAmbientLightColour, m_SwitchTimer);
@@ -69,7 +69,7 @@ public class cLightAdjustment : MonoBehaviour
 			m_SwitchTimer = Mathf.Min(1.0f, m_SwitchTimer + Time.deltaTime * 2.0f);
 
 			if (GetLightsForMenu(ref m_CurrentAmbientLightColour, ref m_CurrentDirectionalLightColour) &&
-				GetLightsForEnvironment(m_TargetEnvironment, ref m_TargetAmbientLightColour, ref m_TargetDirectionalLightColour, true))
+				GetLightsForEnvironment(m_TargetEnvironment, ref m_TargetAmbientLightColour, ref m_TargetDirectionalLightColour, m_bCurrentStartingArea))
 			{
 				RenderSettings.ambientLight = Color.Lerp(m_CurrentAmbientLightColour, m_TargetAmbientLightColour, m_SwitchTimer);
 				m_DirectionalLight.color = Color.Lerp(m_CurrentDirectionalLightColour, m_TargetDirectionalLightColour, m_SwitchTimer);

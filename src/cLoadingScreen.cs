@@ -243,6 +243,7 @@ public class cLoadingScreen : MonoBehaviour
 					}
 					
 					m_State = eFullsceenState.IDLE;
+					EnableComponents(false);
 					cPopupManager.GetInstance().AllowPopupsToBeScheduled(true);
 					m_LoadingScreen.SetActive(false);
 					// The loading screen object is destroyed, so this branch must not run a second

@@ -690,9 +690,9 @@ public class cMissionManager : cSaveDataComponent
             {
                 if (GetSaveData().GetActiveMissionID(i) == ID)
                 {
-                    GetSaveData().SetActiveMissionID(i, -1);
-
                     activeMissionIndex = GetSaveData().m_pActiveMissionIndexs[i];
+
+                    GetSaveData().SetActiveMissionID(i, -1);
                     break;
                 }
             }

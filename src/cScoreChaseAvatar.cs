@@ -39,7 +39,7 @@ public class cScoreChaseAvatar : MonoBehaviour
     Canvas m_Canvas;
 
     // Use this for initialization
-    void Start()
+    void Awake()
     {
         m_Avatar = GetComponent<cAvatarDisplay>();
         m_Canvas = GetComponent<Canvas>();
@@ -180,13 +180,14 @@ public class cScoreChaseAvatar : MonoBehaviour
                     }
 
                     bool passedMyHighScore = false;
-                    // Beaten players are counted and skipped; beating the player at index 0 shows
-                    // my own score or hides the avatar.
+                    // Beaten players are counted and skipped; beating the player at index 0 is
+                    // counted too and shows my own score or hides the avatar.
                     if ((!isMe) && (playerScore <= myScore))
                     {
                         // I've beaten this player
                         if (count == 0)
                         {
+                            numPlayersPassed++;
                             // I've topped the leaderboard!
                             // If m_ShowMyHighscore is set we will display that score
                             // if not we hide ourselves and return
@@ -200,6 +201,7 @@ public class cScoreChaseAvatar : MonoBehaviour
                             }
                             else
                             {
+                                OnFriendPassed();
                                 Hide();
                                 return;
                             }

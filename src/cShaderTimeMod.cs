@@ -20,14 +20,13 @@ public class cShaderTimeMod : MonoBehaviour
 
 	void Awake()
 	{
-		// The lookup is built from m_MaterialPropertyName, but the material filter below checks
-		// "_FFmodtimer".
+		// The lookup and the material filter below both use m_MaterialPropertyName.
 		m_nMaterialPropertyNameID = Shader.PropertyToID(m_MaterialPropertyName);
 
         Renderer rend = GetComponent<Renderer>();
 		for(int i = 0; i < rend.sharedMaterials.Length; i++)
 		{
-			if(rend.sharedMaterials[i].HasProperty("_FFmodtimer"))
+			if(rend.sharedMaterials[i].HasProperty(m_MaterialPropertyName))
 			{
                 // Renderer.materials gives per-renderer copies, so the timer does not change the
                 // shared asset.

@@ -73,7 +73,7 @@ public class cStoreItem : MonoBehaviour
 	// Use this for initialization
 	void Start ()
     {
-        // These handlers are added here and never removed in this class.
+        // These handlers are added here and removed when the entry is destroyed.
         StoreEvents.OnRestoreTransactionsFinished += RestoreItemsProcessed;
         StoreEvents.OnMarketItemsRefreshFinished += OnRefreshMarketDetails;
 
@@ -87,6 +87,12 @@ public class cStoreItem : MonoBehaviour
         {
             m_LockedPriceText.SetupAutoCenterComponent();
         }
+    }
+
+    void OnDestroy()
+    {
+        StoreEvents.OnRestoreTransactionsFinished -= RestoreItemsProcessed;
+        StoreEvents.OnMarketItemsRefreshFinished -= OnRefreshMarketDetails;
     }
 
     void OnEnable()
@@ -203,8 +209,8 @@ public class cStoreItem : MonoBehaviour
 
     /// <summary>
     /// Fills name, description, price, owned count, currency icon and 3D object. The cast assumes
-    /// the ID is a purchasable item; the owned and equipped flags are only ever set true here,
-    /// never cleared.
+    /// the ID is a purchasable item; the owned flag is only ever set true here, never cleared, and
+    /// the equipped flag follows the store.
     /// </summary>
     protected virtual void SetupStoreItem()
     {
@@ -220,10 +226,7 @@ public class cStoreItem : MonoBehaviour
             m_AlreadyOwnLifetimePurchase = true;
         }
 
-        if(item is EquippableVG && cFatStoreManager.GetInstance().IsEquipped(m_SoomlaItemID))
-        {
-            m_AlreadyEquipped = true;
-        }
+        m_AlreadyEquipped = item is EquippableVG && cFatStoreManager.GetInstance().IsEquipped(m_SoomlaItemID);
 
         // Market items show the store's localized price string with no currency icon; anything
         // else is taken to be bought with a virtual item.

@@ -50,7 +50,7 @@ namespace ElneRex
 				m_bAppHasBeenUpdated = false;
 				m_nSessions = 0;
 			}
-			else if(PlayerPrefs.HasKey(m_ff_message_updated_count))
+			else if(PlayerPrefs.HasKey(m_ff_message_updated_count) && p4 == PlayerPrefs.GetInt(m_ff_message_last_p4_key))
 			{
 				m_nSessions = PlayerPrefs.GetInt(m_ff_message_updated_count) + 1;
 				PlayerPrefs.SetInt(m_ff_message_updated_count, m_nSessions);
@@ -83,7 +83,7 @@ namespace ElneRex
 
 		public bool IsBusy()
 		{
-			return cUIManager.GetInstance().IsPageVisible( "FFMessageScreen" );
+			return cUIManager.GetInstance().IsPageVisible( "FF_Message_Screen" );
 		}
 
 		public bool CanShowInterstitial( bool bForced = false )

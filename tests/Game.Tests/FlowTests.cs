@@ -79,6 +79,7 @@ namespace Game.Tests
 				Assert.Contains("GameOver/Price: 250", game.Session.Screen());
 
 				game.Type("tap Continue", "wait 4");
+				Assert.Equal(1, cSaveDataComponent_Stats.GetInstance().GetIntStat(cStatsEnum.eIntStats.INTSTAT_DEATHS, cStatsEnum.eStatPeriod.STATPERIOD_CURRENT_GAME));
 				Assert.Equal(350, Balance("currency_gems"));
 				Assert.Equal(250, cSaveDataComponent_Stats.GetInstance().GetIntStat(cStatsEnum.eIntStats.INTSTAT_GEMS_SPENT, cStatsEnum.eStatPeriod.STATPERIOD_CURRENT_GAME));
 				Assert.True(Gm.IsRunnerAliveAndRunnerMode());

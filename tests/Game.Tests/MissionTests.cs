@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using ElneRex.SaveData;
 using ElneRex.Store;
 using Xunit;
@@ -66,6 +67,7 @@ namespace Game.Tests
 
 				game.Type("back", "wait 1");
 				Assert.Equal(2, Missions().m_CurrentSet);
+				Assert.Equal(3, Missions().m_MissionsData.Count(m => m != null && m.m_bActive));
 				Assert.Equal(2f, Multiplier());
 				Assert.Equal(gems - 1000 + 150, Gems());
 				screen = game.Session.Screen();
@@ -191,6 +193,8 @@ namespace Game.Tests
 				for (int i = 0; i < (int)cAchievements.eAchievements.ACHIEVEMENT_COUNT; i++) server.Add(0L);
 				server[(int)cAchievements.eAchievements.ACHIEVEMENT_OH_BURN] = 80.0;
 				server[(int)cAchievements.eAchievements.ACHIEVEMENT_KUDOS] = 30L;
+				// A newer build's list has more achievements than this one knows.
+				server.Add(90.0);
 				achievements.OnDBSyncDownload(new Dictionary<string, object> { { achievements.m_DBSyncKey, server } });
 
 				float[] progress = achievements.GetSaveData().m_AchievementProgressData;

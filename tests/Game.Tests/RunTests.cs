@@ -118,6 +118,9 @@ namespace Game.Tests
 				Assert.Equal(1, Stat(cStatsEnum.eIntStats.INTSTAT_SLIDE_MIDDLE_LANE));
 				Assert.InRange(Stat(cStatsEnum.eIntStats.INTSTAT_HIGH_DISTANCE_RUN_NO_SLIDING), noSlide, noSlide + 1);
 				Assert.True(Stat(cStatsEnum.eIntStats.INTSTAT_DISTANCE_RUN_NO_SLIDING) < 5);
+				// The slide lasts its 0.8 s of real time at any frame rate.
+				game.Type("wait 0.7");
+				Assert.False(Gm.GetAnimationController().m_CharacterAnimator.GetBool("bSlide"));
 			}
 		}
 
@@ -247,6 +250,26 @@ namespace Game.Tests
 				RunUntil(game, () => Gm.m_fDistancePerRun > distance + 100f, 10f);
 				Assert.True(Gm.IsRunnerAliveAndRunnerMode());
 			}
+		}
+
+		[Fact]
+		public void ASectionMeshLoadedInTheBackgroundGoesToTheRequestItWasLoadedFor()
+		{
+			using (GameSession game = GameSession.AtHub())
+			{
+				cSection.cNewMeshLoader first = Loader(100000), second = Loader(100001);
+				Sections.m_MeshesManager.RequestAsset(first);
+				game.Type("wait 0.02");
+				Sections.m_MeshesManager.RequestAsset(second);
+				game.Type("wait 0.02");
+				Assert.NotNull(first.m_MeshFilterReference.mesh);
+				Assert.Null(second.m_MeshFilterReference.mesh);
+			}
+		}
+
+		static cSection.cNewMeshLoader Loader(int id)
+		{
+			return new cSection.cNewMeshLoader { m_UniqueID = id, m_MeshResourceName = "Meshes/FOREST/" + id, m_Environment = cSectionsManager.eEnvironment.FOREST, m_MeshFilterReference = new GameObject("Ground").AddComponent<MeshFilter>() };
 		}
 	}
 }

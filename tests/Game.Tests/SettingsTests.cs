@@ -97,7 +97,7 @@ namespace Game.Tests
 				Assert.False(Gm.m_bLowQuality);
 				Assert.True(GameObject.FindGameObjectWithTag("Main_Directional_Light").GetComponent<Light>().enabled);
 				Assert.All(placed, s => Assert.True(s.transform.Find("Details").gameObject.activeSelf));
-				Assert.All(placed, s => Assert.NotNull(s.m_SectionLights.transform.Find("Lamp").GetComponent<cLightSwitch>()));
+				Assert.All(placed, s => Assert.All(s.m_SectionLights.GetComponentsInChildren<Light>(true), l => Assert.NotNull(l.GetComponent<cLightSwitch>())));
 				Assert.Equal(2f, Gm.GetSectionsManager().m_MainSection.m_SectionLights.GetComponentInChildren<Light>().intensity);
 			}
 		}

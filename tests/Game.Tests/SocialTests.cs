@@ -160,6 +160,12 @@ namespace Game.Tests
 				ClosePopups(game);
 				Assert.Contains("Ad network: showing in-house message at FF Message", MissionTests.Log(() => game.Type("tap Home", "wait 2")));
 				Assert.DoesNotContain("in-house message", MissionTests.Log(() => game.Type("tap Settings", "wait 1", "tap Back", "wait 2")));
+
+				// A newer version after an earlier update counts its sessions from 0 again.
+				PlayerPrefs.SetInt("crc_ff_message_updated_count", 7);
+				PlayerPrefs.SetInt("crc_ff_message_last_p4_key", PlayerPrefs.GetInt("crc_ff_message_last_p4_key") - 1);
+				game.Restart();
+				Assert.Equal(0, PlayerPrefs.GetInt("crc_ff_message_updated_count"));
 			}
 		}
 

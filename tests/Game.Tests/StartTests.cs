@@ -33,6 +33,7 @@ namespace Game.Tests
 				game.Restart();
 
 				Assert.Equal("100% Complete", cGameInit.m_Instance.m_Text.text);
+				Assert.False(UnityEngine.Object.FindObjectOfType<cLoadingScreen>().GetComponent<UnityEngine.Canvas>().enabled);
 				Assert.True(cUIManager.GetInstance().IsPageVisible("HUB"));
 				Assert.False(cGameManager.GetInstance().IsRunnerMode());
 				string screen = game.Session.Screen();
