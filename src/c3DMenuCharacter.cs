@@ -84,14 +84,14 @@ public class c3DMenuCharacter : MonoBehaviour
 	{
 		// Shader setup was requested before the model existed or the load finished; apply it once
 		// both are true, then clear the flag so it runs a single time.
-		if( m_bDelayShaderSetup && m_RunnerObject && ((AsyncOperation)m_CharacterResource).isDone )
+		if( m_bDelayShaderSetup && m_RunnerObject && m_CharacterResource.isDone )
 		{
 			m_bDelayShaderSetup = false;
 			SetCharacterShader( (cCharacterManager.eRunner)m_CharacterSelected );
 		}
 		// Instantiate only once the async load is done and no model exists yet; ChangeCharacter
 		// destroys the old model, which lets this branch run again for the new one.
-		if( !m_RunnerObject && m_CharacterResource != null && ((AsyncOperation)m_CharacterResource).isDone )
+		if( !m_RunnerObject && m_CharacterResource != null && m_CharacterResource.isDone )
 		{
 			m_RunnerObject = Instantiate( m_CharacterResource.asset, transform.position, transform.rotation ) as GameObject;
 			m_RunnerObject.GetComponent<Animator>().runtimeAnimatorController = m_RunnerObject.GetComponent< cRunner >().m_CharacterSelectAnimator;
@@ -217,7 +217,7 @@ public class c3DMenuCharacter : MonoBehaviour
 
 	public void SetCharacterShader( cCharacterManager.eRunner runner )
 	{
-		if( m_RunnerObject && ((AsyncOperation)m_CharacterResource).isDone )  
+		if( m_RunnerObject && m_CharacterResource.isDone )  
 		{
 			Material material = null;
 			if( m_CharacterMaterials != null )
