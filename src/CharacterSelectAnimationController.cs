@@ -10,7 +10,7 @@ public class CharacterSelectAnimationController : MonoBehaviour
 	private int m_ID_TriggerFidget1 = 0;
 	private int m_ID_TriggerFidget2 = 0;
 
-	public void AssignAnimationControler(Animator animator)
+	public void AssignAnimationController(Animator animator)
 	{
 		m_CharacterAnimator = animator;
 		m_ID_TriggerFidget1 = Animator.StringToHash("TriggerFidget1");

@@ -110,7 +110,7 @@ public class c3DMenuCharacter : MonoBehaviour
 			m_RunnerObject.transform.localPosition = new Vector3( 0.0f, 0.0f, m_CharacterZPos ) + m_PositionOffset;
 			m_RunnerObject.transform.localScale = m_Scale;
 			m_RunnerObject.transform.localEulerAngles = m_Rotation;
-			m_AnimationController.AssignAnimationControler( m_RunnerObject.GetComponent<Animator>() );
+			m_AnimationController.AssignAnimationController( m_RunnerObject.GetComponent<Animator>() );
 			m_AnimationController.StartCharacter();
 			m_Character = m_CharacterSelected;
 

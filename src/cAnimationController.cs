@@ -71,7 +71,7 @@ public class cAnimationController : MonoBehaviour
 
 	private bool 		m_bTurnLeft								= false;
 	private bool 		m_bTurnRight							= false;
-	private bool		m_bRessurectionPlayed					= false;
+	private bool		m_bResurrectionPlayed					= false;
 
 	private float 		m_fTurnDirection						= 0.0f;
 	private bool		m_bJumping								= false;
@@ -98,10 +98,10 @@ public class cAnimationController : MonoBehaviour
 	}
 
 	/////////////////////////////////////////////
-	// AssignAnimationControler
+	// AssignAnimationController
 	//
 	/////////////////////////////////////////////
-	public void AssignAnimationControler(Animator animator)
+	public void AssignAnimationController(Animator animator)
 	{
 		m_CharacterAnimator = animator;
 
@@ -153,13 +153,13 @@ public class cAnimationController : MonoBehaviour
 			// left before the game resumes. Without the flag, the frames before the animator
 			// reaches the state would already count as finished. Normal run logic is skipped until
 			// then.
-			bool bIsInRessurectAnim = m_CharacterAnimator.GetCurrentAnimatorStateInfo(0).IsName("_resurrection");
+			bool bIsInResurrectAnim = m_CharacterAnimator.GetCurrentAnimatorStateInfo(0).IsName("_resurrection");
 
 			// The flag is cleared again in ResetAnimationTriggers, so every continue waits for its
 			// own resurrection clip.
-			if(!m_bRessurectionPlayed && bIsInRessurectAnim)
-				m_bRessurectionPlayed = true;
-			else if(m_bRessurectionPlayed && !bIsInRessurectAnim && m_GameManager.m_ContinueStage == cGameManager.eContinueStage.PLAY_RESURRECT_ANIMATION)
+			if(!m_bResurrectionPlayed && bIsInResurrectAnim)
+				m_bResurrectionPlayed = true;
+			else if(m_bResurrectionPlayed && !bIsInResurrectAnim && m_GameManager.m_ContinueStage == cGameManager.eContinueStage.PLAY_RESURRECT_ANIMATION)
 			{
 				m_GameManager.ContinueGame(cGameManager.eContinueStage.CONTINUE_GAME);
 			}
@@ -504,7 +504,7 @@ public class cAnimationController : MonoBehaviour
 		bool bSlide = IsSliding();
 		switch(type)
 		{
-		// The parachute object is hidden in AssignAnimationControler, so it must be activated
+		// The parachute object is hidden in AssignAnimationController, so it must be activated
 		// before its trigger can play.
 		case eType.TYPE_PARACHUTE:
 			m_CharacterAnimator.SetTrigger(m_ID_TriggerAirdrop);
@@ -866,7 +866,7 @@ public class cAnimationController : MonoBehaviour
 		m_fTurnDirection = 0.0f;
 
 		// This re-arms the resurrection wait in Update for the next continue.
-		m_bRessurectionPlayed = false;
+		m_bResurrectionPlayed = false;
 
 		m_CharacterAnimator.ResetTrigger(m_ID_TriggerJump);
 		m_CharacterAnimator.ResetTrigger(m_ID_TriggerTouchWallLeft);

@@ -434,7 +434,7 @@ public class cCharacterController : MonoBehaviour
 		cAudioManager.instance.ReloadCharacterSounds(m_cRunnerScript.m_bKid, m_cRunnerScript.m_bMale, m_CharacterSelected);
 		cCharacterPerkManager.GetInstance().SetPerk(m_CharacterSelected);
 
-		m_AnimationController.AssignAnimationControler(m_RunnerObject.GetComponent<Animator>());
+		m_AnimationController.AssignAnimationController(m_RunnerObject.GetComponent<Animator>());
 		m_AnimationController.TriggerGameStarted(true);
 
 		m_cRunnerScript.m_GemMagnetTrigger.gameObject.SetActive(m_bMagnet);
