@@ -153,7 +153,7 @@ public class cAnimationController : MonoBehaviour
 			// left before the game resumes. Without the flag, the frames before the animator
 			// reaches the state would already count as finished. Normal run logic is skipped until
 			// then.
-			bool bIsInResurrectAnim = m_CharacterAnimator.GetCurrentAnimatorStateInfo(0).IsName("_resurrection");
+			bool bIsInResurrectAnim = m_CharacterAnimator.GetCurrentAnimatorStateInfo((int)eAnimationLayer.BASE_LAYER).IsName("_resurrection");
 
 			// The flag is cleared again in ResetAnimationTriggers, so every continue waits for its
 			// own resurrection clip.
@@ -193,13 +193,13 @@ public class cAnimationController : MonoBehaviour
 		{
 			// bIntroRun stays set until the animator actually reaches "_run". Only then is the run
 			// started, so gameplay never begins during the intro clip.
-			if(m_CharacterAnimator.GetCurrentAnimatorStateInfo(0).IsName("_run"))
+			if(m_CharacterAnimator.GetCurrentAnimatorStateInfo((int)eAnimationLayer.BASE_LAYER).IsName("_run"))
 			{
 				m_CharacterAnimator.SetBool(m_ID_bIntroRun, false);
 				m_GameManager.StartRun();
 			}
 		}
-		else if(m_CharacterAnimator.GetCurrentAnimatorStateInfo(0).IsName("Unload Runner") && m_CharacterController != null)
+		else if(m_CharacterAnimator.GetCurrentAnimatorStateInfo((int)eAnimationLayer.BASE_LAYER).IsName("Unload Runner") && m_CharacterController != null)
 		{
 			// While the animator sits in "Unload Runner" this is called every frame, until the
 			// state changes.
@@ -670,7 +670,7 @@ public class cAnimationController : MonoBehaviour
 	{
 			// The upcoming state is also checked, so a transition into "_jump" already counts as
 			// jumping.
-			m_bJumping = m_CharacterAnimator.GetCurrentAnimatorStateInfo(0).IsName("_jump") || m_CharacterAnimator.GetNextAnimatorStateInfo(0).IsName("_jump");
+			m_bJumping = m_CharacterAnimator.GetCurrentAnimatorStateInfo((int)eAnimationLayer.BASE_LAYER).IsName("_jump") || m_CharacterAnimator.GetNextAnimatorStateInfo((int)eAnimationLayer.BASE_LAYER).IsName("_jump");
 	}
 	
 	public bool IsJumping()
@@ -689,7 +689,7 @@ public class cAnimationController : MonoBehaviour
 	{
 			// Sliding stays true while the timer runs or while any of the three slide states is
 			// playing, so the slide end also counts.
-			m_bSliding = m_fSlideTimer > 0.0f || m_CharacterAnimator.GetCurrentAnimatorStateInfo(0).IsName("_slide_start") || m_CharacterAnimator.GetCurrentAnimatorStateInfo(0).IsName("_slide_end") || m_CharacterAnimator.GetCurrentAnimatorStateInfo(0).IsName("_slide_loop");
+			m_bSliding = m_fSlideTimer > 0.0f || m_CharacterAnimator.GetCurrentAnimatorStateInfo((int)eAnimationLayer.BASE_LAYER).IsName("_slide_start") || m_CharacterAnimator.GetCurrentAnimatorStateInfo((int)eAnimationLayer.BASE_LAYER).IsName("_slide_end") || m_CharacterAnimator.GetCurrentAnimatorStateInfo((int)eAnimationLayer.BASE_LAYER).IsName("_slide_loop");
 	}
 	
 	public bool IsSliding()
@@ -708,7 +708,7 @@ public class cAnimationController : MonoBehaviour
 	{
 		if(!m_CharacterAnimator)
 			return false;
-		return m_CharacterAnimator.GetCurrentAnimatorStateInfo(0).IsName("_idle");
+		return m_CharacterAnimator.GetCurrentAnimatorStateInfo((int)eAnimationLayer.BASE_LAYER).IsName("_idle");
 	}
 
 	/////////////////////////////////////////////
@@ -805,9 +805,9 @@ public class cAnimationController : MonoBehaviour
 	{
 		// if tutorial enabled play run animation, otherwise start from the initial state
 		if(m_GameManager.m_TutorialManager.m_bTutorialEnabled)
-			m_CharacterAnimator.Play("_run", 0, 0.0f);
+			m_CharacterAnimator.Play("_run", (int)eAnimationLayer.BASE_LAYER, 0.0f);
 		else
-			m_CharacterAnimator.Play("Initial Empty State", 0, 0.0f);
+			m_CharacterAnimator.Play("Initial Empty State", (int)eAnimationLayer.BASE_LAYER, 0.0f);
 		// Local flags are cleared after Play so the next SetJumping/SetSliding reads the new
 		// state.
 		m_bJumping = false;
@@ -825,7 +825,7 @@ public class cAnimationController : MonoBehaviour
 		// Triggers are cleared before the resurrection plays, so a leftover death trigger cannot
 		// pull the animator back out of it.
 		ResetAnimationTriggers();
-		m_CharacterAnimator.Play("_resurrection", 0, 0.0f);
+		m_CharacterAnimator.Play("_resurrection", (int)eAnimationLayer.BASE_LAYER, 0.0f);
 		m_bTurnLeft = false;
 		m_bTurnRight = false;
 	}
@@ -838,7 +838,7 @@ public class cAnimationController : MonoBehaviour
 	{
 		if(m_CharacterAnimator == null)
 			return false;
-		return m_CharacterAnimator.GetCurrentAnimatorStateInfo(0).IsName("Unload Runner");
+		return m_CharacterAnimator.GetCurrentAnimatorStateInfo((int)eAnimationLayer.BASE_LAYER).IsName("Unload Runner");
 	}
 
 	/////////////////////////////////////////////
