@@ -137,7 +137,7 @@ public class cSection : MonoBehaviour
 	public List<int> m_NextSectionsAllowed = new List<int>{1,2,4,5,9,10,11,12,13,14,15};
 	public bool[] m_bNextTurnAllowed = new bool[3]{true,true,true};
 
-	private List<int> m_TempAllowedSetionsList = new List<int>();
+	private List<int> m_TempAllowedSectionsList = new List<int>();
 
 	public List<GameObject> m_LightsList = new List<GameObject>();
 	public int	m_SectionNumberFromName = 0;
@@ -343,13 +343,13 @@ public class cSection : MonoBehaviour
 					else
 					{
 						string nameForEffect = m_SectionDescriptionEffects[m_ObjectCreationIterator].name;
-						int indexOfHastag = nameForEffect.IndexOf("#");
+						int indexOfHashtag = nameForEffect.IndexOf("#");
 
 						// Text from the first '#' onward is dropped, so several effect entries can
 						// share one resource. A '#' at index 0 is kept, because the test is > 0.
-						if(indexOfHastag > 0)
+						if(indexOfHashtag > 0)
 						{
-							nameForEffect = nameForEffect.Substring(0, indexOfHastag);
+							nameForEffect = nameForEffect.Substring(0, indexOfHashtag);
 						}
 
 						m_ObjectToCreate = Resources.Load ("Effects/"+nameForEffect);
@@ -427,7 +427,7 @@ public class cSection : MonoBehaviour
 
 			// Section number 0 uses lightmap 0. Every other section uses its environment's enum
 			// value plus one as the lightmap index.
-			if(m_SectionNumberFromName != 0)
+			if(m_SectionNumberFromName != (int)cSectionsManager.eSectionType.SECTION_START)
 			{
 				lightMapIndex = ((int)m_EnvironmentType)+1;
 			}
@@ -798,7 +798,7 @@ public class cSection : MonoBehaviour
 						// The next section gets no obstacles if any of these hold: obstacles are
 						// held until the next turn, section 17 starts a base transition, this is
 						// town section 2 or 4, or this section carries a falling obstacle.
-						bNoObstacles |= (m_NextSectionNumber == 17
+						bNoObstacles |= (m_NextSectionNumber == (int)cSectionsManager.eSectionType.SECTION_AFTER_TURN
 						                 && m_SectionManager.m_bTransitionToBaseAllowed == true
 						                 && m_TransitionToBaseStage == eTransitionToBase.TO_BASE_NONE
 						                 && m_EnvironmentType != cSectionsManager.eEnvironment.BASE);
@@ -1206,7 +1206,7 @@ public class cSection : MonoBehaviour
 	//Pick a random ROAD from the ones allowed
 	public void GetRandomAllowedSection(out int randomSection)
 	{
-		m_TempAllowedSetionsList.Clear();
+		m_TempAllowedSectionsList.Clear();
 
 		int count = m_NextSectionsAllowed.Count;
 		int section = 0;
@@ -1234,27 +1234,27 @@ public class cSection : MonoBehaviour
 				continue;
 			}
 
-			m_TempAllowedSetionsList.Add(section);
+			m_TempAllowedSectionsList.Add(section);
 		}
 
 		// Section 17 becomes a candidate whenever m_SectionAfterTurn is non-zero. It is added
 		// once, so it competes equally with the others.
 		if(m_SectionAfterTurn != 0)
 		{
-			m_TempAllowedSetionsList.Add(17);
+			m_TempAllowedSectionsList.Add((int)cSectionsManager.eSectionType.SECTION_AFTER_TURN);
 		}
 
-		if(m_TempAllowedSetionsList.Count == 0)
+		if(m_TempAllowedSectionsList.Count == 0)
 		{
 			//No Sections to spawn, file bug!
-			randomSection = 17;
+			randomSection = (int)cSectionsManager.eSectionType.SECTION_AFTER_TURN;
 
 			// When no candidate is left, randomSection is set to 17 and then an exception is
 			// thrown. The caller never receives that value unless it catches the exception.
 			throw new System.Exception("No sections to spawn!");
 		}
 
-		randomSection = m_TempAllowedSetionsList[Random.Range(0, m_TempAllowedSetionsList.Count)];
+		randomSection = m_TempAllowedSectionsList[Random.Range(0, m_TempAllowedSectionsList.Count)];
 	}
 
 	/// <summary>
@@ -1409,7 +1409,7 @@ public class cSection : MonoBehaviour
 
 		int randomIndex = Random.Range (0, availableBoosts);
 
-		cBoostsManager.eBoosts indexToBoost = (cBoostsManager.eBoosts)m_AvailableGadgetsList[randomIndex];
+		cBoostsManager.eBoosts indexToBoost = m_AvailableGadgetsList[randomIndex];
 
 		//No valid index!
 		if (indexToBoost < 0 || indexToBoost >= cBoostsManager.eBoosts.BOOST_COUNT)
