@@ -184,13 +184,13 @@ public class AdFrameworkManager : MonoBehaviour
 		Debug.Log("AdFramework - reward given callback - message: " + message);
 		int firstQuote = message.IndexOf("\"");
 		int secondQuote = message.IndexOf("\"", firstQuote+1) - firstQuote;
-		string curreny = System.String.Empty;
+		string currency = System.String.Empty;
 		m_RewardAmountForExternalCheck = 0;
 		m_RewardCurrencyForExternalCheck = System.String.Empty;
 		
 		try
 		{
-			curreny = message.Substring(firstQuote+1, secondQuote-1);
+			currency = message.Substring(firstQuote+1, secondQuote-1);
 		}
 		catch
 		{
@@ -214,7 +214,7 @@ public class AdFrameworkManager : MonoBehaviour
 		double amountNumber;
 		if (double.TryParse(amount, out amountNumber))
 		{
-			string currId = curreny;
+			string currId = currency;
 			if (currId == "exact_gems") currId = "currency_gems";
 			if (currId == "exact_microfilms") currId = "currency_microfilms";
 			

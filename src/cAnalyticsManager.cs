@@ -111,7 +111,7 @@ public class cAnalyticsManager : MonoBehaviour
 		LogEvent("Free IG Item", "Type", why, why, combined);
     }
     
-    public void RecievedCurrency(string currencyId, int amount, string why)
+    public void ReceivedCurrency(string currencyId, int amount, string why)
     {
 		string name = "Recieved IGC - " + currencyId;
 
@@ -123,7 +123,7 @@ public class cAnalyticsManager : MonoBehaviour
 		string name = "Free IGC - " + currencyId;
 		
 		LogEvent (name, amount, "Type", why);
-		RecievedCurrency(currencyId, amount, why);
+		ReceivedCurrency(currencyId, amount, why);
     }
 	
 	public void onMarketPurchase(Soomla.Store.PurchasableVirtualItem pvi, string purchaseToken, System.Collections.Generic.Dictionary<string, string> dict)
@@ -139,7 +139,7 @@ public class cAnalyticsManager : MonoBehaviour
 			why = ((Soomla.Store.VirtualCurrencyPack)pvi).CurrencyItemId;
 			amount = ((Soomla.Store.VirtualCurrencyPack)pvi).CurrencyAmount;
 			
-			RecievedCurrency(why, amount, "In-App Purchase");
+			ReceivedCurrency(why, amount, "In-App Purchase");
 		}
 
 		LogEvent("In-App Purchase", amount, "Type", why, "Time", cSaveDataComponent_Stats.GetInstance().GetTimePlayedCategory());
