@@ -20,11 +20,11 @@ public class cSectionSetHelper : MonoBehaviour
 
 	public void AddToList(string sectionName, int sectionInt)
 	{
-		cSectionSetHelperList tmp = new cSectionSetHelperList();
-		tmp.m_SectionInt = sectionInt;
-		tmp.m_SectionName = sectionName;
+		cSectionSetHelperList entry = new cSectionSetHelperList();
+		entry.m_SectionInt = sectionInt;
+		entry.m_SectionName = sectionName;
 
-		m_SetsInSections.Add(tmp);
+		m_SetsInSections.Add(entry);
 	}
 
 	public string ConvertCollectionTypesToString()
@@ -101,15 +101,15 @@ public class cAchievementManager : ElneRex.SaveData.cSaveDataComponent
 
 		//[{"ACHIEVEMENT_BABYSITTER", 0.59}, {"ACHIEVEMENT_OH_BURN", 1.0}, {"ACHIEVEMENT_NUMBER_ONE", 2.0}]
 		//[25.7548389, 76.9899063, 7.40943432, 3.72911835, 4.390499, 8.600218, 1.56143379, 23.434885, 23.0317936, 5.44106245, 0, 6.526993, 123123]
-		List<float> tmp = new List<float>();
-		tmp.Capacity = (int)cAchievements.eAchievements.ACHIEVEMENT_COUNT;
+		List<float> progressList = new List<float>();
+		progressList.Capacity = (int)cAchievements.eAchievements.ACHIEVEMENT_COUNT;
 		
 		for(cAchievements.eAchievements achievementToGet = (cAchievements.eAchievements)0; achievementToGet < cAchievements.eAchievements.ACHIEVEMENT_COUNT; achievementToGet = achievementToGet + 1)
 		{
-			tmp.Add(GetSaveData().m_AchievementProgressData[(int)achievementToGet]);
+			progressList.Add(GetSaveData().m_AchievementProgressData[(int)achievementToGet]);
 		}
 
-		dict.Add(m_DBSyncKey, tmp);
+		dict.Add(m_DBSyncKey, progressList);
 	}
 	
 	protected override void ProcessDBSyncForDownload(Dictionary<string, object> dict)
