@@ -12,7 +12,7 @@ public class cCharacterChangeController : MonoBehaviour
 	public UnityEngine.UI.Button[] m_OutfitButtons;
 	public UnityEngine.UI.Image[] m_OutfitButtonForegrounds;
 	public GameObject m_OutfitHighlight;
-	private float m_bOutfitHighlightPositioning = 0.0f;
+	private float m_fOutfitHighlightDelay = 0.0f;
 
 	private enum eDirection
 	{
@@ -76,11 +76,11 @@ public class cCharacterChangeController : MonoBehaviour
 
 		// The outfit highlight stays hidden until this 0.1s countdown ends. It is then placed on
 		// the button for the current outfit. A negative outfit index keeps it hidden.
-		if (m_bOutfitHighlightPositioning > 0.0f)
+		if (m_fOutfitHighlightDelay > 0.0f)
 		{
-			m_bOutfitHighlightPositioning -= Time.deltaTime;
+			m_fOutfitHighlightDelay -= Time.deltaTime;
 
-			if (m_bOutfitHighlightPositioning <= 0.0f)
+			if (m_fOutfitHighlightDelay <= 0.0f)
 			{
 				int outfitIndex = cCharacterManager.GetInstance().GetOutfitIndex((cCharacterManager.eRunner)m_StoreItemManager.GetCurrentItemIndex());
 				if (outfitIndex >= 0)
@@ -93,7 +93,7 @@ public class cCharacterChangeController : MonoBehaviour
 					m_OutfitHighlight.SetActive(false);
 				}
 
-				m_bOutfitHighlightPositioning = 0.0f;
+				m_fOutfitHighlightDelay = 0.0f;
 			}
 		}
 	}
@@ -168,7 +168,7 @@ public class cCharacterChangeController : MonoBehaviour
 				if (outfitCount > i)
 				{
 					Color colour = cCharacterManager.GetInstance().Characters[scrollIndex].m_Outfits[i].m_PrimaryColour;
-					Color colour2 = cCharacterManager.GetInstance().Characters[scrollIndex].m_Outfits[i].m_SecondaryColour;
+					Color secondaryColour = cCharacterManager.GetInstance().Characters[scrollIndex].m_Outfits[i].m_SecondaryColour;
 
 					UnityEngine.UI.ColorBlock cb = m_OutfitButtons[i].colors;
 					cb.highlightedColor = colour;
@@ -179,12 +179,12 @@ public class cCharacterChangeController : MonoBehaviour
 					cb.colorMultiplier = 1.0f;
 					m_OutfitButtons[i].colors = cb;
 
-					m_OutfitButtonForegrounds[i].color = colour2;
+					m_OutfitButtonForegrounds[i].color = secondaryColour;
 				}
 				OutfitButtonObjects[i].SetActive(outfitCount > i);
 			}
 			m_OutfitHighlight.SetActive(false);
-			m_bOutfitHighlightPositioning = 0.1f;
+			m_fOutfitHighlightDelay = 0.1f;
 		}
 		else
 		{
