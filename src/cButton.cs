@@ -174,12 +174,12 @@ public class cButton : UnityEngine.MonoBehaviour
 
                 // Take item
                 fatStoreManager.TakeItem( "5X_Multiplier", 1, "In Game Use" ); 
-                int num = fatStoreManager.GetItemBalance( "5X_Multiplier" );
+                int multipliersLeft = fatStoreManager.GetItemBalance( "5X_Multiplier" );
                 // Add the relevant duration for this item
                 cSaveDataComponent_Player.GetInstance().GetSaveData().SetTemporaryScoreMultiplier( 5.0f );
                 cGameManager.GetInstance().UpdateScoreMultiplier();
             
-                cEasyMenu.GetInstance().HideButton( eButton.INGAME_PLUS_5_MULTIPLIER, num );
+                cEasyMenu.GetInstance().HideButton( eButton.INGAME_PLUS_5_MULTIPLIER, multipliersLeft );
 
                 cAudioManager.instance.TryPlaySound( cAudioManager.eSound.UI_BUTTON_PRESS, null, true );
             }
