@@ -17,21 +17,21 @@ public class cContinueButtonChoice : UnityEngine.MonoBehaviour
 
         SetupContinueItems();
 
-        bool buttonChoice = false;
+        bool showVideoButton = false;
 
         // The video option is offered only when the continue item picks currency, an ad is ready,
         // and the one video continue hasn't been used yet.
         if (m_ContinueItem.ChooseMethod() == cStoreItemContinue.eContinueType.CURRENCY)
         {
             // Only do if rewarded video ready to play
-            buttonChoice = ((AdFrameworkManager.GetInstance() != null) && 
+            showVideoButton = ((AdFrameworkManager.GetInstance() != null) && 
                             (AdFrameworkManager.GetInstance().CanShowRewardedVideo("Continue") &&
                             (!cGameManager.GetInstance().m_bVideoContinueUsed)));
         }
         
         // set active    
         m_StoreItemContinueHolder.SetActive(true);
-        m_VideoContinueHolder.SetActive(buttonChoice);
+        m_VideoContinueHolder.SetActive(showVideoButton);
     }
 
     public void VideoButtonPressed()
