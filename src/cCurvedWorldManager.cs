@@ -182,12 +182,12 @@ public class cCurvedWorldManager : MonoBehaviour
 		
 		int iSide				= UnityEngine.Random.Range(0, 2);
 	
-		int iArrayIndex			= (int)cGameManager.GetInstance().GetSectionsManager().m_MainSection.m_EnvironmentType;
+		int iEnvironment			= (int)cGameManager.GetInstance().GetSectionsManager().m_MainSection.m_EnvironmentType;
 	
 		if(iSide == 0)
-			m_BendTargetX		= UnityEngine.Random.Range(0.2f, m_BendPerEnvironment[iArrayIndex].z);
+			m_BendTargetX		= UnityEngine.Random.Range(0.2f, m_BendPerEnvironment[iEnvironment].z);
 		else
-			m_BendTargetX		= UnityEngine.Random.Range(-0.2f, -m_BendPerEnvironment[iArrayIndex].z);
+			m_BendTargetX		= UnityEngine.Random.Range(-0.2f, -m_BendPerEnvironment[iEnvironment].z);
 		
 		// Y bend follows the section direction: right bends positive, left negative, other
 		// directions random.
@@ -199,9 +199,9 @@ public class cCurvedWorldManager : MonoBehaviour
 		}
 		
 		if(iSide == 0)
-			m_BendTargetY		= UnityEngine.Random.Range(0.2f, m_BendPerEnvironment[iArrayIndex].y);
+			m_BendTargetY		= UnityEngine.Random.Range(0.2f, m_BendPerEnvironment[iEnvironment].y);
 		else
-			m_BendTargetY		= UnityEngine.Random.Range(-0.2f, m_BendPerEnvironment[iArrayIndex].x);
+			m_BendTargetY		= UnityEngine.Random.Range(-0.2f, m_BendPerEnvironment[iEnvironment].x);
 			
 		
 		//no bend during the tutorial
