@@ -659,7 +659,7 @@ public class cAudioManager : MonoBehaviour
 				childSource = new GameObject ();
 				childSource.transform.parent = gameObject.transform;
 				childSource.name = "Channel_" + i;
-				m_Channels[i] = childSource.AddComponent<AudioSource>() as AudioSource;
+				m_Channels[i] = childSource.AddComponent<AudioSource>();
 				m_Channels[i].playOnAwake = false;
 
 				//initialise so no clip is playing on the channel
@@ -672,7 +672,7 @@ public class cAudioManager : MonoBehaviour
 		childSource = new GameObject ();
 		childSource.transform.parent = gameObject.transform;
 		childSource.name = "Ambient";
-		m_Ambient = childSource.AddComponent<AudioSource> () as AudioSource;
+		m_Ambient = childSource.AddComponent<AudioSource> ();
 		m_Ambient.loop = true;
 
 		LoadCommonSounds ();
