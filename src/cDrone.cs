@@ -77,7 +77,7 @@ public class cDrone : MonoBehaviour
 		cFatStoreManager.GetInstance().TakeItem("Standard_Drone", 1, "In Game Use");
 
 		if (gameManager.m_DroneUsesLeftForRun > 0)
-			cEasyMenu.GetInstance().UpdatedText_Value(cButton.eButton.INGAME_USE_DRONE, gameManager.m_DroneUsesLeftForRun);
+			cEasyMenu.GetInstance().UpdateText_Value(cButton.eButton.INGAME_USE_DRONE, gameManager.m_DroneUsesLeftForRun);
 		else
 			cEasyMenu.GetInstance().HideButton(cButton.eButton.INGAME_USE_DRONE, 0);
 

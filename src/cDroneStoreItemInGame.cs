@@ -60,7 +60,7 @@ public class cDroneStoreItemInGame : cStoreItem
 		int amountOwned = GetItemBalance( m_SoomlaItemID );
 		// Each purchase adds one drone use to the current run.
 		cGameManager.GetInstance().m_DroneUsesLeftForRun++;
-		cEasyMenu.GetInstance().UpdatedText_Value( cButton.eButton.INGAME_USE_DRONE, amountOwned );
+		cEasyMenu.GetInstance().UpdateText_Value( cButton.eButton.INGAME_USE_DRONE, amountOwned );
 
 		SetAmountOwnedText( amountOwned );
 

@@ -157,11 +157,11 @@ public class cEasyMenu : MonoBehaviour
     /// </summary>
     public void ShowUseDroneIngameButton()
     {
-        var balance = cGameManager.GetInstance().m_DroneUsesLeftForRun;
+        var droneUsesLeft = cGameManager.GetInstance().m_DroneUsesLeftForRun;
 
-        if (balance > 0)
+        if (droneUsesLeft > 0)
         {
-            ShowButton(cButton.eButton.INGAME_USE_DRONE, balance);
+            ShowButton(cButton.eButton.INGAME_USE_DRONE, droneUsesLeft);
         }
     }
 
@@ -197,7 +197,7 @@ public class cEasyMenu : MonoBehaviour
 
                 var airDropBalance = ElneRex.Store.cFatStoreManager.GetInstance().GetItemBalance("Boost_AirDrop");
                 var scoreMultiplierBalance = ElneRex.Store.cFatStoreManager.GetInstance().GetItemBalance("5X_Multiplier");
-                var balance = cGameManager.GetInstance().m_DroneUsesLeftForRun;
+                var droneUsesLeft = cGameManager.GetInstance().m_DroneUsesLeftForRun;
 
                 // With none owned, the offer is shown only if the item can be bought. A negative
                 // balance shows nothing.
@@ -234,7 +234,7 @@ public class cEasyMenu : MonoBehaviour
                 // the run's drone uses, not a store balance.
                 if (ElneRex.Store.cFatStoreManager.GetInstance().CanAffordItem(Soomla.Store.StoreInfo.GetItemByItemId("Standard_Drone")))
                 {
-                    ShowButton(cButton.eButton.INGAME_BUY_DRONE, balance);
+                    ShowButton(cButton.eButton.INGAME_BUY_DRONE, droneUsesLeft);
                 }
 
 
@@ -575,7 +575,7 @@ public class cEasyMenu : MonoBehaviour
         }
     }
 
-    public void UpdatedText_Value(cButton.eButton button, int value)
+    public void UpdateText_Value(cButton.eButton button, int value)
     {
         cIngameButton currentButton = null;
 
