@@ -135,7 +135,7 @@ public class cInputManager : MonoBehaviour
         {
             // Squared distance, so the threshold from cTweakables is compared as a squared length
             // too.
-            float mouseDrag = ((Vector3)Input.mousePosition - m_StartPosition).sqrMagnitude;
+            float mouseDrag = (Input.mousePosition - m_StartPosition).sqrMagnitude;
             bool bIsTap = mouseDrag < cTweakables.GetMinimalSwipeLength();
 
             // The swipe fires while still held as soon as the threshold is passed, without waiting
@@ -330,7 +330,7 @@ public class cInputManager : MonoBehaviour
 
         if (m_bMousePressed)
         {
-            float mouseDrag = ((Vector3)Input.mousePosition - m_StartPosition).sqrMagnitude;
+            float mouseDrag = (Input.mousePosition - m_StartPosition).sqrMagnitude;
             bool bIsTap = mouseDrag < cTweakables.GetMinimalSwipeLength();
 
             if (Input.GetMouseButtonUp(0) && !bIsTap || !bIsTap)
