@@ -7,7 +7,7 @@ using UnityEngine;
 public class cLightSwitch : MonoBehaviour 
 {
 	private Light 	m_Light;
-	private float	m_fTargetIntesity;
+	private float	m_fTargetIntensity;
 	private float	m_fTimer;
 	
 	void OnEnable()
@@ -23,7 +23,7 @@ public class cLightSwitch : MonoBehaviour
 		
 		// The configured intensity is captured each time the component is enabled, then reset to
 		// zero so the fade restarts.
-		m_fTargetIntesity = m_Light.intensity;
+		m_fTargetIntensity = m_Light.intensity;
 		m_Light.intensity = 0.0f;
 		m_fTimer = 0.0f;
 	}
@@ -34,7 +34,7 @@ public class cLightSwitch : MonoBehaviour
 		{
 			// Rate of 3 per second: a full fade takes about 0.33 s.
 			m_fTimer = Mathf.Min(1.0f, m_fTimer + Time.deltaTime * 3.0f);
-			m_Light.intensity = m_fTimer / 1.0f * m_fTargetIntesity;
+			m_Light.intensity = m_fTimer / 1.0f * m_fTargetIntensity;
 		}
 	}
 }
