@@ -102,15 +102,15 @@ public static class cGlobalData
     {
         objectTransform.gameObject.layer = newLayer;
 
-        Transform t = null;
+        Transform child = null;
 
         for (int i = 0, count = objectTransform.childCount; i < count; i++)
         {
-            t = objectTransform.GetChild(i);
+            child = objectTransform.GetChild(i);
 
-            if (t != null)
+            if (child != null)
             {
-                SetLayerRecursively(t, newLayer);
+                SetLayerRecursively(child, newLayer);
             }
         }
     }
