@@ -50,9 +50,9 @@ public class cLightMapUpdater : MonoBehaviour
 		}
 	}
 
-	public bool HasOffsetData( GameObject obj )
+	public bool HasOffsetData( GameObject rendererObject )
 	{
-		if( m_Offsets.ContainsKey( obj ) )
+		if( m_Offsets.ContainsKey( rendererObject ) )
 		{
 			return true;
 		}
@@ -60,10 +60,10 @@ public class cLightMapUpdater : MonoBehaviour
 		return false;
 	}
 
-	public Vector4 GetOffset( GameObject obj )
+	public Vector4 GetOffset( GameObject rendererObject )
 	{
 		// Throws for objects with no stored offset; call HasOffsetData first.
-		return m_Offsets[obj];
+		return m_Offsets[rendererObject];
 	}
 
 	public int GetNumberOfOffsets()
