@@ -105,7 +105,7 @@ public class AdFrameworkManager : MonoBehaviour
 
 					if (string.Compare(m_RewardCurrency, "currency_gems") == 0 || string.Compare(m_RewardCurrency, "currency_microfilms") == 0 )
 					{
-						cNotificationManager.GetInstance().AddNeMoneyRewardPopup(m_RewardCurrency, m_RewardAmount);
+						cNotificationManager.GetInstance().AddNewMoneyRewardPopup(m_RewardCurrency, m_RewardAmount);
 					}
 				}
 				else

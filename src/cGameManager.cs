@@ -1159,7 +1159,7 @@ public class cGameManager : MonoBehaviour
     public void StartFullScreenTransitionOnGameQuit()
     {
         m_FullScreenUI.m_WhiteScreen.SetActive(true);
-        m_FullScreenUI.StartFullScreenStrasitonOnQuit();
+        m_FullScreenUI.StartFullScreenTransitionOnQuit();
         GetInstance().m_TutorialManager.SetTutorialStage(cTutorialManager.eStage.NOT_ACTIVE);
     }
     //-----------------------------------------------------------------

@@ -65,7 +65,7 @@ public class cLoadingScreen : MonoBehaviour
 		m_State = eFullsceenState.AIRDROP_FLASH_FADE_IN;
 	}
 
-	public void StartFullScreenStrasitonOnQuit()
+	public void StartFullScreenTransitionOnQuit()
 	{
 		m_State = eFullsceenState.RESTART_FLASH_FADE_IN;
 	}

@@ -46,7 +46,7 @@ public class cNotificationManager : MonoBehaviour
 	/// <summary>
 	/// Shows "+amount" with the currency's store name, e.g. "+25" and "Gems".
 	/// </summary>
-	public void AddNeMoneyRewardPopup(string currencyId, int amount)
+	public void AddNewMoneyRewardPopup(string currencyId, int amount)
 	{
 		VirtualItem currency = StoreInfo.GetItemByItemId(currencyId);
 		m_Notifications.Enqueue(new string[] { "+" + amount.ToString("#,##0"), currency != null ? currency.Name : currencyId, string.Empty });

@@ -18,7 +18,7 @@ public class cObjectPooler : MonoBehaviour {
         }
     }
 
-    public GameObject GetPooledbject()
+    public GameObject GetPooledObject()
     {
         for (int i = 0; i < m_PooledObjects.Count; i++)
         {

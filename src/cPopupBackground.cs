@@ -38,7 +38,7 @@ public class cPopupBackground : MonoBehaviour
 		return m_State == eState.SHOWN;
 	}
 
-	public bool IsBecommingVisible()
+	public bool IsBecomingVisible()
 	{
 		return m_State == eState.SHOWING;
 	}

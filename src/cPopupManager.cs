@@ -264,7 +264,7 @@ public class cPopupManager : MonoBehaviour
                 {
                     m_PopupBackground.HideBackground(false);
                 }
-                else if(m_PopupBackground.IsBecommingVisible())
+                else if(m_PopupBackground.IsBecomingVisible())
                 {
                     m_PopupBackground.HideBackground(true);
                 }
