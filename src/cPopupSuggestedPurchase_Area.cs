@@ -79,17 +79,17 @@ public class cPopupSuggestedPurchase_Area : cPopupBase
 		}
 		
 		bool hasChosenOption = false;
-		int hasIntTries = 10;
-		int chosenIntRefresh = 0;
+		int maxTries = 10;
+		int chosenIndex = 0;
 		// Up to 10 random picks, skipping any option whose environment equals the current start
 		// section.
-		for( int intTries = 0; !hasChosenOption && intTries < hasIntTries; ++intTries)
+		for( int intTries = 0; !hasChosenOption && intTries < maxTries; ++intTries)
 		{
 			//Try to find one that always works
 			int intChoice = Random.Range(0, m_StartingAreaOptions.Length);
 			if( m_StartingAreaOptions[intChoice].GetStartAreaEnvironmentForItem() !=  currentEnv)
 			{
-				chosenIntRefresh = intChoice;
+				chosenIndex = intChoice;
 				hasChosenOption = true;
 				break;
 			}
@@ -99,13 +99,13 @@ public class cPopupSuggestedPurchase_Area : cPopupBase
 		if( !hasChosenOption)
 		{
 			// This linear fallback picks the first cached environment that differs from the
-			// current one; if every option matches, chosenIntRefresh stays 0.
+			// current one; if every option matches, chosenIndex stays 0.
 			for( int i = 0; i < m_StartingAreaOptions.Length; ++i)
 			{
 				//Try to find an element in it we aren't already using
 				if( m_Environments[i] != currentEnv)
 				{
-					chosenIntRefresh = i;
+					chosenIndex = i;
 					hasChosenOption = true;
 					break;
 				}
@@ -117,7 +117,7 @@ public class cPopupSuggestedPurchase_Area : cPopupBase
 		// Only the chosen option stays active, which is how PurchaseArea later knows what to buy.
 		for( int i = 0; i < m_StartingAreaOptions.Length; ++i)
 		{
-			if( i == chosenIntRefresh)
+			if( i == chosenIndex)
 			{
 				m_AreaString = m_StartingAreaOptions[i].GetItemName();
 				m_StartingAreaOptions[i].gameObject.SetActive(true);
@@ -139,8 +139,7 @@ public class cPopupSuggestedPurchase_Area : cPopupBase
 			m_OriginalString = m_Text.text;
 			if( !string.IsNullOrEmpty(m_StringToReplace) && m_Text.text.Contains(m_StringToReplace))
 			{
-				string	newString	= m_Text.text.Replace(m_StringToReplace, m_AreaString);
-				m_Text.text = newString;
+				m_Text.text = m_Text.text.Replace(m_StringToReplace, m_AreaString);
 				m_Text.ForceMeshUpdate();
 			}
 		}
