@@ -473,15 +473,15 @@ public class cMissionManager : cSaveDataComponent
                             continue;
                         }
 
-                        int curMissCount = downloadedMission.m_iCount;
-                        int curWebCount = currentMission.m_iCount;
+                        int downloadedCount = downloadedMission.m_iCount;
+                        int currentCount = currentMission.m_iCount;
 
                         // Counts here are only compared when neither side is complete.
-                        if (curMissCount == curWebCount)
+                        if (downloadedCount == currentCount)
                         {
                             continue;
                         }
-                        else if (curMissCount > curWebCount)
+                        else if (downloadedCount > currentCount)
                         {
                             ReplaceSaveDataWithDownloadedData();
                             bMustLoad = true;
@@ -863,10 +863,9 @@ public class cMissionManager : cSaveDataComponent
         if (uncompleteMissions.Count > 0)
         {
             //Pick a random mission that is not complete
-            int missionListsize = uncompleteMissions.Count;
             // The int overload of Random.Range excludes its maximum, so the pick stays within
             // 0..Count-1.
-            int index = UnityEngine.Random.Range(0, missionListsize);
+            int index = UnityEngine.Random.Range(0, uncompleteMissions.Count);
             return uncompleteMissions[index];
         }
 
