@@ -48,8 +48,8 @@ public class cPopupQualitySettings : cPopupBase
 
         m_ResetRequiredText.gameObject.SetActive(false);
 
-        m_UnitySlider.value = (int)Quality.Options.UnityPlayerQualityIndex;
-        m_SceneSlider.value = (int)Quality.Options.SceneQualityIndex;
+        m_UnitySlider.value = Quality.Options.UnityPlayerQualityIndex;
+        m_SceneSlider.value = Quality.Options.SceneQualityIndex;
     }
 
 
@@ -61,7 +61,7 @@ public class cPopupQualitySettings : cPopupBase
         int index = (int)m_SceneSlider.value;
         // The warning shows whenever the chosen level differs from the one now in use, and hides
         // again if the slider returns to it.
-        bool resetRequired = !(index == (int) Quality.Options.SceneQualityIndex);
+        bool resetRequired = !(index == Quality.Options.SceneQualityIndex);
         m_ResetRequiredText.gameObject.SetActive(resetRequired);
     }
 

@@ -23,10 +23,10 @@ public class cPopupSuggestedPurchase_Mission : cPopupBase
 	
 	protected override void UpdateContents()
 	{
-		cMission firstMission = cMissionManager.GetInstance().GetRandomActiveMission();
+		cMission mission = cMissionManager.GetInstance().GetRandomActiveMission();
 		// With no active mission the store item and analytics get -1; the texts keep whatever they
 		// showed before.
-		if (firstMission == null)
+		if (mission == null)
 		{
 			m_MissionID = -1;
 			m_StoreItem.ChangeMissionID(m_MissionID);
@@ -38,18 +38,18 @@ public class cPopupSuggestedPurchase_Mission : cPopupBase
 			m_StoreItem.m_SuggestedMissionController = this;
 		}
 
-		m_MissionID = firstMission.GetID();
+		m_MissionID = mission.GetID();
 		m_StoreItem.ChangeMissionID(m_MissionID);
 
         if (m_MissionTitle)
-		    m_MissionTitle.SetText(firstMission.GetName());
+		    m_MissionTitle.SetText(mission.GetName());
 
         if (m_MissionDescription)
         {
             // Both tokens are filled from the manager's live mission, e.g. "Run [RemainingCount]
             // more" becomes "Run 3 more".
-            string fullDescription = firstMission.GetDescription().Replace("[RemainingCount]", cMissionManager.GetInstance().GetMissionFromID(firstMission.GetID()).GetRemainingCount().ToString());
-            fullDescription = fullDescription.Replace("[CurrentCount]", cMissionManager.GetInstance().GetMissionFromID(firstMission.GetID()).GetCurrentCount().ToString());
+            string fullDescription = mission.GetDescription().Replace("[RemainingCount]", cMissionManager.GetInstance().GetMissionFromID(mission.GetID()).GetRemainingCount().ToString());
+            fullDescription = fullDescription.Replace("[CurrentCount]", cMissionManager.GetInstance().GetMissionFromID(mission.GetID()).GetCurrentCount().ToString());
 		    m_MissionDescription.SetText(fullDescription);
         }
 	}
