@@ -314,21 +314,21 @@ public class cSaveDataComponent_Stats : cSaveDataComponent
             }
         }
 
-        string resultCateogry = string.Empty;
+        string resultCategory = string.Empty;
         if (index == 0)
         {
-            resultCateogry = "< " + distanceCategory[index].ToString() + "m";
+            resultCategory = "< " + distanceCategory[index].ToString() + "m";
         }
         else if (index >= distanceCategory.Length)
         {
-            resultCateogry = distanceCategory[distanceCategory.Length - 1].ToString() + "m +";
+            resultCategory = distanceCategory[distanceCategory.Length - 1].ToString() + "m +";
         }
         else
         {
-            resultCateogry = distanceCategory[index - 1].ToString() + "m - " + distanceCategory[index].ToString() + "m";
+            resultCategory = distanceCategory[index - 1].ToString() + "m - " + distanceCategory[index].ToString() + "m";
         }
 
-        return resultCateogry;
+        return resultCategory;
     }
 
     private void Start()
@@ -367,8 +367,7 @@ public class cSaveDataComponent_Stats : cSaveDataComponent
             List<object> stats = (List<object>)dict[m_DBSyncKey];
             if (stats != null)
             {
-                int c = stats.Count;
-                for(cStatsEnum.eIntStats i = 0; i < (cStatsEnum.eIntStats)c; i++ )
+                for(cStatsEnum.eIntStats i = 0; i < (cStatsEnum.eIntStats)stats.Count; i++ )
                 {
                     int localStat = GetIntStat(i, cStatsEnum.eStatPeriod.STATPERIOD_ALL_TIME);
                     int remoteStat = System.Convert.ToInt32(stats[(int)i]);
