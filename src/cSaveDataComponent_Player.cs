@@ -629,8 +629,7 @@ public class cSaveDataComponent_Player : cSaveDataComponent
     /// </summary>
     protected override void BeforeSave()
     {
-        object saveData = m_SaveData;
-        ((cSaveDataPlayer)saveData).UpdateHighscore();
+        ((cSaveDataPlayer)m_SaveData).UpdateHighscore();
     }
 
     /// <summary>
