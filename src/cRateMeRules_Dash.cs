@@ -18,7 +18,7 @@ public class cRateMeRules_Dash : cRateMeRules
 
 	public float m_ShowIfScoreIsBetterThanAverageByPercentage = 40.0f;
 
-	private const string m_RunsMadeSinceInstallOrUpateKey	= "RateMeRulesGamesPlayed";
+	private const string m_RunsMadeSinceInstallOrUpdateKey	= "RateMeRulesGamesPlayed";
 	private const string m_AverageScoresKey				= "RateMeRulesAverageScore";
 
 	// Internal Data
@@ -27,9 +27,9 @@ public class cRateMeRules_Dash : cRateMeRules
 	public override void SetupRules()
 	{
 		// Seeds the run counter so later GetInt calls read 0 on a fresh install.
-		if(!PlayerPrefs.HasKey(m_RunsMadeSinceInstallOrUpateKey))
+		if(!PlayerPrefs.HasKey(m_RunsMadeSinceInstallOrUpdateKey))
 		{
-			PlayerPrefs.SetInt(m_RunsMadeSinceInstallOrUpateKey, 0);
+			PlayerPrefs.SetInt(m_RunsMadeSinceInstallOrUpdateKey, 0);
 		}
 
 		if(PlayerPrefs.HasKey(m_AverageScoresKey))
@@ -48,7 +48,7 @@ public class cRateMeRules_Dash : cRateMeRules
 	/// </summary>
 	public override void OnVersionUpgraded()
 	{
-		PlayerPrefs.SetInt(m_RunsMadeSinceInstallOrUpateKey, 0);
+		PlayerPrefs.SetInt(m_RunsMadeSinceInstallOrUpdateKey, 0);
 
 		PlayerPrefs.SetString(m_AverageScoresKey, string.Empty);
 		m_AverageScores.Clear();
@@ -60,7 +60,7 @@ public class cRateMeRules_Dash : cRateMeRules
 		if(AreAnyPopupShowing())
 			return false;
 
-		int gamesPlayed = PlayerPrefs.GetInt(m_RunsMadeSinceInstallOrUpateKey);
+		int gamesPlayed = PlayerPrefs.GetInt(m_RunsMadeSinceInstallOrUpdateKey);
 		// The forced prompt wins over the score test once enough runs are counted, even on a poor
 		// run.
 		if(gamesPlayed >= m_ForcePromptAfterRunNo)
@@ -123,9 +123,9 @@ public class cRateMeRules_Dash : cRateMeRules
 		//only count this as a run where we haven't been sucessfully asked
 		if(cRateMeManager.GetInstance().IsWaitingToBeAsked() == true)
 		{
-			int gamesPlayed = PlayerPrefs.GetInt(m_RunsMadeSinceInstallOrUpateKey);
+			int gamesPlayed = PlayerPrefs.GetInt(m_RunsMadeSinceInstallOrUpdateKey);
 			gamesPlayed = gamesPlayed + 1;
-			PlayerPrefs.SetInt(m_RunsMadeSinceInstallOrUpateKey, gamesPlayed);
+			PlayerPrefs.SetInt(m_RunsMadeSinceInstallOrUpdateKey, gamesPlayed);
 		}
 	}
 
