@@ -96,7 +96,7 @@ public class cShootingManager : MonoBehaviour
         if (m_DestructibleList.Count > 0)
         {
             //The closest tank to the player is picked for destruction.
-            int handler = -1;
+            int closestIndex = -1;
             float minDistance = -1.0f;
             // Squared distance is used for comparison only; -1 marks that no candidate has been
             // seen yet, so the first target always wins.
@@ -109,23 +109,23 @@ public class cShootingManager : MonoBehaviour
                 if (distSqr < minDistance || minDistance == -1.0f)
                 {
                     minDistance = distSqr;
-                    handler = i;
+                    closestIndex = i;
                 }
             }
 
             //Increment the shot count and destroy it:
-            if (handler != -1)
+            if (closestIndex != -1)
             {
                 // Index stays valid because m_DestructibleShotCount is kept the same length and
                 // order as m_DestructibleList.
-                m_DestructibleShotCount[handler]++;
+                m_DestructibleShotCount[closestIndex]++;
                 //Destroy the tank after this many shots:
-                if (m_DestructibleShotCount[handler] >= 5)
+                if (m_DestructibleShotCount[closestIndex] >= 5)
                 {
-                    m_DestructibleList[handler].DestroyObject();
+                    m_DestructibleList[closestIndex].DestroyObject();
                     //Remove from both lists.
-                    m_DestructibleList.RemoveAt(handler);
-                    m_DestructibleShotCount.RemoveAt(handler);
+                    m_DestructibleList.RemoveAt(closestIndex);
+                    m_DestructibleShotCount.RemoveAt(closestIndex);
                 }
             }
         }
