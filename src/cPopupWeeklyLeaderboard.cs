@@ -79,17 +79,17 @@ public class cPopupWeeklyLeaderboard : cPopupBase
 			List<eSocialType>types = leaderboard.GetSocialTypes();
 			int numPlayers = FFSocial.cSocialPlayerManager.GetInstance().GetNumberOfSocialPlayersForSocialService( types.ToArray());
 
-            int numPeopleWithMaxScore = 0;
+            int numPeopleWithScore = 0;
             // Counts players with a score above zero for that week; only they count toward the
             // minimum.
             for (int i = 0; i < numPlayers; ++i)
             {
                 if (FFSocial.cSocialPlayerManager.GetInstance().GetPlayerAtIndexForSocialService(i, types.ToArray()).GetScore(leaderboard.m_LeaderboardName, leaderboard.m_HistoryIndex) > 0)
-                    ++numPeopleWithMaxScore;
+                    ++numPeopleWithScore;
             }
 
 			int minNumberOfPlayers = cWeeklyTournamentManager.GetInstance().GetMinNumberOfPlayersNeededForReward();
-            if (minNumberOfPlayers > numPeopleWithMaxScore)
+            if (minNumberOfPlayers > numPeopleWithScore)
 			{
 				if (m_RewardText != null)
 				{
@@ -99,11 +99,11 @@ public class cPopupWeeklyLeaderboard : cPopupBase
 			else
 			{
 				//Find the index of the current player in the information we just requested
-				for (int indexAll = 0; indexAll < numPeopleWithMaxScore; ++indexAll)
+				for (int indexAll = 0; indexAll < numPeopleWithScore; ++indexAll)
 				{
 					if ((FFSocial.cSocialPlayerManager.GetInstance().GetPlayerAtIndexForSocialService(indexAll, types.ToArray())) == (FFSocial.cSocialPlayerManager.GetInstance().GetMe()))
 					{
-                        AwardTrophy(indexAll + 1, numPeopleWithMaxScore);
+                        AwardTrophy(indexAll + 1, numPeopleWithScore);
 						break;
 					}
 				}
