@@ -111,8 +111,7 @@ public class cScoreChaseAvatar : MonoBehaviour
                                 else
                                 {
                                     // Example: next high score 1200 with my score 950 shows 250.
-                                    int dif = m_NextHighScore - myScore;
-                                    m_Avatar.UpdateScore(dif);
+                                    m_Avatar.UpdateScore(m_NextHighScore - myScore);
                                 }
                             }
                         }
