@@ -295,8 +295,6 @@ public class cScrollBoxSnap : MonoBehaviour
 
     public float GetItemXDistance(int index)
     {
-        float absDist = Mathf.Abs(m_ScreensContainer.localPosition.x - m_Positions[index].x);
-
-        return absDist;
+        return Mathf.Abs(m_ScreensContainer.localPosition.x - m_Positions[index].x);
     }
 }
