@@ -33,10 +33,10 @@ public class cResults3DCharacterControl : MonoBehaviour
 				}
 
 				//Make sure the res of the stuff is forward by the far glass pannel thinger. 
-				Vector3 v3 = m_Character.transform.localPosition;
+				Vector3 localPosition = m_Character.transform.localPosition;
 				// A z of 900 places the character in front of the far glass panel.
-				v3.z = 900f;
-				m_Character.transform.localPosition = v3;
+				localPosition.z = 900f;
+				m_Character.transform.localPosition = localPosition;
 			}
 		}
 
