@@ -106,10 +106,10 @@ public class cStoreItemContinue : cStoreItem
                     }
                 case eContinueType.CURRENCY:
                     {
-                        int temppaidContinues = 0;
+                        int paidContinuesUsed = 0;
                         if (cGameManager.GetInstance() != null)
                         {
-                            temppaidContinues = cGameManager.GetInstance().GetPaidContinuesUsed();
+                            paidContinuesUsed = cGameManager.GetInstance().GetPaidContinuesUsed();
                         }
 
                         PurchasableVirtualItem pvi = (PurchasableVirtualItem)GetVirtualItem(m_SoomlaItemID);
@@ -118,11 +118,11 @@ public class cStoreItemContinue : cStoreItem
                             int baseFee = ((PurchaseWithVirtualItem)pvi.PurchaseType).Amount;
 
                             //HOW MANY HAVE WE USED ALREADY
-                            if (temppaidContinues > 0)
+                            if (paidContinuesUsed > 0)
                             {
                                 m_CurrentCost = baseFee;
                                 //double per continue bought this run
-                                for (int i = 0; i < temppaidContinues; i++)
+                                for (int i = 0; i < paidContinuesUsed; i++)
                                 {
                                     m_CurrentCost *= 2;
                                 }
@@ -179,9 +179,8 @@ public class cStoreItemContinue : cStoreItem
             return false;
         }
 
-        int price = m_CurrentCost;
         string currencyName = ((PurchaseWithVirtualItem)pvi.PurchaseType).TargetItemId;
-        if (cFatStoreManager.GetInstance().CanAffordItem(currencyName, price))
+        if (cFatStoreManager.GetInstance().CanAffordItem(currencyName, m_CurrentCost))
         {
             //can afford
             return true;
@@ -218,10 +217,7 @@ public class cStoreItemContinue : cStoreItem
             case eContinueType.DEAL_ITEM:
                 {
                     // An owned continue item uses up exactly one.
-                    int price = 1;
-                    string itemID = m_SoomlaItemID;
-
-                    cFatStoreManager.GetInstance().TakeItem(itemID, price, "");
+                    cFatStoreManager.GetInstance().TakeItem(m_SoomlaItemID, 1, "");
 
                     cEasyMenu.GetInstance().ButtonContinuePressed();
                     break;
