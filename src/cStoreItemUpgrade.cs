@@ -95,19 +95,17 @@ public class cStoreItemUpgrade : cStoreItem
 
     public void RefreshUpgradePips()
     {
-        int upgradeLevel = m_CurrentUpgradeLevel;
-
         int c = 0;
         // Pip c is lit when c is below the level, e.g. level 2 of 4 pips lights pips 0 and 1.
-        foreach (Image i in m_UpgradePips)
+        foreach (Image pip in m_UpgradePips)
         {
-            if (c < upgradeLevel)
+            if (c < m_CurrentUpgradeLevel)
             {
-                i.enabled = true;
+                pip.enabled = true;
             }
             else
             {
-                i.enabled = false;
+                pip.enabled = false;
             }
 
             c++;
