@@ -17,17 +17,17 @@ public class cStoreSpecialItem : cStoreItem {
 
 		m_Action_OnSuccess.Invoke();
 
-        SetRefeshDelay();
+        SetRefreshDelay();
 	}
 
     public override void RestoreItemsProcessed(bool success)
     {
         base.RestoreItemsProcessed(success);
 
-        SetRefeshDelay();
+        SetRefreshDelay();
     }
 
-    public void SetRefeshDelay()
+    public void SetRefreshDelay()
     {
         // Refresh is delayed 0.1 seconds instead of running immediately after a purchase or
         // restore.
