@@ -74,7 +74,7 @@ public class cPopupUnlockedMessage : cPopupBase
 		{
 			// The manager supplies the reward type and a string that is a store item ID for
 			// gadgets and characters, and the score text for a highscore.
-			cUnlockedItemManager.GetInstance().GetRewardtoShow(out m_ItemType, out m_UnlockedItem);
+			cUnlockedItemManager.GetInstance().GetRewardToShow(out m_ItemType, out m_UnlockedItem);
 			switch(m_ItemType)
 			{
 			case cUnlockedItemManager.eUnlockRewardType.GADGET:

@@ -12,7 +12,7 @@ public class cUnlockedItemManager : MonoBehaviour {
 	};
 
 	/// <summary>
-	/// Rewards are queued and read first in, first out by GetRewardtoShow.
+	/// Rewards are queued and read first in, first out by GetRewardToShow.
 	/// </summary>
 	public struct sUnlockInfo
 	{
@@ -62,7 +62,7 @@ public class cUnlockedItemManager : MonoBehaviour {
 		m_UnlockInfos.Add(new sUnlockInfo(){m_UnlockRewardType = rewardType, m_RewardToShow = reward});
 	}
 
-	public void GetRewardtoShow (out eUnlockRewardType rewardType, out string reward)
+	public void GetRewardToShow (out eUnlockRewardType rewardType, out string reward)
 	{
 		// Each read removes the oldest entry; an empty queue reports a highscore.
 		if(m_UnlockInfos.Count > 0)
