@@ -23,7 +23,7 @@ public class cUpgradeLevelProgress: MonoBehaviour {
 	public float                        m_YOffset;                         //!< Vertical offset for all items
 	public RectTransform                m_SliderFillAreaTransform;           //!< This is the fillArea property of the slider. This is necessary to figure out how to evenly space items. It is not necessary for the game to run
 	public Transform                    m_AddItemsToObject;                 //!< If parenting level items to something other than the Content parent, add the transform here
-	private RectTransform               m_RectTrasform;                     //!< This class's rect transform
+	private RectTransform               m_RectTransform;                    //!< This class's rect transform
 	private int m_CurrentUpgradeLevel;   // target progress slider value
 
 	private bool m_SliderSetup = false;  // true if slider has been inited already
@@ -39,7 +39,7 @@ public class cUpgradeLevelProgress: MonoBehaviour {
 
 	private List<cUpgradeLevelProgressItem> m_UpgradeItems = new List<cUpgradeLevelProgressItem>(); //!< Cached list of levels in row
 
-	private cStoreCategorySequentialUpgrades				m_Catagory;							//!< If we are able to, cache the category so we can set active upgrade indicators
+	private cStoreCategorySequentialUpgrades				m_Category;							//!< If we are able to, cache the category so we can set active upgrade indicators
 
     [Tooltip("If you want all completed levels to be highlighted like the selected level, tick this box.")]
     public bool                         m_HighlightCompletedLevels = true;           //!< Once passed or before selection show the completed highlight
@@ -58,7 +58,7 @@ public class cUpgradeLevelProgress: MonoBehaviour {
      */
     void Start () {
 
-		m_RectTrasform = GetComponent <RectTransform> ();
+		m_RectTransform = GetComponent <RectTransform> ();
 
 		if (m_AddItemsToObject == null) {
 
@@ -179,25 +179,25 @@ public class cUpgradeLevelProgress: MonoBehaviour {
 		if (!m_SliderSetup) {
 
 			if (storeUpgrade != null) {
-				m_Catagory = storeUpgrade;
+				m_Category = storeUpgrade;
 			}
 
 			int totalSteps = 0;
-			int num = 0;
+			int itemSteps = 0;
 			foreach (cUpgradeLevelProgressItem kItem in m_UpgradeItems) {
 
 
-				// After the loop, num holds the steps of the last item only, and the reward-room
+				// After the loop, itemSteps holds the steps of the last item only, and the reward-room
 				// subtraction below depends on that.
-				num = kItem.GetUpgradeSteps ();
-				totalSteps += num;
+				itemSteps = kItem.GetUpgradeSteps ();
+				totalSteps += itemSteps;
 
 			}
 
 			// when we are in a reward type room, the last item's steps are not counted
 			if (m_LastItemHasNoVisibleSteps == true) {
-				// An empty list leaves num at 0, so nothing is taken off and the maximum stays 0.
-				totalSteps -= num;
+				// An empty list leaves itemSteps at 0, so nothing is taken off and the maximum stays 0.
+				totalSteps -= itemSteps;
 			}
 
 			if (m_Slider == null) {
@@ -220,7 +220,7 @@ public class cUpgradeLevelProgress: MonoBehaviour {
 
 
 		} else if (storeUpgrade != null) {
-			m_Catagory = storeUpgrade;
+			m_Category = storeUpgrade;
 		}
 
 	}
@@ -287,8 +287,8 @@ public class cUpgradeLevelProgress: MonoBehaviour {
 
 			// Keeps the store category's visible index matching the screen the scroll box moves
 			// to.
-			if (m_Catagory != null) {
-				m_Catagory.SetCurrentlyShowingIndex (screenNo);
+			if (m_Category != null) {
+				m_Category.SetCurrentlyShowingIndex (screenNo);
 			}
 
 			if (m_SelectedItemIndicator != null) {
@@ -310,7 +310,7 @@ public class cUpgradeLevelProgress: MonoBehaviour {
 	 */
 	public void AddLevelItem(VirtualGood lifetimeVG) {
         // Items added after layout are not placed until PositionItems runs again.
-        GameObject kObj = (GameObject)Instantiate (m_Template);                                 // instantiate prefab of object
+        GameObject kObj = Instantiate (m_Template);                                 // instantiate prefab of object
         kObj.transform.SetParent(m_AddItemsToObject, false);                                    // parent to content area
 
         cUpgradeLevelProgressItem kLevelItem = kObj.GetComponent<cUpgradeLevelProgressItem> ();         // get the cUpgradeLevelProgressItem component if it has one
@@ -334,8 +334,8 @@ public class cUpgradeLevelProgress: MonoBehaviour {
 
 		if (m_Slider != null) {
 
-			if (m_RectTrasform == null) {
-				m_RectTrasform = GetComponent <RectTransform> ();
+			if (m_RectTransform == null) {
+				m_RectTransform = GetComponent <RectTransform> ();
 			}
 
 			if (m_SliderFillAreaTransform == null) {
@@ -348,10 +348,9 @@ public class cUpgradeLevelProgress: MonoBehaviour {
 			// Local x is measured from the centre of the fill area, so the first item sits at
 			// minus half the width plus the padding.
 			float posXNow = (((m_SliderFillAreaTransform.rect.width / 2) - m_XPadding) * -1);				// the distance between the left hand edge of the box and the first button to center to the left padding edge
-			float YPos = m_YOffset;
 
 			foreach (cUpgradeLevelProgressItem kItem in m_UpgradeItems) {
-				kItem.Position (posXNow, YPos);
+				kItem.Position (posXNow, m_YOffset);
 				posXNow += step;
 			}
 
