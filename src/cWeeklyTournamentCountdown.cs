@@ -41,18 +41,18 @@ public class cWeeklyTournamentCountdown : MonoBehaviour {
 
                 // Builds a TimeSpan from the seconds so they can be split into days, hours,
                 // minutes and seconds; e.g. 90061 gives 1:01:01:01.
-                System.TimeSpan temp = System.TimeSpan.FromSeconds(m_SecondsLeft);
+                System.TimeSpan remaining = System.TimeSpan.FromSeconds(m_SecondsLeft);
 
                 if (m_ShowDays)
                 {
-                    m_TimeLeft = string.Format(m_TimeFormat, temp.Days, temp.Hours, temp.Minutes, temp.Seconds);
+                    m_TimeLeft = string.Format(m_TimeFormat, remaining.Days, remaining.Hours, remaining.Minutes, remaining.Seconds);
                 }
                 else
                 {
                     // Days are folded into hours; the default format has four slots, so with three
                     // arguments it needs a three-slot format or string.Format throws.
-                    int newHours = temp.Hours + (24 * temp.Days);
-                    m_TimeLeft = string.Format(m_TimeFormat, newHours, temp.Minutes, temp.Seconds);
+                    int newHours = remaining.Hours + (24 * remaining.Days);
+                    m_TimeLeft = string.Format(m_TimeFormat, newHours, remaining.Minutes, remaining.Seconds);
                 }
              
                 m_TimerText.text = m_TimeLeft;
