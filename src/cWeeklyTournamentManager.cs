@@ -160,7 +160,7 @@ public class cWeeklyTournamentManager : MonoBehaviour {
                   /// A bit awkward but it stops the checks flooding the popup manager when its not ready to check.
                 if (cSocialPlayerManager.GetInstance() != null && cPopupManager.GetInstance() != null && string.IsNullOrEmpty(m_LeaderboardName) == false)
                 {
-                    if (cSocialPlayerManager.GetInstance().IsConnetedToFacebook() == true || m_TestShow == true)
+                    if (cSocialPlayerManager.GetInstance().IsConnectedToFacebook() == true || m_TestShow == true)
                     {
 
                         // Returns before resetting the timer, so the check tries again each frame

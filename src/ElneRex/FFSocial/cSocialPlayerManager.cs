@@ -82,7 +82,7 @@ namespace ElneRex.FFSocial
 			m_Players.Add(friend);
 		}
 
-		public bool IsConnetedToFacebook()
+		public bool IsConnectedToFacebook()
 		{
 			return cFacebookManager.GetInstance() != null && cFacebookManager.GetInstance().IsLoggedIn();
 		}
@@ -106,7 +106,7 @@ namespace ElneRex.FFSocial
 
 		public bool ShouldShowWeeklyResults(string leaderboardName)
 		{
-			return IsConnetedToFacebook() && GetShowWeeklyResultsIndex(leaderboardName) >= 0;
+			return IsConnectedToFacebook() && GetShowWeeklyResultsIndex(leaderboardName) >= 0;
 		}
 
 		public void ResetWeeklyResultsIndex(string leaderboardName)
