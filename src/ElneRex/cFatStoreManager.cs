@@ -27,7 +27,7 @@ namespace ElneRex.Store {
 		public string m_WaitPopupName = "popup_wait";
 
 		private static Dictionary<string, cStoreCategory> m_StoreCategories = new Dictionary<string, cStoreCategory>();
-		private static List<cStoreCategory> m_PopuplateQueue = new List<cStoreCategory>();
+		private static List<cStoreCategory> m_PopulateQueue = new List<cStoreCategory>();
 		private static List<cStoreCategory> m_PopulateSecondPassQueue = new List<cStoreCategory>();
 		private string m_LastAttemptedPurchase = string.Empty;
 
@@ -113,7 +113,7 @@ namespace ElneRex.Store {
 		//
 		// Standing Orders
 		//
-		private struct sAlwayHaveItemRuleInfo
+		private struct sAlwaysHaveItemRuleInfo
 		{
 			public string				why;
 			public bool					bEquipWhenGiving;
@@ -246,15 +246,15 @@ namespace ElneRex.Store {
 		void Update () {
 			// One category is populated per frame, and the second pass runs only after the first
 			// queue is empty; nothing populates until Soomla has initialised.
-			if (m_PopuplateQueue.Count > 0) {
+			if (m_PopulateQueue.Count > 0) {
 				// Only populate the UI if we've got valid information, if not wait until it's verified
 				if (m_SoomlaInitialised) {
-					PopupulateStore(m_PopuplateQueue[0]);
-					m_PopuplateQueue.RemoveAt(0);
+					PopulateStore(m_PopulateQueue[0]);
+					m_PopulateQueue.RemoveAt(0);
 				}
 			} else if (m_PopulateSecondPassQueue.Count > 0) {
 				if (m_SoomlaInitialised) {
-					PopupulateStore(m_PopulateSecondPassQueue[0]);
+					PopulateStore(m_PopulateSecondPassQueue[0]);
 					m_PopulateSecondPassQueue.RemoveAt(0);
 				}
 			}
@@ -617,7 +617,7 @@ namespace ElneRex.Store {
 				m_PopulateSecondPassQueue.Add(category);
 			} else {
 				m_StoreCategories.Add(categoryName, category);
-				m_PopuplateQueue.Add(category);
+				m_PopulateQueue.Add(category);
 			}
 		}
 
@@ -629,7 +629,7 @@ namespace ElneRex.Store {
 			}
 		}
 
-		private void PopupulateStore (cStoreCategory category) {
+		private void PopulateStore (cStoreCategory category) {
 			// Currencies first
 			foreach(VirtualCurrency virtualCurrency in StoreInfo.Currencies) {
 				if (string.Compare(virtualCurrency.Name, category.GetName()) == 0) {
@@ -1355,7 +1355,7 @@ namespace ElneRex.Store {
 
 
 		private void applyRule_alwaysHaveItem (KeyValuePair<string,object> rule) {
-			sAlwayHaveItemRuleInfo info = (sAlwayHaveItemRuleInfo)rule.Value;
+			sAlwaysHaveItemRuleInfo info = (sAlwaysHaveItemRuleInfo)rule.Value;
 
 			// Only apply rule if we don't have the item
 			int nItemBalance = StoreInventory.GetItemBalance(rule.Key);
@@ -1389,7 +1389,7 @@ namespace ElneRex.Store {
 		// we almost *always* have certain items....
 		//
 		public void AddRule_alwaysHaveItem (string itemId, string why = null, bool bEquipWhenGiving = false) {
-			sAlwayHaveItemRuleInfo info = new sAlwayHaveItemRuleInfo();
+			sAlwaysHaveItemRuleInfo info = new sAlwaysHaveItemRuleInfo();
 			info.why = why;
 			info.bEquipWhenGiving = bEquipWhenGiving;
 			m_StandingOrders.m_alwaysHaveItem[itemId] = info;
