@@ -269,7 +269,7 @@ namespace ElneRex.Store {
 			if (m_CurrencyIconLookup.ContainsKey(currencyName)) {
 				return m_CurrencyIcons[m_CurrencyIconLookup[currencyName]].GetCurrencyIcon(iconSize);
 			} else {
-				return (Texture2D)null;
+				return null;
 			}
 		}
 
@@ -277,7 +277,7 @@ namespace ElneRex.Store {
 			if (m_CurrencyIconLookup.ContainsKey(currencyName)) {
 				return m_CurrencyIcons[m_CurrencyIconLookup[currencyName]].GetIconSmall();
 			} else {
-				return (Texture2D)null;
+				return null;
 			}
 		}
 
@@ -285,7 +285,7 @@ namespace ElneRex.Store {
 			if (m_CurrencyIconLookup.ContainsKey(currencyName)) {
 				return m_CurrencyIcons[m_CurrencyIconLookup[currencyName]].GetIconMedium();
 			} else {
-				return (Texture2D)null;
+				return null;
 			}
 		}
 
@@ -293,7 +293,7 @@ namespace ElneRex.Store {
 			if (m_CurrencyIconLookup.ContainsKey(currencyName)) {
 				return m_CurrencyIcons[m_CurrencyIconLookup[currencyName]].GetIconLarge();
 			} else {
-				return (Texture2D)null;
+				return null;
 			}
 		}
 
@@ -302,7 +302,7 @@ namespace ElneRex.Store {
 			if (m_IAPIconLookup.ContainsKey(soomlaId)) {
 				return m_IAPIcons[m_IAPIconLookup[soomlaId]].GetTexture();
 			} else {
-				return (Texture2D)null;
+				return null;
 			}
 		}
 		
@@ -310,7 +310,7 @@ namespace ElneRex.Store {
 			if (m_IAPIconLookup.ContainsKey(soomlaId)) {
 				m_IAPIcons[m_IAPIconLookup[soomlaId]].GetTexture(out tex);
 			} else {
-				tex = (Texture2D)null;
+				tex = null;
 			}
 		}
 
