@@ -115,8 +115,8 @@ namespace ElneRex
 
 			try
 			{
-				AndroidJavaObject call = currentActivity.Call<AndroidJavaObject>("getSystemService", new object[]{ "notification"});
-				bool enabled = call.Call<bool>("areNotificationsEnabled");
+				AndroidJavaObject notificationManager = currentActivity.Call<AndroidJavaObject>("getSystemService", new object[]{ "notification"});
+				bool enabled = notificationManager.Call<bool>("areNotificationsEnabled");
 
 				// Not enabled, yep.
 				if(!enabled && respondToNoPermissions)
@@ -312,16 +312,16 @@ namespace ElneRex
 						int.TryParse( node.InnerText, out xmlVersionSegments[3] );
 					}
 
-					string formattedResult;
+					string versionFormat;
 					if(xmlVersionSegments[2] == 0)
 					{
-						formattedResult = "{0}.{1} ({3})";
+						versionFormat = "{0}.{1} ({3})";
 					}
 					else
 					{
-						formattedResult = "{0}.{1}.{2} ({3})";
+						versionFormat = "{0}.{1}.{2} ({3})";
 					}
-					m_BundleVersion = string.Format(formattedResult, xmlVersionSegments[0], xmlVersionSegments[1], xmlVersionSegments[2], xmlVersionSegments[3]);
+					m_BundleVersion = string.Format(versionFormat, xmlVersionSegments[0], xmlVersionSegments[1], xmlVersionSegments[2], xmlVersionSegments[3]);
 				}
 			}
 			else
