@@ -103,11 +103,11 @@ namespace ElneRex
 			if(!bForced)
 			{
 				///IF WE DON'T ENOUGH RUNS, DON'T SHOW MESSAGE
-				int _LastSessionCount = PlayerPrefs.GetInt("prefs_key_runs_per_session");
+				int sessionRunCount = PlayerPrefs.GetInt("prefs_key_runs_per_session");
 				// Needs at least the tweakable number of runs this session, and more runs than
 				// when the message last showed. This stops one session's run count from triggering
 				// it twice.
-				if( _LastSessionCount < cTweakables.m_NumberOfRunsBeforeFFMessage || _LastSessionCount <= m_LastSessionRunCount )
+				if( sessionRunCount < cTweakables.m_NumberOfRunsBeforeFFMessage || sessionRunCount <= m_LastSessionRunCount )
 				{
 					return false;
 				}
