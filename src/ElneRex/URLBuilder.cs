@@ -38,8 +38,7 @@ namespace ElneRex
 		/// <param name="fatApp">Fat app.</param>
 		public static string GetAppInStoreURL( FatApp fatApp )
 		{
-			string format = app_format_android;
-			return String.Format(format, Application.bundleIdentifier);
+			return String.Format(app_format_android, Application.bundleIdentifier);
 		}
 
 		/// <summary>
