@@ -40,7 +40,7 @@ namespace ElneRex.Store {
 		}
 
 		private void makeStoreItem (string itemId) {
-			GameObject tile = (GameObject)Instantiate(m_StoreItemTemplate);
+			GameObject tile = Instantiate(m_StoreItemTemplate);
 			tile.transform.SetParent(m_ItemHolder != null ? m_ItemHolder : transform, false);
 			cStoreItem storeItem = tile.GetComponent<cStoreItem>();
 			// The index is the tile's place in this category; cStoreItemUpgrade gives its base good at index 0.
