@@ -106,10 +106,10 @@ public class cStoreItemContinue : cStoreItem
                     }
                 case eContinueType.CURRENCY:
                     {
-                        int paidContinuesUsed = 0;
+                        int temppaidContinues = 0;
                         if (cGameManager.GetInstance() != null)
                         {
-                            paidContinuesUsed = cGameManager.GetInstance().GetPaidContinuesUsed();
+                            temppaidContinues = cGameManager.GetInstance().GetPaidContinuesUsed();
                         }
 
                         PurchasableVirtualItem pvi = (PurchasableVirtualItem)GetVirtualItem(m_SoomlaItemID);
@@ -118,11 +118,11 @@ public class cStoreItemContinue : cStoreItem
                             int baseFee = ((PurchaseWithVirtualItem)pvi.PurchaseType).Amount;
 
                             //HOW MANY HAVE WE USED ALREADY
-                            if (paidContinuesUsed > 0)
+                            if (temppaidContinues > 0)
                             {
                                 m_CurrentCost = baseFee;
                                 //double per continue bought this run
-                                for (int i = 0; i < paidContinuesUsed; i++)
+                                for (int i = 0; i < temppaidContinues; i++)
                                 {
                                     m_CurrentCost *= 2;
                                 }
@@ -179,8 +179,9 @@ public class cStoreItemContinue : cStoreItem
             return false;
         }
 
+        int price = m_CurrentCost;
         string currencyName = ((PurchaseWithVirtualItem)pvi.PurchaseType).TargetItemId;
-        if (cFatStoreManager.GetInstance().CanAffordItem(currencyName, m_CurrentCost))
+        if (cFatStoreManager.GetInstance().CanAffordItem(currencyName, price))
         {
             //can afford
             return true;
@@ -217,7 +218,10 @@ public class cStoreItemContinue : cStoreItem
             case eContinueType.DEAL_ITEM:
                 {
                     // An owned continue item uses up exactly one.
-                    cFatStoreManager.GetInstance().TakeItem(m_SoomlaItemID, 1, "");
+                    int price = 1;
+                    string itemID = m_SoomlaItemID;
+
+                    cFatStoreManager.GetInstance().TakeItem(itemID, price, "");
 
                     cEasyMenu.GetInstance().ButtonContinuePressed();
                     break;
